@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Stores;
 using System.Collections.Generic;
 using System.Linq;
 using System;

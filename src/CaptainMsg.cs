@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using System;
-using Apollo;
 
 /// <summary>
 /// Outgoing chat text: the message ID, then the text's UTF-8 byte count, then the text bytes.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Common;
 
 /// <summary>
 /// Keeps per-player chat history in binary files under persistentDataPath/&lt;player ID&gt;/Chat.

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using CommonPlugins.Net;
 using UnityEngine;
 
 /// <summary>

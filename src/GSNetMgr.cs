@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonPlugins.Net;
+using static CommonPlugins.Net;
 using UnityEngine;
 
 /// <summary>

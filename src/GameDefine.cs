@@ -1,4 +1,3 @@
-using ElvotixTools;
 using System;
 using System.IO;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using OpenGlobal.Tool;
 
 public class ItemData
 {

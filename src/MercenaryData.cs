@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using OpenGlobal.Tool;
 
 /// <summary>
 /// 佣兵属性

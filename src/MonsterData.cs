@@ -1,5 +1,4 @@
 using UnityEngine;
-using OpenGlobal.Tool;
 
 /// <summary>
 /// 丧尸属性

@@ -1,11 +1,7 @@
-using Message;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Umeng;
-using ProtoCode;
-using UWP;
-using UWP.Purchasing;
 
 public class NetReceiver
 {

@@ -1,4 +1,3 @@
-using Stage;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common;
 
 /// <summary>
 /// Chat panel. Each message row is a clone of the template "ChatItem", and every row's "time ago"

@@ -1,4 +1,3 @@
-using BE;
 
 public class SPUI_MapLoader : BE.SPUI_Panel
 {

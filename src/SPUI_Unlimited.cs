@@ -1,4 +1,3 @@
-using Stage;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using CM;
 
 /// <summary>
 /// Inventory screen: groups owned items by type and logic ID into tabs, and drives use, sell and

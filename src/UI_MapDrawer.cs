@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UI_NS;
 
 public class UI_MapLoader : UI_Logic
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game_Logic;
-using Common;
 
 public class UI_Moive : UI_Logic {
     

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataTable;
-using Mode;
 
 /// <summary>
 /// Shop screen listing every configured item that has a price or is of type 4 or 5; a tapped item

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Cmd;
-using DataTable;
-using LitJson;
 
 /// <summary>
 /// Radio inbox that groups messages by display frame and lists friend chats.

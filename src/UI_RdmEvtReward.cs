@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// Fills ten rows where entry i has i oil, so the total shown is 45.

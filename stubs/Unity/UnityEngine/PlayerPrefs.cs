@@ -1,0 +1,90 @@
+// Stand-in for UnityEngine.PlayerPrefs: kept as JSON in PlayerPrefs.json under
+// Application.persistentDataPath, written at each change.
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		private static Dictionary<string, string> values;
+		private static string loadedFrom;
+
+		private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+
+		private static Dictionary<string, string> Values
+		{
+			get
+			{
+				string path = FilePath;
+				if (values == null || loadedFrom != path)
+				{
+					loadedFrom = path;
+					values = File.Exists(path)
+						? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path))
+						: new Dictionary<string, string>();
+				}
+				return values;
+			}
+		}
+
+		private static void Set(string key, string value)
+		{
+			Values[key] = value;
+			Save();
+		}
+
+		private static string Get(string key)
+		{
+			string v;
+			return Values.TryGetValue(key, out v) ? v : null;
+		}
+
+		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
+
+		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
+
+		public static void SetString(string key, string value) { Set(key, value); }
+
+		public static int GetInt(string key) { return GetInt(key, 0); }
+
+		public static int GetInt(string key, int defaultValue)
+		{
+			int v;
+			return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
+		}
+
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+
+		public static float GetFloat(string key, float defaultValue)
+		{
+			float v;
+			return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
+		}
+
+		public static string GetString(string key) { return GetString(key, ""); }
+
+		public static string GetString(string key, string defaultValue) { return Get(key) ?? defaultValue; }
+
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+
+		public static void DeleteKey(string key)
+		{
+			Values.Remove(key);
+			Save();
+		}
+
+		public static void DeleteAll()
+		{
+			Values.Clear();
+			Save();
+		}
+
+		public static void Save()
+		{
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+		}
+	}
+}
