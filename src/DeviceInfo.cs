@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Device paths.
+/// </summary>
+public static class DeviceInfo
+{
+	public static string PersistentDataPath
+	{
+		get
+		{
+			return Application.persistentDataPath;
+		}
+	}
+}

@@ -1,0 +1,167 @@
+// Stand-in for the Unity player (the host program): boots the first scene, runs the frame loop at
+// about 30 frames a second of real time, shows the UI as text and turns typed commands into taps.
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class Player
+{
+	public const float FrameSeconds = 1f / 30f;
+
+	private readonly Stopwatch clock = Stopwatch.StartNew();
+	private double lastFrame;
+
+	public bool QuitRequested { get; private set; }
+
+	public Player(string dataDir, string resourcesUrl)
+	{
+		PlayerLoop.Reset();
+		Application.persistentDataPath = Path.GetFullPath(dataDir);
+		GameDefine.ResourceWebPath = resourcesUrl.TrimEnd('/');
+		Application.quitting += () => QuitRequested = true;
+		SceneManager.RegisterScene(BootScene.Name, BootScene.Build);
+		SceneManager.Load(BootScene.Name);
+		lastFrame = clock.Elapsed.TotalSeconds;
+	}
+
+	/// <summary>One frame, after waiting for its turn so that frames keep to real time.</summary>
+	public void Frame()
+	{
+		double now = clock.Elapsed.TotalSeconds;
+		double wait = lastFrame + FrameSeconds - now;
+		if (wait > 0)
+		{
+			Thread.Sleep(TimeSpan.FromSeconds(wait));
+			now = clock.Elapsed.TotalSeconds;
+		}
+		PlayerLoop.Frame((float)Math.Min(now - lastFrame, 0.25));
+		lastFrame = now;
+	}
+
+	public void Run(float seconds)
+	{
+		double until = clock.Elapsed.TotalSeconds + seconds;
+		while (clock.Elapsed.TotalSeconds < until && !QuitRequested) Frame();
+	}
+
+	/// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
+	public bool RunUntil(Func<bool> condition, float seconds)
+	{
+		double until = clock.Elapsed.TotalSeconds + seconds;
+		while (!condition())
+		{
+			if (clock.Elapsed.TotalSeconds > until || QuitRequested) return false;
+			Frame();
+		}
+		return true;
+	}
+
+	/// <summary>An active object by its path below the UI root.</summary>
+	public GameObject Find(string path)
+	{
+		if (Main.UIROOT == null) return null;
+		Transform t = Main.UIROOT.transform.Find(path);
+		return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+	}
+
+	/// <summary>The active UI below the UI root, one object a line, with what can be seen on it.</summary>
+	public string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		if (Main.UIROOT != null)
+		{
+			for (int i = 0; i < Main.UIROOT.transform.childCount; i++) Describe(Main.UIROOT.transform.GetChild(i), "", sb);
+		}
+		return sb.ToString();
+	}
+
+	private static void Describe(Transform t, string parent, StringBuilder sb)
+	{
+		if (!t.gameObject.activeSelf) return;
+		string path = parent.Length == 0 ? t.name : parent + "/" + t.name;
+		StringBuilder line = new StringBuilder(path);
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null && label.enabled) line.Append("  \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line.Append("  [").Append(sprite.spriteName).Append(']');
+		UIInput input = t.GetComponent<UIInput>();
+		if (input != null) line.Append("  input=\"").Append(input.value).Append('"');
+		UIToggle toggle = t.GetComponent<UIToggle>();
+		if (toggle != null) line.Append("  toggle=").Append(toggle.value ? "on" : "off");
+		UIProgressBar bar = t.GetComponent<UIProgressBar>();
+		if (bar != null) line.Append("  value=").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture));
+		if (Clickable(t.gameObject)) line.Append("  (tap)");
+		sb.AppendLine(line.ToString());
+		for (int i = 0; i < t.childCount; i++) Describe(t.GetChild(i), path, sb);
+	}
+
+	private static bool Clickable(GameObject go)
+	{
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) return false;
+		return go.GetComponent<UIEventListener>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIToggle>() != null;
+	}
+
+	/// <summary>What a tap does: the press, the release and the click reach the object's scripts.</summary>
+	public bool Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null || !Clickable(go)) return false;
+		Input.Tap();
+		UICamera.Notify(go, "OnPress", true);
+		UICamera.Notify(go, "OnPress", false);
+		UICamera.Notify(go, "OnClick", null);
+		return true;
+	}
+
+	public bool Type(string path, string text)
+	{
+		GameObject go = Find(path);
+		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+		if (input == null) return false;
+		input.value = text;
+		input.Submit();
+		return true;
+	}
+
+	/// <summary>Runs one typed command; what it prints goes to output.</summary>
+	public void Execute(string line, TextWriter output)
+	{
+		string command = line.Trim();
+		if (command.Length == 0 || command.StartsWith("#")) return;
+		int space = command.IndexOf(' ');
+		string verb = space < 0 ? command : command.Substring(0, space);
+		string rest = space < 0 ? "" : command.Substring(space + 1).Trim();
+		switch (verb)
+		{
+			case "show":
+				output.Write(Show());
+				break;
+			case "click":
+				if (!Click(rest)) output.WriteLine("no tappable object at " + rest);
+				break;
+			case "type":
+				int split = rest.IndexOf(' ');
+				string path = split < 0 ? rest : rest.Substring(0, split);
+				if (!Type(path, split < 0 ? "" : rest.Substring(split + 1))) output.WriteLine("no input at " + path);
+				break;
+			case "wait":
+				float seconds;
+				if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Run(seconds);
+				else output.WriteLine("wait SECONDS");
+				break;
+			case "quit":
+				QuitRequested = true;
+				break;
+			default:
+				output.WriteLine("commands: show, click PATH, type PATH TEXT, wait SECONDS, quit");
+				break;
+		}
+		output.Flush();
+	}
+}
