@@ -8,6 +8,8 @@ using UnityEngine;
 /// </summary>
 public class CGameMessage
 {
+  public const int MSG_HEAD_SIZE = 4;
+  public int m_nHeadLen = MSG_HEAD_SIZE;
   public ushort m_wMsgId = 0x00;
 
   /// <summary>

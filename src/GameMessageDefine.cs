@@ -1279,3 +1279,9 @@ public class CMsgRoleMoneyBullet : CGameMessage
         return pos;
     }
 }
+
+public class GameMessageDefine
+{
+    public const int GameMessageHeadSize = 4;
+    public const int GameMessageHeadOffset = 0;
+}

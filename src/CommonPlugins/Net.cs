@@ -59,7 +59,7 @@ namespace CommonPlugins
 
 			mSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			// With DontLinger set, Close returns without waiting for unsent data.
-			mSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+			mSocket.LingerState = new LingerOption(false, 0);
 			mSocket.ReceiveBufferSize = 1024 * 512;
 			mSocket.SendBufferSize = 8192;
 			mSocket.BeginConnect(host, port, DoAcceptTcpCliet, null);

@@ -1,0 +1,6 @@
+public class BattleMonsterResultInfo
+{
+    public ushort wGroupId;
+    public ushort wMonsterCount;
+    public byte[] szMonsterStatus;
+}

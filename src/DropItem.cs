@@ -1,0 +1,5 @@
+public class DropItem
+{
+    public int nItemType;
+    public int nItemNum;
+}

@@ -1,0 +1,5 @@
+public enum ServerMessage : byte
+{
+    REDAD = 1,
+    DELETE = 2,
+}

@@ -1,0 +1,4 @@
+public class UIMessageBoxType
+{
+    public const int OK = 0;
+}
