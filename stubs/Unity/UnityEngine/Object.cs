@@ -99,7 +99,10 @@ namespace UnityEngine
 					foreach (Transform t in root.GetComponentsInChildren<Transform>(false)) found.Add(t.gameObject);
 				}
 			}
-			return found.ToArray();
+			// An array of the type asked for, as Unity returns, so callers may cast it (Renderer[]).
+			Array typed = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
+			return (Object[])typed;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
