@@ -145,6 +145,14 @@ public class DataTableManager : MonoBehaviour
         // The cast truncates toward zero, so 2.9 gives 2 and an unknown id (0.01) gives 0.
         return (int)GetFuncPara(id);
     }
+    public float GetFuncPara(uint id)
+    {
+        return GetFuncPara((int)id);
+    }
+    public int GetFuncParaInt(uint id)
+    {
+        return GetFuncParaInt((int)id);
+    }
 
     public string GetFuncParaString(int id)
     {

@@ -39,6 +39,8 @@ public class GameDefine
 
 	public static float GameSpeed = 1f;
 
+	public const int Day2Second = 86400;
+
 	public static bool Setting_UseGuidance = true;
 
 	public static bool PushSetting_FindOil;

@@ -247,9 +247,8 @@ public partial class MonsterManager : MonoBehaviour
 	/// </summary>
 	void WhenMonsterDead(Monster obj)
 	{
-		// The plane hint is counted only until the kill-five-zombies guide branch is recorded as
-		// done.
-		if(!PlayerData.Instance.Guidance.BranchRecord[(byte)GuidanceData.GuidanceBranchType.KillFiveZombies])
+		// The plane hint is counted only until the signal-plane guide branch is recorded as done.
+		if(!PlayerData.Instance.Guidance.BranchRecord[(byte)EGuidanceGroup.SIGNAL_PLANE])
 		{
 			deadCount++;
 			if(deadCount >= Globals.MDataTableManager.GetFuncParaInt(1101))

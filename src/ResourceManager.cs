@@ -172,7 +172,7 @@ public class ResourceManager : MonoBehaviour
 
    
 	#region 资源管理
-	public GameObject CreatGameObjectAtWord(string path, Vector3 posion, Vector3 eulerAngles)
+	public GameObject CreatGameObjectAtWord(string path, Vector3 posion, Vector3 eulerAngles = default(Vector3))
 	{
 		return LoadResource(path, posion);
 	}

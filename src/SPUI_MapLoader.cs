@@ -1,5 +1,5 @@
 
-public class SPUI_MapLoader : BE.SPUI_Panel
+public class SPUI_MapLoader : SPUI_Panel
 {
     public SPUI_MapLoader()
     {

@@ -136,7 +136,7 @@ public class SPUI_Rank : SPUI_Panel
             Debug.Log("null == bar");
         int allRank = MGrid.transform.childCount;
         int curIndex = 0;
-        if (type == RankArrangeType.CurArrange)
+        if (type == RankArrangeType.OrderArrange)
         {
             for (int i = 0; i < allRank; i++)
             {

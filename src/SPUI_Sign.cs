@@ -255,7 +255,7 @@ public class SPUI_Sign : SPUI_Panel
 
 	private void ShowDiary (string date, string content, string textureName, string sign)
 	{
-		if (GameDefine.Language == SystemLanguage.ChineseSimplified) {
+		if (GameDefine.Language == ELanguage.zh_CN) {
 			LB_Date.transform.localPosition = new Vector3 (-61.6f, 142f, 0f);
 		} else {
 			LB_Date.transform.localPosition = new Vector3 (-61.6f, 142f, 0f);

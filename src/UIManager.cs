@@ -366,6 +366,10 @@ public class UIManager : MonoBehaviour
     {
         GetUI<UI_Message>().CreatMessageLabel(Language.Instance.GetWord(str));
     }
+    public void CreatMessageLabel(uint str)
+    {
+        CreatMessageLabel((int)str);
+    }
 
     public void CanClickUI(bool can)
     {

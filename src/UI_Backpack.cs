@@ -9,6 +9,17 @@ using UnityEngine;
 /// </summary>
 public class UI_Backpack : UI_Logic
 {
+    public enum EBackpackType
+    {
+        Clue = 3,
+        PhysiqueUp = 5,
+        WeaponMaster = 6,
+        ReformWeapon = 7,
+        Medui = 8,
+        Emotion = 11,
+        Weapon = 12,
+    }
+
     public UI_Backpack()
     {
     }

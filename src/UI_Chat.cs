@@ -291,7 +291,7 @@ public class UI_Chat : UI_Logic
         }
         if (this.spui.IP_Dialog.value.Length < 1)
         {
-            Globals.MUIManager.CreatMessageLabel(1001618, null);
+            Globals.MUIManager.CreatMessageLabel(1001618);
             return;
         }
         if (this.CState == State.WritteP2P)
@@ -321,7 +321,7 @@ public class UI_Chat : UI_Logic
         {
             PlayerData.Instance.TodayChatLimit -= 1;
             this.ClickClose(null);
-            Globals.MUIManager.CreatMessageLabel(1003310, null);
+            Globals.MUIManager.CreatMessageLabel(1003310);
             return;
         }
         if (this.CState == State.ReadP2P)

@@ -457,7 +457,7 @@ public class UI_Fight : UI_Logic
     ///0正常 1使用中 不能申请呼叫 2冷却
     /// </summary>
     /// <param name="state"></param>
-    public void UISetButtonState(int state, float restTime)
+    public void UISetButtonState(int state, float restTime = 0)
     {
         spui.SetButtonState(state, restTime);
     }
@@ -499,7 +499,7 @@ public class UI_Fight : UI_Logic
         }
     }
 
-    public void HidePointer(bool eft)
+    public void HidePointer(bool eft = false)
     {
         if (eft)
         {

@@ -88,7 +88,7 @@ public class UI_Start : UI_Logic
 
 		var sprLoading = transform.FindChild("Anchor_Center/Start/FR_Loading").gameObject.GetComponent<UISprite>();
 
-		if (GameDefine.Language == EGameLanguage.CN)
+		if (GameDefine.Language == ELanguage.zh_CN)
 
 		{
 
@@ -193,7 +193,7 @@ public class UI_Start : UI_Logic
 
             Main.switchAccount = false;
 
-            if (GameDefine.LoginType == ELoginType.Facebook) {
+            if (GameDefine.LoginType == ELoginType.FaceBook) {
 
 				SDKSender.ShowFacebookWin_In();
 
@@ -297,7 +297,7 @@ public class UI_Start : UI_Logic
 
         // Only a device-bound player is asked to confirm before signing in with the platform
         // account.
-        if (GameDefine.LastLogin == GameDefine.ELoginMethod.Device)
+        if (GameDefine.LastLogin == GameDefine.ELoginMethod.DeviceID)
 
         {
 

@@ -38,7 +38,7 @@ public class WeaponData
     /// Level is capped at 5 but not floored. The effect row is looked up by the weapon's WeaponRes,
     /// so an unknown _id fails here.
     /// </summary>
-    public WeaponData(int _id, int level)
+    public WeaponData(int _id, int level = 0)
     {
         ID = _id;
         if (level > 5)

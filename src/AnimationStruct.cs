@@ -1,0 +1,5 @@
+public struct AnimationStruct
+{
+	public string name;
+	public float length;
+}

@@ -1,0 +1,7 @@
+public enum EBattleState
+{
+	NONE,
+	INTI,
+	FIGHTING,
+	ACCOUNT,
+}

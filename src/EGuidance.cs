@@ -1,0 +1,4 @@
+public enum EGuidance
+{
+	RandomPlane = 11,
+}

@@ -1,0 +1,4 @@
+public enum EGuidanceGroup
+{
+	SIGNAL_PLANE = 11,
+}

@@ -1,0 +1,5 @@
+public enum EItem
+{
+	Random = 1,
+	Parachute = 2,
+}

@@ -1,0 +1,6 @@
+public enum ELanguage
+{
+	en_US,
+	zh_CN,
+	zh_TW,
+}

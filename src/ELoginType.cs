@@ -1,0 +1,6 @@
+public enum ELoginType
+{
+	FaceBook,
+	FacebookWin,
+	GoogleIOS,
+}

@@ -1,0 +1,20 @@
+public enum EMapArea
+{
+	NongChang = 3000001,
+	GongLu = 3000002,
+	SenLin = 3000003,
+	LiangCang = 3000004,
+	ChaoShi = 3000005,
+	C = 3000006,
+	XiaoHe = 3000007,
+	ZhongZhiDi = 3000008,
+	ZouLang = 3000009,
+	JingBei = 3000010,
+	ZongDu = 3000011,
+	DaMen = 3000012,
+	JueDou = 3000013,
+	YangShi = 3000014,
+	TanPan = 3000015,
+	YiYuan = 3000016,
+	ZhongXinGuangChang = 3000017,
+}

@@ -1,0 +1,6 @@
+public enum EPlaneType
+{
+	Bomber,
+	Fighter,
+	Transporter,
+}

@@ -1,0 +1,8 @@
+public enum EPublisher
+{
+	Developer,
+	SC,
+	TW,
+	OutLine,
+	MelbeTra,
+}

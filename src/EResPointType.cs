@@ -1,0 +1,6 @@
+public enum EResPointType
+{
+	Main,
+	Secondary,
+	Endless,
+}

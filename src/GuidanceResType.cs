@@ -1,0 +1,4 @@
+public class GuidanceResType
+{
+	public const byte Arrow_Finger = 0;
+}
