@@ -1,4 +1,7 @@
 public enum EFightMapType
 {
 	RedSecondary,
+	GreenSecondary,
+	RedMain,
+	GreenMain,
 }
