@@ -31,9 +31,6 @@ public class UI_Provision : UI_Logic
         GameObject BT_Cancel = _tansform.Find("Anchor_Center/BT_Cancel").gameObject;
         UIEventListener.Get(BT_Cancel).onClick += OnClickCancel;
         
-        // Setting TG1 here happens before OnChange is added below, so that change does not load
-        // any text.
-        TG1.value = true;
 
 
         BT_OK.GetComponentInChildren<UILabel>().text = Language.Instance.GetWord(1004703);
@@ -45,6 +42,9 @@ public class UI_Provision : UI_Logic
 
         EventDelegate.Add(TG1.onChange, OnChange);
         EventDelegate.Add(TG2.onChange, OnChange);
+
+        // Set after OnChange is added, so the first tab's text loads at once.
+        TG1.value = true;
 
     }
 

@@ -20,7 +20,9 @@ public class UI_Upgrade : UI_Logic
 	public override void InitializeUI()
 	{
 		initializing = transform.Find("Initializing").gameObject;
+		initializing.GetComponent<UILabel>().text = Language.Instance.GetWord(1009001);
 		downloading = transform.Find("Downloading").gameObject;
+		downloading.GetComponent<UILabel>().text = Language.Instance.GetWord(1009002);
 		progress = transform.Find("Progress").GetComponent<UISlider>();
 		LB_Progress = transform.Find("Progress/LB_Progress").GetComponent<UILabel>();
 		LB_Size = transform.Find("LB_Size").GetComponent<UILabel>();

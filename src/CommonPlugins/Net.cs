@@ -72,7 +72,16 @@ namespace CommonPlugins
         /// </summary>
         void DoAcceptTcpCliet(IAsyncResult iar)
         {
-            mSocket.EndConnect(iar);
+            // A refused or closed connection throws here; the state stays unconnected.
+            try
+            {
+                mSocket.EndConnect(iar);
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e.Message);
+                return;
+            }
             EConnectState = ConnectionState.Connected;
 
             if (CoonSucceed != null)

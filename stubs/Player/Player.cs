@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -61,12 +62,34 @@ public class Player
 		return true;
 	}
 
-	/// <summary>An active object by its path below the UI root.</summary>
+	/// <summary>
+	/// An active object by its path below the UI root. Among active brothers of one name, the
+	/// second and later are "name[2]", "name[3]"..., as show prints them.
+	/// </summary>
 	public GameObject Find(string path)
 	{
 		if (Main.UIROOT == null) return null;
-		Transform t = Main.UIROOT.transform.Find(path);
-		return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+		Transform t = Main.UIROOT.transform;
+		foreach (string part in path.Split('/'))
+		{
+			string name = part;
+			int nth = 1;
+			Match m = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+			if (m.Success)
+			{
+				name = m.Groups[1].Value;
+				nth = int.Parse(m.Groups[2].Value);
+			}
+			Transform next = null;
+			for (int i = 0; i < t.childCount && next == null; i++)
+			{
+				Transform c = t.GetChild(i);
+				if (c.gameObject.activeSelf && c.name == name && --nth == 0) next = c;
+			}
+			if (next == null) return null;
+			t = next;
+		}
+		return t.gameObject.activeInHierarchy ? t.gameObject : null;
 	}
 
 	/// <summary>The active UI below the UI root, one object a line, with what can be seen on it.</summary>
@@ -83,7 +106,14 @@ public class Player
 	private static void Describe(Transform t, string parent, StringBuilder sb)
 	{
 		if (!t.gameObject.activeSelf) return;
-		string path = parent.Length == 0 ? t.name : parent + "/" + t.name;
+		int same = 1;
+		for (int i = 0; i < t.GetSiblingIndex(); i++)
+		{
+			Transform b = t.parent.GetChild(i);
+			if (b.gameObject.activeSelf && b.name == t.name) same++;
+		}
+		string name = same > 1 ? t.name + "[" + same + "]" : t.name;
+		string path = parent.Length == 0 ? name : parent + "/" + name;
 		StringBuilder line = new StringBuilder(path);
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null && label.enabled) line.Append("  \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');

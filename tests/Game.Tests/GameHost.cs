@@ -1,0 +1,67 @@
+global using UnityEngine;
+global using Xunit;
+using System.Net;
+using System.Net.Sockets;
+using GameServer;
+
+/// <summary>A player with its own persistent folder, and the stand-in servers it talks to.</summary>
+public sealed class GameHost : IDisposable
+{
+	public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
+	public readonly string Www = Path.Combine(Path.GetTempPath(), "game-tests-www-" + Path.GetRandomFileName());
+	public readonly int HttpPort = FreePort();
+	public ResourceServer Http;
+	public Player Player;
+
+	public GameHost(bool startServers = true)
+	{
+		Directory.CreateDirectory(Www);
+		if (startServers) StartServers();
+	}
+
+	public static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	public void StartServers()
+	{
+		Http = new ResourceServer(Www, HttpPort);
+	}
+
+	public Player Start()
+	{
+		Player = new Player(Data, "http://127.0.0.1:" + HttpPort);
+		return Player;
+	}
+
+	/// <summary>Runs until the start screen is ready: the version check done, the terms shown when due.</summary>
+	public Player StartToLogin()
+	{
+		Start();
+		Assert.True(Player.RunUntil(() => Globals.MVersionManager.AfterVersionCheck != null && Globals.MSoundManager != null && Label("UI_Start/Anchor_Center/Start/LB_Version") == "V 0.1.0" && Player.Find("UI_WaiteLoading") == null && SoundReady(), 20));
+		return Player;
+	}
+
+	private static bool SoundReady()
+	{
+		GameObject bgm = GameObject.Find("BGM");
+		return bgm != null && bgm.GetComponent<AudioSource>().clip != null;
+	}
+
+	public string Label(string path)
+	{
+		GameObject go = Player.Find(path);
+		return go == null ? null : go.GetComponent<UILabel>().text;
+	}
+
+	public void Dispose()
+	{
+		if (Http != null) Http.Dispose();
+		PlayerLoop.Reset();
+	}
+}
