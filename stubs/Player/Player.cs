@@ -154,6 +154,7 @@ public class Player
 		GameObject go = Find(path);
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 		if (input == null) return false;
+		UICamera.selectedObject = go;
 		input.value = text;
 		input.Submit();
 		return true;
