@@ -42,8 +42,12 @@ public sealed class GameHost : IDisposable
 	/// <summary>Runs until the start screen is ready: the version check done, the terms shown when due.</summary>
 	public Player StartToLogin()
 	{
-		Start();
-		Assert.True(Player.RunUntil(() => Globals.MVersionManager.AfterVersionCheck != null && Globals.MSoundManager != null && Label("UI_Start/Anchor_Center/Start/LB_Version") == "V 0.1.0" && Player.Find("UI_WaiteLoading") == null && SoundReady(), 20));
+		return StartToLoginFrom(Start());
+	}
+
+	public Player StartToLoginFrom(Player player)
+	{
+		Assert.True(Player.RunUntil(() => Globals.MVersionManager.AfterVersionCheck != null && Globals.MSoundManager != null && (Label("UI_Start/Anchor_Center/Start/LB_Version") ?? "").StartsWith("V 0.1.") && Player.Find("UI_WaiteLoading") == null && SoundReady(), 20));
 		return Player;
 	}
 
@@ -63,5 +67,6 @@ public sealed class GameHost : IDisposable
 	{
 		if (Http != null) Http.Dispose();
 		PlayerLoop.Reset();
+		Language.ReadConfigFile();
 	}
 }

@@ -10,6 +10,7 @@ public class StartTests
 		using (GameHost host = new GameHost())
 		{
 			host.StartToLogin();
+			Assert.Equal("V 0.1.0", host.Label("UI_Start/Anchor_Center/Start/LB_Version"));
 			Assert.NotNull(host.Player.Find("UI_Start/Anchor_Center/Start/BT_Start"));
 			Assert.Equal("googlePlay01", host.Player.Find("UI_Start/Anchor_Center/Start/BT_FB").GetComponent<UISprite>().spriteName);
 			Assert.Null(host.Player.Find("UI_Upgrade"));
