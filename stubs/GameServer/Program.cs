@@ -1,34 +1,77 @@
 // The start of the stand-in servers: options, then serving until the process is stopped.
 using System;
 using System.IO;
+using System.Text.Json;
 using System.Threading;
 
 namespace GameServer
 {
 	public static class Program
 	{
+		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE]";
+
 		public static int Main(string[] args)
 		{
 			string root = Path.Combine(AppContext.BaseDirectory, "www");
 			int httpPort = 8080;
+			int loginPort = Servers.DefaultLoginPort;
+			int gamePort = Servers.DefaultGamePort;
+			int chatPort = Servers.DefaultChatPort;
+			string accountFile = Accounts.DefaultFile;
+			if (args.Length % 2 != 0)
+			{
+				Console.Error.WriteLine(Usage);
+				return 2;
+			}
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				switch (args[i])
 				{
 					case "--root": root = args[i + 1]; break;
-					case "--http-port": httpPort = int.Parse(args[i + 1]); break;
+					case "--http-port": if (!ParsePort(args[i + 1], out httpPort)) return 2; break;
+					case "--login-port": if (!ParsePort(args[i + 1], out loginPort)) return 2; break;
+					case "--game-port": if (!ParsePort(args[i + 1], out gamePort)) return 2; break;
+					case "--chat-port": if (!ParsePort(args[i + 1], out chatPort)) return 2; break;
+					case "--account": accountFile = args[i + 1]; break;
 					default:
-						Console.Error.WriteLine("usage: GameServer [--root DIR] [--http-port N]");
+						Console.Error.WriteLine(Usage);
 						return 2;
 				}
 			}
-			Directory.CreateDirectory(root);
-			using (ResourceServer http = new ResourceServer(root, httpPort))
+			Accounts accounts;
+			try
 			{
-				Console.WriteLine("resource server on " + http.Url + ", serving " + root);
-				Thread.Sleep(Timeout.Infinite);
+				accounts = new Accounts(accountFile);
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is JsonException || e is InvalidDataException)
+			{
+				Console.Error.WriteLine("GameServer: cannot read the new-account file " + accountFile + ": " + e.Message);
+				return 1;
+			}
+			Directory.CreateDirectory(root);
+			using (Servers servers = new Servers(accounts, loginPort, gamePort, chatPort))
+			{
+				servers.Start();
+				using (ResourceServer http = new ResourceServer(root, httpPort))
+				{
+					http.LoginPort = servers.Login.Port;
+					Console.WriteLine("resource server on " + http.Url + ", serving " + root);
+					Console.WriteLine("login server on " + TcpService.Host + ":" + servers.Login.Port);
+					Console.WriteLine("game server on " + TcpService.Host + ":" + servers.Game.Port);
+					Console.WriteLine("chat server on " + TcpService.Host + ":" + servers.Chat.Port);
+					Console.WriteLine("new accounts from " + Path.GetFullPath(accountFile));
+					Thread.Sleep(Timeout.Infinite);
+				}
 			}
 			return 0;
+		}
+
+		private static bool ParsePort(string text, out int port)
+		{
+			if (int.TryParse(text, out port) && port >= 0 && port <= 65535) return true;
+			Console.Error.WriteLine("GameServer: not a port: " + text);
+			Console.Error.WriteLine(Usage);
+			return false;
 		}
 	}
 }

@@ -1,0 +1,100 @@
+// Stand-in for the game servers' account store: in memory, keyed by platform and platform id, new accounts made from the new-account data file.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace GameServer
+{
+	/// <summary>
+	/// Shared by the servers (and outliving a game server's stop and start). Thread-safe. Role ids
+	/// and player ids are handed out in order, so each account has its own.
+	/// </summary>
+	public sealed class Accounts
+	{
+		public const string DefaultFileName = "NewAccount.json";
+
+		public static readonly JsonSerializerOptions Json = new JsonSerializerOptions
+		{
+			PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
+			PropertyNameCaseInsensitive = true,
+			WriteIndented = true,
+			Converters = { new JsonStringEnumConverter() },
+		};
+
+		private readonly Dictionary<string, Account> byKey = new Dictionary<string, Account>();
+		private readonly Dictionary<ulong, Account> byRole = new Dictionary<ulong, Account>();
+		private ulong nextRoleId = 10001;
+		private uint nextPlayerId = 100001;
+
+		/// <summary>The state a new account starts from (copied for each).</summary>
+		public AccountState NewAccount { get; private set; }
+
+		public static string DefaultFile { get { return Path.Combine(AppContext.BaseDirectory, DefaultFileName); } }
+
+		public Accounts(AccountState newAccount)
+		{
+			NewAccount = newAccount;
+		}
+
+		/// <summary>Reads the new-account data file (JSON of AccountState).</summary>
+		public Accounts(string newAccountFile) : this(Load(newAccountFile))
+		{
+		}
+
+		public static AccountState Load(string file)
+		{
+			AccountState state = JsonSerializer.Deserialize<AccountState>(File.ReadAllText(file), Json);
+			if (state == null) throw new InvalidDataException(file + " holds no account");
+			return state;
+		}
+
+		public int Count { get { lock (byKey) return byKey.Count; } }
+
+		public Account Find(ushort platform, string platformId)
+		{
+			Account account;
+			lock (byKey) byKey.TryGetValue(Key(platform, platformId), out account);
+			return account;
+		}
+
+		public Account FindByRole(ulong roleId)
+		{
+			Account account;
+			lock (byKey) byRole.TryGetValue(roleId, out account);
+			return account;
+		}
+
+		/// <summary>The account of this platform and platform id, made from NewAccount if there is none yet.</summary>
+		public Account Create(ushort platform, string platformId, long now)
+		{
+			lock (byKey)
+			{
+				Account account;
+				if (byKey.TryGetValue(Key(platform, platformId), out account)) return account;
+				AccountState state = Copy(NewAccount);
+				if (state.EnterGameTime == 0) state.EnterGameTime = now;
+				account = new Account(platform, platformId, nextRoleId++, nextPlayerId++, state);
+				byKey[Key(platform, platformId)] = account;
+				byRole[account.RoleId] = account;
+				return account;
+			}
+		}
+
+		public List<Account> All()
+		{
+			lock (byKey) return new List<Account>(byKey.Values);
+		}
+
+		public static AccountState Copy(AccountState state)
+		{
+			return JsonSerializer.Deserialize<AccountState>(JsonSerializer.Serialize(state, Json), Json);
+		}
+
+		private static string Key(ushort platform, string platformId)
+		{
+			return platform + "/" + platformId;
+		}
+	}
+}
