@@ -39,6 +39,10 @@ public abstract class NetMgr : MonoBehaviour
 	{
         ip = _ip;
         port = _port;
+		// A second Init (a new login after a reconnect) must not add the handlers twice.
+		MNet.OnReceive -= new Net.ReceiveCallBack(OnRecvData);
+		MNet.ESendSucceed -= new Net.AfterSend(SendSucceed);
+		MNet.ESendFiled -= new Net.AfterSend(OnFindNetError);
 		MNet.OnReceive += new Net.ReceiveCallBack(OnRecvData);
         MNet.ESendSucceed += new Net.AfterSend(SendSucceed);
         MNet.ESendFiled += new Net.AfterSend(OnFindNetError);

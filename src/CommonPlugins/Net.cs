@@ -72,7 +72,7 @@ namespace CommonPlugins
         /// </summary>
         void DoAcceptTcpCliet(IAsyncResult iar)
         {
-            // A refused or closed connection throws here; the state stays unconnected.
+            // A refused or closed connection throws here, and the state tells of the failed connect.
             try
             {
                 mSocket.EndConnect(iar);
@@ -80,6 +80,7 @@ namespace CommonPlugins
             catch (Exception e)
             {
                 Debug.Log(e.Message);
+                EConnectState = ConnectionState.ConnectError;
                 return;
             }
             EConnectState = ConnectionState.Connected;

@@ -1,8 +1,13 @@
 // Stand-in for the game's chat server: login, fast login and heartbeats, plain frames.
+using System.Threading;
+
 namespace GameServer
 {
 	public sealed class ChatServer : TcpService
 	{
+		/// <summary>How many chat logins were answered.</summary>
+		public int LoggedIn;
+
 		public ChatServer(int port) : base("chat", port)
 		{
 			Register(MsgIds.ChatLoginReq, OnLogin);
@@ -13,6 +18,7 @@ namespace GameServer
 		/// <summary>C2CS_LOGIN_REQ (0xD401): u16 platform, u16 server id, char[64] platform id → CS2C_LOGIN_RES, read by CMsgChatLoginRes: i32 result.</summary>
 		private void OnLogin(Session session, WireReader request)
 		{
+			Interlocked.Increment(ref LoggedIn);
 			session.Send(new WireWriter(MsgIds.ChatLoginRes).I32(0));
 		}
 

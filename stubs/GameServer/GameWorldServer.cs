@@ -1,5 +1,6 @@
 // Stand-in for the game's game server: the RSA/AES key exchange of the client's UEncrypt, login and role creation with the state pushes, then one handler a request.
 using System;
+using System.Threading;
 using System.Buffers.Binary;
 using System.Security.Cryptography;
 using System.Text;
@@ -22,6 +23,9 @@ namespace GameServer
 		public byte[] PublicKey { get; private set; }
 		/// <summary>Unix seconds now; tests may set their own clock.</summary>
 		public Func<long> Clock { get; set; } = () => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+		/// <summary>How many times a client got into its account (login, fast login or a new role).</summary>
+		public int Logins;
 
 		public GameWorldServer(Accounts accounts, int port) : base("game", port)
 		{
@@ -104,6 +108,7 @@ namespace GameServer
 				return;
 			}
 			session.Account = account;
+			Interlocked.Increment(ref Logins);
 			SendWithPushes(session, GameMessages.RoleReply(MsgIds.LoginRes, 0, account.RoleId));
 		}
 
@@ -117,6 +122,7 @@ namespace GameServer
 				return;
 			}
 			session.Account = account;
+			Interlocked.Increment(ref Logins);
 			SendWithPushes(session, GameMessages.RoleReply(MsgIds.FastLoginRes, 0, account.RoleId));
 		}
 
@@ -133,12 +139,27 @@ namespace GameServer
 
 		private void SendWithPushes(Session session, WireWriter reply)
 		{
+			LogOutOthers(session);
 			byte[][] pushes;
 			lock (session.Account) pushes = GameMessages.LoginPushes(session.Account, Clock());
 			byte[][] frames = new byte[pushes.Length + 1][];
 			frames[0] = reply.ToFrame();
 			Array.Copy(pushes, 0, frames, 1, pushes.Length);
 			session.Send(frames);
+		}
+
+		/// <summary>
+		/// An account is played from one connection at a time: another connection still holding it
+		/// gets GS2C_LOGOUT (read by CLogout: the id alone) and loses the account.
+		/// </summary>
+		private void LogOutOthers(Session session)
+		{
+			foreach (Session other in Sessions())
+			{
+				if (other == session || other.Account != session.Account) continue;
+				other.Account = null;
+				other.Send(new WireWriter(MsgIds.Logout));
+			}
 		}
 
 		/// <summary>MSGID_HEART_BEAT: the game client has no reader for an answer (it would log an unknown packet), so none.</summary>

@@ -40,6 +40,7 @@ namespace GameServer
 		public const ushort UpdateGuideMainRes = 0x4051;
 		public const ushort AccountInfo = 0x4086;
 		public const ushort ReturnRsaPublicKey = 0x4096;
+		public const ushort Logout = 0x4099;
 		public const ushort IllegalMsg = 0x7FFF;
 
 		// chat server

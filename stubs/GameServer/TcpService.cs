@@ -93,6 +93,12 @@ namespace GameServer
 			Console.Error.WriteLine(Name + ": " + message);
 		}
 
+		/// <summary>The connections open now.</summary>
+		protected Session[] Sessions()
+		{
+			lock (gate) return sessions.ToArray();
+		}
+
 		/// <summary>Turns a received payload into plain id + fields; null drops it. The game server decrypts here.</summary>
 		protected virtual byte[] Decode(Session session, byte[] payload)
 		{

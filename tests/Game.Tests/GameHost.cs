@@ -11,6 +11,7 @@ public sealed class GameHost : IDisposable
 	public readonly string Www = Path.Combine(Path.GetTempPath(), "game-tests-www-" + Path.GetRandomFileName());
 	public readonly int HttpPort = FreePort();
 	public ResourceServer Http;
+	public Servers Servers;
 	public Player Player;
 
 	public GameHost(bool startServers = true)
@@ -31,6 +32,8 @@ public sealed class GameHost : IDisposable
 	public void StartServers()
 	{
 		Http = new ResourceServer(Www, HttpPort);
+		Servers = new Servers(Servers.DefaultLoginPort, 0, 0);
+		Servers.Start();
 	}
 
 	public Player Start()
@@ -57,6 +60,18 @@ public sealed class GameHost : IDisposable
 		return bgm != null && bgm.GetComponent<AudioSource>().clip != null;
 	}
 
+	/// <summary>From the start screen, with the terms agreed, the start button logs in to the map.</summary>
+	public Player LoginToMap()
+	{
+		if (Player == null) StartToLogin();
+		if (Player.Find("UI_Provision") != null) Assert.True(Player.Click("UI_Provision/Anchor_Center/BT_OK"));
+		Assert.True(Player.Click("UI_Start/Anchor_Center/Start/BT_Start"));
+		Assert.True(Player.RunUntil(() => Player.Find(Map + "GD/TA_Money/LB_Num") != null && Player.Find("UI_Start") == null, 20));
+		return Player;
+	}
+
+	public const string Map = "UI_Main/Anchor_Center/";
+
 	public string Label(string path)
 	{
 		GameObject go = Player.Find(path);
@@ -66,7 +81,10 @@ public sealed class GameHost : IDisposable
 	public void Dispose()
 	{
 		if (Http != null) Http.Dispose();
+		if (Servers != null) Servers.Dispose();
 		PlayerLoop.Reset();
+		// What a new process would start with: the shipped words and default local settings.
 		Language.ReadConfigFile();
+		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());
 	}
 }
