@@ -50,7 +50,7 @@ namespace GameServer
 			return state;
 		}
 
-		public int Count { get { lock (byKey) return byKey.Count; } }
+		public int Count { get { lock (byKey) return byRole.Count; } }
 
 		public Account Find(ushort platform, string platformId)
 		{
@@ -82,9 +82,15 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>From now on this platform and platform id also log in to the account.</summary>
+		public void Bind(ushort platform, string platformId, Account account)
+		{
+			lock (byKey) byKey[Key(platform, platformId)] = account;
+		}
+
 		public List<Account> All()
 		{
-			lock (byKey) return new List<Account>(byKey.Values);
+			lock (byKey) return new List<Account>(byRole.Values);
 		}
 
 		public static AccountState Copy(AccountState state)

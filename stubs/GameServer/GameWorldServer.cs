@@ -41,6 +41,7 @@ namespace GameServer
 			Register(MsgIds.UpdateGuideMain, OnGuideMain);
 			Register(MsgIds.UpdateGuideSub, OnGuideSub);
 			Register(MsgIds.ChatRecordReq, OnChatRecord);
+			Register(MsgIds.BindAccountReq, OnBindAccount);
 		}
 
 		/// <summary>
@@ -165,6 +166,18 @@ namespace GameServer
 		/// <summary>MSGID_HEART_BEAT: the game client has no reader for an answer (it would log an unknown packet), so none.</summary>
 		private void OnHeartBeat(Session session, WireReader request)
 		{
+		}
+
+		/// <summary>
+		/// C2GS_BIND_ACCOUNT (136): u16 platform, char[64] platform id → that id now logs in to
+		/// this account; GS2C_BIND_ACCOUNT_RES, read by CMsgBindAccountRes: u8 result, 0 bound.
+		/// </summary>
+		private void OnBindAccount(Session session, WireReader request)
+		{
+			if (session.Account == null) return;
+			ushort platform = request.U16();
+			Accounts.Bind(platform, request.Fixed(64), session.Account);
+			session.Send(new WireWriter(MsgIds.BindAccountRes).U8(0));
 		}
 
 		/// <summary>C2GS_CHAT_RECORD_REQ (130, no reply needed): there is no chat history to send.</summary>

@@ -19,6 +19,7 @@ namespace GameServer
 		public const ushort UpdateGuideMain = 64;
 		public const ushort UpdateGuideSub = 65;
 		public const ushort ChatRecordReq = 130;
+		public const ushort BindAccountReq = 136;
 		public const ushort ConnectReq = 133;
 		public const ushort SendAesKey = 134;
 		public const ushort HeartBeat = 0xF002;
@@ -40,6 +41,7 @@ namespace GameServer
 		public const ushort UpdateGuideMainRes = 0x4051;
 		public const ushort AccountInfo = 0x4086;
 		public const ushort ReturnRsaPublicKey = 0x4096;
+		public const ushort BindAccountRes = 0x4098;
 		public const ushort Logout = 0x4099;
 		public const ushort IllegalMsg = 0x7FFF;
 

@@ -55,7 +55,10 @@ namespace GameServer
 			{
 				if (listener != null) return;
 				TcpListener l = new TcpListener(IPAddress.Parse(Host), Port);
-				l.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+				// SO_REUSEADDR alone (SOL_SOCKET 1, option 2 on Linux): the port can be bound again at
+				// once after a stop, but not while another server listens on it (.NET's ReuseAddress
+				// would also set SO_REUSEPORT there).
+				l.Server.SetRawSocketOption(1, 2, BitConverter.GetBytes(1));
 				l.Start();
 				Port = ((IPEndPoint)l.LocalEndpoint).Port;
 				listener = l;

@@ -16,8 +16,9 @@ public static class Program
 			{
 				case "--data": data = args[i + 1]; break;
 				case "--resources": resources = args[i + 1]; break;
+				case "--google-account": GooglePlayGames.PlayGamesPlatform.DeviceAccountId = args[i + 1]; break;
 				default:
-					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL]");
+					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--google-account ID]");
 					return 2;
 			}
 		}

@@ -83,8 +83,11 @@ public sealed class GameHost : IDisposable
 		if (Http != null) Http.Dispose();
 		if (Servers != null) Servers.Dispose();
 		PlayerLoop.Reset();
-		// What a new process would start with: the shipped words and default local settings.
+		// What a new process would start with: the shipped words, no subscriptions and default local settings.
 		Language.ReadConfigFile();
+		((System.Collections.IDictionary)typeof(EventManager).GetField("subscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+		GooglePlayGames.PlayGamesPlatform.DeviceAccountId = null;
+		Main.switchAccount = false;
 		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());
 	}
 }
