@@ -14,7 +14,7 @@ namespace GameServer
 	/// Requests are handled through the table (Register); the ones here are those of the login
 	/// path and the account state they touch.
 	/// </summary>
-	public sealed class GameWorldServer : TcpService
+	public sealed partial class GameWorldServer : TcpService
 	{
 		private readonly RSA rsa = RSA.Create(2048);
 

@@ -10,6 +10,8 @@ public sealed class GameHost : IDisposable
 	public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
 	public readonly string Www = Path.Combine(Path.GetTempPath(), "game-tests-www-" + Path.GetRandomFileName());
 	public readonly int HttpPort = FreePort();
+	/// <summary>The login server's port: the client's setting is pointed at it, so that tests can run beside each other.</summary>
+	public readonly int LoginPort = FreePort();
 	public ResourceServer Http;
 	public Servers Servers;
 	public Player Player;
@@ -32,12 +34,14 @@ public sealed class GameHost : IDisposable
 	public void StartServers()
 	{
 		Http = new ResourceServer(Www, HttpPort);
-		Servers = new Servers(Servers.DefaultLoginPort, 0, 0);
+		Http.LoginPort = LoginPort;
+		Servers = new Servers(LoginPort, 0, 0);
 		Servers.Start();
 	}
 
 	public Player Start()
 	{
+		GameDefine.Setting_LoginServerPort = LoginPort;
 		Player = new Player(Data, "http://127.0.0.1:" + HttpPort);
 		return Player;
 	}
