@@ -140,6 +140,7 @@ namespace GameServer
 		public bool AttackedOnce { get; set; }
 		public float FcWhenFall { get; set; }
 		public int CurrentStage { get; set; }
+		/// <summary>Unix seconds the point's safe time began; in the new-account file, below 0 is seconds before the account's creation.</summary>
 		public long SafeStart { get; set; }
 		public int SafeTime { get; set; }
 		public int ActivePieces { get; set; }
@@ -161,7 +162,7 @@ namespace GameServer
 		public int GatherValue { get; set; }
 		public int ResourceId { get; set; }
 		public int BestBattlePoint { get; set; }
-		/// <summary>Unix seconds food was last taken at a Main point (0: the client hides the food panel).</summary>
+		/// <summary>Unix seconds food was last taken at a Main point (0: the client hides the food panel); in the new-account file, below 0 is seconds before the account's creation.</summary>
 		public long FoodTime { get; set; }
 		public int FoodBefore { get; set; }
 	}
@@ -170,7 +171,7 @@ namespace GameServer
 	{
 		/// <summary>The tutorial's main step; the client adds 100000 (8500 is past the tutorial).</summary>
 		public ushort MainStep { get; set; }
-		/// <summary>Branch tutorials, one character each ('1' = done), at most 64.</summary>
+		/// <summary>Branch tutorials, one character each ('1' = done), at most 64. Index 0 is no branch and stays '0': a done branch hands on to branch 0 (GuidanceManager.BranchGuidance), which must end there.</summary>
 		public string BranchFlags { get; set; } = "";
 	}
 

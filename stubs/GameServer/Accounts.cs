@@ -75,6 +75,11 @@ namespace GameServer
 				if (byKey.TryGetValue(Key(platform, platformId), out account)) return account;
 				AccountState state = Copy(NewAccount);
 				if (state.EnterGameTime == 0) state.EnterGameTime = now;
+				foreach (ResPointState p in state.ResourcePoints)
+				{
+					if (p.SafeStart < 0) p.SafeStart += now;
+					if (p.FoodTime < 0) p.FoodTime += now;
+				}
 				account = new Account(platform, platformId, nextRoleId++, nextPlayerId++, state);
 				byKey[Key(platform, platformId)] = account;
 				byRole[account.RoleId] = account;

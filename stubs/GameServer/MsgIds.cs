@@ -15,11 +15,20 @@ namespace GameServer
 		public const ushort LoginReq = 2;
 		public const ushort FastLoginReq = 3;
 		public const ushort CreateRoleReq = 4;
+		public const ushort RespointUpgradeReq = 14;
+		public const ushort RespointUpgradeCompleteReq = 15;
+		public const ushort RespointTrainReq = 16;
+		public const ushort RespointTrainCompleteReq = 17;
+		public const ushort RespointRecoverReq = 18;
+		public const ushort RespointRecoverCompleteReq = 19;
+		public const ushort RespointGatherReq = 21;
+		public const ushort RespointGatherCompleteReq = 22;
 		public const ushort SetNameReq = 25;
 		public const ushort UpdateGuideMain = 64;
 		public const ushort UpdateGuideSub = 65;
 		public const ushort ChatRecordReq = 130;
 		public const ushort BindAccountReq = 136;
+		public const ushort GetRespointFoodReq = 137;
 		public const ushort ConnectReq = 133;
 		public const ushort SendAesKey = 134;
 		public const ushort HeartBeat = 0xF002;
@@ -35,6 +44,14 @@ namespace GameServer
 		public const ushort RoleMercenaryInfo = 0x4008;
 		public const ushort RoleResourcePointInfo = 0x4009;
 		public const ushort ServerTime = 0x400A;
+		public const ushort RespointUpgradeRes = 0x4016;
+		public const ushort RespointUpgradeCompleteRes = 0x4017;
+		public const ushort RespointTrainRes = 0x4018;
+		public const ushort RespointTrainCompleteRes = 0x4019;
+		public const ushort RespointRecoverRes = 0x401A;
+		public const ushort RespointRecoverCompleteRes = 0x401B;
+		public const ushort RespointGatherRes = 0x401C;
+		public const ushort RespointGatherCompleteRes = 0x401D;
 		public const ushort SetNameRes = 0x4021;
 		public const ushort FreshDeadTide = 0x403C;
 		public const ushort GuideInfo = 0x4050;
@@ -43,6 +60,7 @@ namespace GameServer
 		public const ushort ReturnRsaPublicKey = 0x4096;
 		public const ushort BindAccountRes = 0x4098;
 		public const ushort Logout = 0x4099;
+		public const ushort FreshRespointFood = 0x409B;
 		public const ushort IllegalMsg = 0x7FFF;
 
 		// chat server

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's frame loop (not a Unity API): the host (stubs/Player) calls
-// Frame() about 30 times a second. Each frame runs Start, Update, Invoke timers, coroutines,
+// Frame() about 30 times a second. Each frame runs Start, FixedUpdate (once for each fixed step of
+// game time the frame covers), Update, Invoke timers, coroutines,
 // LateUpdate, end-of-frame coroutines, then the destroys queued during the frame.
 using System;
 using System.Collections;
@@ -25,6 +26,8 @@ namespace UnityEngine
 		private static readonly List<Object> destroyQueue = new List<Object>();
 		private static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
 		private static bool inEndOfFrame;
+		/// <summary>The game time up to which FixedUpdate has run, in steps of Time.fixedDeltaTime.</summary>
+		private static float fixedTime;
 		private static readonly List<Action> sceneLoads = new List<Action>();
 
 		internal static void QueueSceneLoad(Action load) { sceneLoads.Add(load); }
@@ -104,6 +107,14 @@ namespace UnityEngine
 
 			ResumeCoroutines(typeof(WaitForFixedUpdate));
 			RunStarts();
+			while (fixedTime + Time.fixedDeltaTime <= Time.time)
+			{
+				fixedTime += Time.fixedDeltaTime;
+				foreach (MonoBehaviour mb in behaviours.ToArray())
+				{
+					if (Live(mb) && mb.startCalled) mb.Send("FixedUpdate");
+				}
+			}
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{
 				if (Live(mb) && mb.startCalled) mb.Send("Update");
@@ -209,6 +220,7 @@ namespace UnityEngine
 			lock (mainThreadQueue) mainThreadQueue.Clear();
 			if (Resetting != null) Guard(Resetting);
 			Time.Reset();
+			fixedTime = 0f;
 		}
 
 		// ---- coroutines ----

@@ -1,0 +1,64 @@
+// Stand-in for the game server's copy of the config tables: the client's own src/Resources/Config/*.xml, copied beside the server (Config/), read as rows of attributes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml.Linq;
+
+namespace GameServer
+{
+	/// <summary>Each table is read once, on first use. Thread-safe.</summary>
+	public static class ConfigTables
+	{
+		private static readonly Dictionary<string, List<Dictionary<string, string>>> tables = new Dictionary<string, List<Dictionary<string, string>>>();
+
+		public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Config"); } }
+
+		/// <summary>The rows of Config/&lt;table&gt;.xml, each its attributes by name.</summary>
+		public static List<Dictionary<string, string>> Rows(string table)
+		{
+			lock (tables)
+			{
+				List<Dictionary<string, string>> rows;
+				if (tables.TryGetValue(table, out rows)) return rows;
+				rows = new List<Dictionary<string, string>>();
+				foreach (XElement item in XDocument.Load(Path.Combine(Folder, table + ".xml")).Root.Elements())
+				{
+					Dictionary<string, string> row = new Dictionary<string, string>();
+					foreach (XAttribute a in item.Attributes()) row[a.Name.LocalName] = a.Value;
+					rows.Add(row);
+				}
+				tables[table] = rows;
+				return rows;
+			}
+		}
+
+		/// <summary>The first row whose attributes have these values (name, value, name, value...), or null.</summary>
+		public static Dictionary<string, string> Row(string table, params object[] match)
+		{
+			foreach (Dictionary<string, string> row in Rows(table))
+			{
+				bool all = true;
+				for (int i = 0; i + 1 < match.Length && all; i += 2)
+				{
+					string value;
+					all = row.TryGetValue((string)match[i], out value) && value == Convert.ToString(match[i + 1], CultureInfo.InvariantCulture);
+				}
+				if (all) return row;
+			}
+			return null;
+		}
+
+		public static float Number(Dictionary<string, string> row, string field)
+		{
+			return float.Parse(row[field], CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>ConfigConfig's function parameter; a missing one is 0.01, as the client's ConfigConfig reads it.</summary>
+		public static float Param(int id)
+		{
+			Dictionary<string, string> row = Row("ConfigConfig", "Id", id);
+			return row == null ? 0.01f : Number(row, "ParamValue");
+		}
+	}
+}
