@@ -28,7 +28,7 @@ public partial class GuidanceManager : MonoBehaviour
     /// <summary>
     /// Starts a side tutorial unless it is already recorded as done. The main-line step is saved
     /// only when no branch is active. A branch that is already done falls through to childBranch,
-    /// and childBranch 0 recurses once more with 0.
+    /// if there is one (above 0).
     /// </summary>
     public void BranchGuidance(byte startIndex, byte childBranch = 0)
     {
@@ -60,7 +60,7 @@ public partial class GuidanceManager : MonoBehaviour
             }
             ChildBranch = childBranch;
         }
-        else
+        else if (childBranch > 0)
         {
             BranchGuidance(childBranch);
         }
