@@ -83,6 +83,13 @@ namespace GameServer
 		public List<ResPointState> ResourcePoints { get; set; } = new List<ResPointState>();
 		public GuideState Guide { get; set; } = new GuideState();
 		public DeadTideState DeadTide { get; set; } = new DeadTideState();
+		/// <summary>Resource and gift boxes, each used whole for the items it holds.</summary>
+		public List<PackageState> Packages { get; set; } = new List<PackageState>();
+		/// <summary>Keepsakes and gold bars held, by CollectionConfig id.</summary>
+		public List<ItemStack> Collections { get; set; } = new List<ItemStack>();
+		public ZombieManualState ZombieManual { get; set; } = new ZombieManualState();
+		/// <summary>The fight planes at the airport (the client's plane 1 is the armed helicopter, ArmedHelicopterConfig row = its level).</summary>
+		public List<PlaneState> Planes { get; set; } = new List<PlaneState>();
 	}
 
 	public class ItemStack
@@ -164,6 +171,33 @@ namespace GameServer
 		/// <summary>Unix seconds food was last taken at a Main point (0: the client hides the food panel).</summary>
 		public long FoodTime { get; set; }
 		public int FoodBefore { get; set; }
+	}
+
+	/// <summary>A box of GS2C_ITEM_PKG_INFO: its own id, where it was found, its kind and what it holds.</summary>
+	public class PackageState
+	{
+		public int Id { get; set; }
+		/// <summary>The map area it was found at (the client names it in the box's description).</summary>
+		public int ResPointId { get; set; }
+		/// <summary>0 a resource box, 1 a gift box (named by Name).</summary>
+		public byte Type { get; set; }
+		public string Name { get; set; } = "";
+		public List<ItemStack> Items { get; set; } = new List<ItemStack>();
+	}
+
+	public class PlaneState
+	{
+		public int Id { get; set; }
+		public ushort Level { get; set; } = 1;
+		/// <summary>Its fuel tank (the client's MaxOIl).</summary>
+		public int Oil { get; set; }
+	}
+
+	/// <summary>The zombie handbook: the zombies met (MonsterEffectConfig ids) and whether one is new since the last read.</summary>
+	public class ZombieManualState
+	{
+		public List<int> Met { get; set; } = new List<int>();
+		public bool HasNew { get; set; }
 	}
 
 	public class GuideState

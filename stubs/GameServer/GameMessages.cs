@@ -86,6 +86,38 @@ namespace GameServer
 			return w;
 		}
 
+		/// <summary>GS2C_ITEM_PKG_INFO, read by CMsgResourceItem: u16 n, n × (i32 box id, i32 map area, u8 kind, char[64] name).</summary>
+		public static WireWriter Packages(AccountState s)
+		{
+			WireWriter w = new WireWriter(MsgIds.ItemPkgInfo).U16((ushort)s.Packages.Count);
+			foreach (PackageState p in s.Packages) w.I32(p.Id).I32(p.ResPointId).U8(p.Type).Fixed(p.Name, NameWidth);
+			return w;
+		}
+
+		/// <summary>GS2C_COLLECTION_INFO, read by CMsgCollection: u16 n, n × (i32 collection id, i32 count).</summary>
+		public static WireWriter Collections(AccountState s)
+		{
+			WireWriter w = new WireWriter(MsgIds.CollectionInfo).U16((ushort)s.Collections.Count);
+			foreach (ItemStack c in s.Collections) w.I32(c.Id).I32(c.Count);
+			return w;
+		}
+
+		/// <summary>GS2C_ZOMBIE_MANUAL_INFO, read by CMsgZombieManualInfo: u16 n, u8 new, n × i32 zombie id (it reads the low two bytes).</summary>
+		public static WireWriter ZombieManual(AccountState s)
+		{
+			WireWriter w = new WireWriter(MsgIds.ZombieManualInfo).U16((ushort)s.ZombieManual.Met.Count).Bool(s.ZombieManual.HasNew);
+			foreach (int id in s.ZombieManual.Met) w.I32(id);
+			return w;
+		}
+
+		/// <summary>GS2C_FIGHT_PLANE_INFO, read by CMsgFightPlanetInfo: u16 n, n × (i32 plane id, u16 level, i32 fuel).</summary>
+		public static WireWriter FightPlanes(AccountState s)
+		{
+			WireWriter w = new WireWriter(MsgIds.FightPlaneInfo).U16((ushort)s.Planes.Count);
+			foreach (PlaneState p in s.Planes) w.I32(p.Id).U16(p.Level).I32(p.Oil);
+			return w;
+		}
+
 		/// <summary>GS2C_ROLE_MERCENARY_INFO, read by CMsgMercenary: u16 n, n × mercenary record.</summary>
 		public static WireWriter Mercenaries(AccountState s)
 		{
@@ -168,7 +200,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The login pushes, in the order the client's handlers need: the time first; mercenaries
+		/// The login pushes, in the order the client's handlers need: the time first; the boxes after
+		/// the bag (which the client rebuilds from scratch); mercenaries
 		/// before resource points (a gathering slot names a mercenary); account info (player ID,
 		/// then the chat connection) and guide info (reads point 3000017) after the points; the dead
 		/// tide last, whose handler opens the map.
@@ -182,6 +215,10 @@ namespace GameServer
 				BasicInfo(s).ToFrame(),
 				Formation(s).ToFrame(),
 				Bag(s).ToFrame(),
+				Packages(s).ToFrame(),
+				Collections(s).ToFrame(),
+				ZombieManual(s).ToFrame(),
+				FightPlanes(s).ToFrame(),
 				Mercenaries(s).ToFrame(),
 				ResourcePoints(s).ToFrame(),
 				AccountInfo(account).ToFrame(),

@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public static class Program
 	{
-		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE]";
+		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--gm-level N]";
 
 		public static int Main(string[] args)
 		{
@@ -18,6 +18,7 @@ namespace GameServer
 			int gamePort = Servers.DefaultGamePort;
 			int chatPort = Servers.DefaultChatPort;
 			string accountFile = Accounts.DefaultFile;
+			int gmLevel = -1;
 			if (args.Length % 2 != 0)
 			{
 				Console.Error.WriteLine(Usage);
@@ -33,6 +34,14 @@ namespace GameServer
 					case "--game-port": if (!ParsePort(args[i + 1], out gamePort)) return 2; break;
 					case "--chat-port": if (!ParsePort(args[i + 1], out chatPort)) return 2; break;
 					case "--account": accountFile = args[i + 1]; break;
+					case "--gm-level":
+						if (!int.TryParse(args[i + 1], out gmLevel) || gmLevel < 0 || gmLevel > ushort.MaxValue)
+						{
+							Console.Error.WriteLine("GameServer: not a GM level: " + args[i + 1]);
+							Console.Error.WriteLine(Usage);
+							return 2;
+						}
+						break;
 					default:
 						Console.Error.WriteLine(Usage);
 						return 2;
@@ -48,6 +57,8 @@ namespace GameServer
 				Console.Error.WriteLine("GameServer: cannot read the new-account file " + accountFile + ": " + e.Message);
 				return 1;
 			}
+			// New accounts get this GM level instead of the file's (above 0 they reach the GM tools and the private store).
+			if (gmLevel >= 0) accounts.NewAccount.GmPrivilege = (ushort)gmLevel;
 			Directory.CreateDirectory(root);
 			using (Servers servers = new Servers(accounts, loginPort, gamePort, chatPort))
 			{
