@@ -22,11 +22,16 @@ namespace GameServer
 				List<Dictionary<string, string>> rows;
 				if (tables.TryGetValue(table, out rows)) return rows;
 				rows = new List<Dictionary<string, string>>();
-				foreach (XElement item in XDocument.Load(Path.Combine(Folder, table + ".xml")).Root.Elements())
+				string file = Path.Combine(Folder, table + ".xml");
+				if (!File.Exists(file)) Console.Error.WriteLine("game: config table " + file + " is missing, read as empty");
+				else
 				{
-					Dictionary<string, string> row = new Dictionary<string, string>();
-					foreach (XAttribute a in item.Attributes()) row[a.Name.LocalName] = a.Value;
-					rows.Add(row);
+					foreach (XElement item in XDocument.Load(file).Root.Elements())
+					{
+						Dictionary<string, string> row = new Dictionary<string, string>();
+						foreach (XAttribute a in item.Attributes()) row[a.Name.LocalName] = a.Value;
+						rows.Add(row);
+					}
 				}
 				tables[table] = rows;
 				return rows;
@@ -47,6 +52,21 @@ namespace GameServer
 				if (all) return row;
 			}
 			return null;
+		}
+
+		/// <summary>An integer field; 0 when the row or the field is missing or not a number.</summary>
+		public static int Int(Dictionary<string, string> row, string field)
+		{
+			string v;
+			int n;
+			return row != null && row.TryGetValue(field, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out n) ? n : 0;
+		}
+
+		/// <summary>A text field; "" when the row or the field is missing.</summary>
+		public static string Text(Dictionary<string, string> row, string field)
+		{
+			string v;
+			return row != null && row.TryGetValue(field, out v) ? v : "";
 		}
 
 		public static float Number(Dictionary<string, string> row, string field)

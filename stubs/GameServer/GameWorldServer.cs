@@ -43,6 +43,7 @@ namespace GameServer
 			Register(MsgIds.ChatRecordReq, OnChatRecord);
 			Register(MsgIds.BindAccountReq, OnBindAccount);
 			RegisterRefuge();
+			RegisterBackpack();
 		}
 
 		/// <summary>
