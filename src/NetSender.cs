@@ -318,7 +318,6 @@ public class NetSender {
 	 public void OnOilWellTips()
 	{
 		CMsgOilWellTips pPacket = new CMsgOilWellTips();
-		pPacket.m_wMsgId = (ushort)0;
 		Globals.MNetManager.Send(pPacket);
 	}
 

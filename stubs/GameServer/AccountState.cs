@@ -83,6 +83,11 @@ namespace GameServer
 		public List<ResPointState> ResourcePoints { get; set; } = new List<ResPointState>();
 		public GuideState Guide { get; set; } = new GuideState();
 		public DeadTideState DeadTide { get; set; } = new DeadTideState();
+		/// <summary>The random events on the map, there from the account's start.</summary>
+		public List<RandomEventState> RandomEvents { get; set; } = new List<RandomEventState>();
+		public OilWellState OilWell { get; set; } = new OilWellState();
+		/// <summary>The armed helicopters (the client needs plane 1 for its strength factor).</summary>
+		public List<FightPlaneState> Planes { get; set; } = new List<FightPlaneState>();
 	}
 
 	public class ItemStack
@@ -179,9 +184,53 @@ namespace GameServer
 		public DeadTideStatus Status { get; set; } = DeadTideStatus.Safe;
 		/// <summary>Seconds the state lasts from BaseTime; 0 keeps the client from asking again.</summary>
 		public int KeepTime { get; set; }
+		/// <summary>Unix seconds the state began; 0 in the file, the account's creation.</summary>
 		public long BaseTime { get; set; }
 		public int RefugeId { get; set; }
+		/// <summary>Seconds the warning lasts when a Safe state with a KeepTime runs out into it.</summary>
+		public int WarningTime { get; set; }
 		/// <summary>The tide's path on the map, [x, y] pairs.</summary>
 		public List<float[]> Path { get; set; } = new List<float[]>();
+		/// <summary>What the tide's end brings: each count is added to the account (below 0 a loss); ids as in ItemConfig (1 money, 2 oil, 3 food, 4 bullets, 5 plane oil, 9901 people, others bag items).</summary>
+		public List<ItemStack> Items { get; set; } = new List<ItemStack>();
+	}
+
+	/// <summary>A random event on the map: an EventsInfoConfig id with its Config/Event file, and where its marker stands.</summary>
+	public class RandomEventState
+	{
+		public int Id { get; set; }
+		public float X { get; set; }
+		public float Y { get; set; }
+		/// <summary>The event file's node the player is at; 0 before the event is opened.</summary>
+		public int Node { get; set; }
+	}
+
+	/// <summary>The oil well, as GS2C_OIL_WELL_INFO carries it.</summary>
+	public class OilWellState
+	{
+		/// <summary>0: no well on the map; above 0 the well shows.</summary>
+		public byte Status { get; set; }
+		public float X { get; set; }
+		public float Y { get; set; }
+		/// <summary>Metres dug (a multiple of 100).</summary>
+		public int CurrentDepth { get; set; }
+		/// <summary>Where the running dig ends; equal to CurrentDepth when none runs.</summary>
+		public int DestDepth { get; set; }
+		/// <summary>Unix seconds the running dig started.</summary>
+		public long StartTime { get; set; }
+		/// <summary>Minutes the running dig takes.</summary>
+		public int ExploitMinutes { get; set; }
+		/// <summary>A tip the client shows once and acknowledges (1 or 2, 0 none).</summary>
+		public byte Tip { get; set; }
+		/// <summary>The oil lying in each 100 m layer, the first entry at 100 m (layers past the list hold none).</summary>
+		public List<int> Layers { get; set; } = new List<int>();
+	}
+
+	/// <summary>An armed helicopter, as GS2C_FIGHT_PLANE_INFO carries it.</summary>
+	public class FightPlaneState
+	{
+		public int Id { get; set; }
+		public ushort Level { get; set; } = 1;
+		public int Oil { get; set; }
 	}
 }

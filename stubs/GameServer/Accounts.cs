@@ -75,6 +75,7 @@ namespace GameServer
 				if (byKey.TryGetValue(Key(platform, platformId), out account)) return account;
 				AccountState state = Copy(NewAccount);
 				if (state.EnterGameTime == 0) state.EnterGameTime = now;
+				if (state.DeadTide.BaseTime == 0) state.DeadTide.BaseTime = now;
 				account = new Account(platform, platformId, nextRoleId++, nextPlayerId++, state);
 				byKey[Key(platform, platformId)] = account;
 				byRole[account.RoleId] = account;

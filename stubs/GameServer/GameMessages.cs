@@ -9,7 +9,7 @@ namespace GameServer
 	/// each is named; lengths are fixed by those parsers (e.g. a resource point record is 138
 	/// bytes, a mercenary record 143 bytes plus its two strings).
 	/// </summary>
-	public static class GameMessages
+	public static partial class GameMessages
 	{
 		public const int NameWidth = 64;
 		public const int IpWidth = 16;
@@ -170,8 +170,9 @@ namespace GameServer
 		/// <summary>
 		/// The login pushes, in the order the client's handlers need: the time first; mercenaries
 		/// before resource points (a gathering slot names a mercenary); account info (player ID,
-		/// then the chat connection) and guide info (reads point 3000017) after the points; the dead
-		/// tide last, whose handler opens the map.
+		/// then the chat connection) and guide info (reads point 3000017) after the points; the
+		/// helicopters, the oil well (status 0 hides it; the client shows one by default) and the
+		/// random events before the dead tide, which comes last: its handler opens the map.
 		/// </summary>
 		public static byte[][] LoginPushes(Account account, long now)
 		{
@@ -186,6 +187,9 @@ namespace GameServer
 				ResourcePoints(s).ToFrame(),
 				AccountInfo(account).ToFrame(),
 				GuideInfo(s).ToFrame(),
+				FightPlanes(s).ToFrame(),
+				OilWellInfo(s).ToFrame(),
+				RandomEvents(s).ToFrame(),
 				DeadTide(s).ToFrame(),
 			};
 		}
