@@ -80,6 +80,7 @@ namespace GameServer
 					if (p.SafeStart < 0) p.SafeStart += now;
 					if (p.FoodTime < 0) p.FoodTime += now;
 				}
+				if (state.DeadTide.BaseTime == 0) state.DeadTide.BaseTime = now;
 				account = new Account(platform, platformId, nextRoleId++, nextPlayerId++, state);
 				byKey[Key(platform, platformId)] = account;
 				byRole[account.RoleId] = account;

@@ -1,5 +1,6 @@
-// Stand-in for the game server's copy of the config tables: the client's own src/Resources/Config/*.xml, copied beside the server (Config/), read as rows of attributes.
+// Stand-in for the game server's copy of the config tables: the client's own src/Resources/Config files (tables and event files), copied beside the server (Config/), read as rows of attributes.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -11,8 +12,19 @@ namespace GameServer
 	public static class ConfigTables
 	{
 		private static readonly Dictionary<string, List<Dictionary<string, string>>> tables = new Dictionary<string, List<Dictionary<string, string>>>();
+		private static readonly ConcurrentDictionary<string, XElement> files = new ConcurrentDictionary<string, XElement>();
 
 		public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Config"); } }
+
+		/// <summary>The root element of Config/&lt;name&gt;.xml ("Event/1"...), null when there is no such file.</summary>
+		public static XElement Load(string name)
+		{
+			return files.GetOrAdd(name, n =>
+			{
+				string file = Path.Combine(Folder, n + ".xml");
+				return File.Exists(file) ? XElement.Load(file) : null;
+			});
+		}
 
 		/// <summary>The rows of Config/&lt;table&gt;.xml, each its attributes by name.</summary>
 		public static List<Dictionary<string, string>> Rows(string table)
@@ -72,6 +84,31 @@ namespace GameServer
 		public static float Number(Dictionary<string, string> row, string field)
 		{
 			return float.Parse(row[field], CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>As the client's GetFuncParaInt: the parameter cut to a whole number.</summary>
+		public static int FuncParaInt(int id)
+		{
+			return (int)Param(id);
+		}
+
+		/// <summary>MapAreaConfig's Location of a map area, 0 when unknown.</summary>
+		public static int Location(int areaId)
+		{
+			return Int(Row("MapAreaConfig", "Id", areaId), "Location");
+		}
+
+		/// <summary>"id,count;id,count" (the drops of an event node) as stacks.</summary>
+		public static List<ItemStack> Stacks(string text)
+		{
+			List<ItemStack> stacks = new List<ItemStack>();
+			foreach (string part in (text ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] pair = part.Split(',');
+				int id, count;
+				if (pair.Length == 2 && int.TryParse(pair[0].Trim(), out id) && int.TryParse(pair[1].Trim(), out count)) stacks.Add(new ItemStack { Id = id, Count = count });
+			}
+			return stacks;
 		}
 
 		/// <summary>ConfigConfig's function parameter; a missing one is 0.01, as the client's ConfigConfig reads it.</summary>

@@ -44,6 +44,7 @@ namespace GameServer
 			Register(MsgIds.BindAccountReq, OnBindAccount);
 			RegisterRefuge();
 			RegisterBackpack();
+			RegisterMapEvents();
 		}
 
 		/// <summary>
