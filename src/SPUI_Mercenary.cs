@@ -394,7 +394,7 @@ public class SPUI_Mercenary : SPUI_Panel
 		LB_HeadShot_N = GetbyPath("GD/HeadShot/LB_Name", FR_Main).GetComponent<UILabel>();
 		SP_Emo = GetbyPath("EMO", FR_Main).GetComponent<UISprite>();
 		SL_WPM_Lv = GetbyPath("LvPoint", FR_WeaponTrain).GetComponent<SPUI_LevelPoint>();
-		LB_Skill = GetbyPath("LB_SkillInf", FR_Main).GetComponent<UILabel>();
+		LB_Skill = GetbyPath("LB_Skill", FR_Main).GetComponent<UILabel>();
 		SP_SKillIcon = GetbyPath("SP_Icon", FR_Main).GetComponent<UISprite>();
 		LB_SkillInf = GetbyPath("LB_SkillInf", FR_Main).GetComponent<UILabel>();
 		PB_MainExp = GetbyPath("PB_Exp", FR_Main).GetComponent<UISlider>();

@@ -79,6 +79,10 @@ namespace GameServer
 		/// <summary>Up to three teams of five mercenary ids (0 = empty slot).</summary>
 		public List<int[]> Formations { get; set; } = new List<int[]>();
 		public List<ItemStack> Items { get; set; } = new List<ItemStack>();
+		/// <summary>The player's keepsakes (collection ids of CollectionConfig, with their counts).</summary>
+		public List<ItemStack> Collections { get; set; } = new List<ItemStack>();
+		/// <summary>Clues activated so far for mercenaries not yet recruited (a mercenary left out has none).</summary>
+		public List<ClueState> Clues { get; set; } = new List<ClueState>();
 		public List<MercenaryState> Mercenaries { get; set; } = new List<MercenaryState>();
 		public List<ResPointState> ResourcePoints { get; set; } = new List<ResPointState>();
 		public GuideState Guide { get; set; } = new GuideState();
@@ -88,6 +92,13 @@ namespace GameServer
 	public class ItemStack
 	{
 		public int Id { get; set; }
+		public int Count { get; set; }
+	}
+
+	public class ClueState
+	{
+		public int MercenaryId { get; set; }
+		/// <summary>0 to 3; with 3 the next activation recruits the mercenary.</summary>
 		public int Count { get; set; }
 	}
 
@@ -106,6 +117,7 @@ namespace GameServer
 		public int WeaponId { get; set; }
 		/// <summary>The record's level field; the client uses it as the weapon's strengthening level.</summary>
 		public int Level { get; set; }
+		/// <summary>Unix seconds a Dying mercenary fell; 0 in the file, set at creation (its rescue time starts then).</summary>
 		public long DeathTime { get; set; }
 		public int EmotionId { get; set; }
 		public long EmotionStart { get; set; }

@@ -75,6 +75,7 @@ namespace GameServer
 				if (byKey.TryGetValue(Key(platform, platformId), out account)) return account;
 				AccountState state = Copy(NewAccount);
 				if (state.EnterGameTime == 0) state.EnterGameTime = now;
+				foreach (MercenaryState m in state.Mercenaries) if (m.Status == MercenaryStatus.Dying && m.DeathTime == 0) m.DeathTime = now;
 				account = new Account(platform, platformId, nextRoleId++, nextPlayerId++, state);
 				byKey[Key(platform, platformId)] = account;
 				byRole[account.RoleId] = account;

@@ -113,6 +113,26 @@ namespace GameServer
 				.U16((ushort)used.Length).U16((ushort)emotions.Length).Bytes(used).Bytes(emotions);
 		}
 
+		/// <summary>GS2C_MERCENARY_CLUE_INFO, read by CMsgMercenaryClueInfo: i32 mercenary, i32 clues activated.</summary>
+		public static WireWriter MercenaryClueInfo(int mercenaryId, int count)
+		{
+			return new WireWriter(MsgIds.MercenaryClueInfo).I32(mercenaryId).I32(count);
+		}
+
+		/// <summary>GS2C_COLLECTION_INFO, read by CMsgCollection: u16 n, n × (i32 collection, i32 count).</summary>
+		public static WireWriter CollectionInfo(AccountState s)
+		{
+			WireWriter w = new WireWriter(MsgIds.CollectionInfo).U16((ushort)s.Collections.Count);
+			foreach (ItemStack c in s.Collections) w.I32(c.Id).I32(c.Count);
+			return w;
+		}
+
+		/// <summary>GS2C_FRESH_ITEMS, read by CMsgFreshItem: i32 result, i32 item, u16 count (0: gone from the bag).</summary>
+		public static WireWriter FreshItem(int itemId, int count)
+		{
+			return new WireWriter(MsgIds.FreshItem).I32(0).I32(itemId).U16((ushort)count);
+		}
+
 		/// <summary>GS2C_ROLE_RESOURCE_POINT_INFO, read by CMsgResourcePoint: u16 n, n × 138-byte record.</summary>
 		public static WireWriter ResourcePoints(AccountState s)
 		{
@@ -169,25 +189,29 @@ namespace GameServer
 
 		/// <summary>
 		/// The login pushes, in the order the client's handlers need: the time first; mercenaries
-		/// before resource points (a gathering slot names a mercenary); account info (player ID,
+		/// (with the clues found of those not recruited yet) before resource points (a gathering
+		/// slot names a mercenary); account info (player ID,
 		/// then the chat connection) and guide info (reads point 3000017) after the points; the dead
 		/// tide last, whose handler opens the map.
 		/// </summary>
 		public static byte[][] LoginPushes(Account account, long now)
 		{
 			AccountState s = account.State;
-			return new[]
+			List<byte[]> frames = new List<byte[]>
 			{
 				ServerTime(now).ToFrame(),
 				BasicInfo(s).ToFrame(),
 				Formation(s).ToFrame(),
 				Bag(s).ToFrame(),
+				CollectionInfo(s).ToFrame(),
 				Mercenaries(s).ToFrame(),
-				ResourcePoints(s).ToFrame(),
-				AccountInfo(account).ToFrame(),
-				GuideInfo(s).ToFrame(),
-				DeadTide(s).ToFrame(),
 			};
+			foreach (ClueState c in s.Clues) frames.Add(MercenaryClueInfo(c.MercenaryId, c.Count).ToFrame());
+			frames.Add(ResourcePoints(s).ToFrame());
+			frames.Add(AccountInfo(account).ToFrame());
+			frames.Add(GuideInfo(s).ToFrame());
+			frames.Add(DeadTide(s).ToFrame());
+			return frames.ToArray();
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public static class Program
 	{
-		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE]";
+		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--seed N]";
 
 		public static int Main(string[] args)
 		{
@@ -18,6 +18,7 @@ namespace GameServer
 			int gamePort = Servers.DefaultGamePort;
 			int chatPort = Servers.DefaultChatPort;
 			string accountFile = Accounts.DefaultFile;
+			int? seed = null;
 			if (args.Length % 2 != 0)
 			{
 				Console.Error.WriteLine(Usage);
@@ -33,6 +34,15 @@ namespace GameServer
 					case "--game-port": if (!ParsePort(args[i + 1], out gamePort)) return 2; break;
 					case "--chat-port": if (!ParsePort(args[i + 1], out chatPort)) return 2; break;
 					case "--account": accountFile = args[i + 1]; break;
+					case "--seed":
+						int n;
+						if (!int.TryParse(args[i + 1], out n))
+						{
+							Console.Error.WriteLine(Usage);
+							return 2;
+						}
+						seed = n;
+						break;
 					default:
 						Console.Error.WriteLine(Usage);
 						return 2;
@@ -51,6 +61,7 @@ namespace GameServer
 			Directory.CreateDirectory(root);
 			using (Servers servers = new Servers(accounts, loginPort, gamePort, chatPort))
 			{
+				if (seed.HasValue) servers.Game.Rolls = new Random(seed.Value);
 				servers.Start();
 				using (ResourceServer http = new ResourceServer(root, httpPort))
 				{
