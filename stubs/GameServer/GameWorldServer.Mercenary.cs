@@ -278,7 +278,7 @@ namespace GameServer
 			Account account = LoggedIn(session, request);
 			if (account == null) return;
 			int id = request.I32();
-			WireWriter reply;
+			WireWriter reply = null;
 			lock (account)
 			{
 				AccountState s = account.State;
@@ -295,8 +295,6 @@ namespace GameServer
 					s.Mercenaries.Add(m);
 					reply = new WireWriter(MsgIds.MercenaryInfo);
 					GameMessages.Mercenary(reply, m);
-					session.Send(reply);
-					return;
 				}
 				else if (ItemCount(s, Int(config, "ClueId")) < 1) result = 1794;
 				else
@@ -305,7 +303,7 @@ namespace GameServer
 					if (clues == null) s.Clues.Add(clues = new ClueState { MercenaryId = id });
 					count = ++clues.Count;
 				}
-				reply = new WireWriter(MsgIds.ActiveClueRes).I32(result).I32(id).I32(count);
+				if (reply == null) reply = new WireWriter(MsgIds.ActiveClueRes).I32(result).I32(id).I32(count);
 			}
 			session.Send(reply);
 		}
