@@ -1,5 +1,6 @@
 // Stand-in for the game server's outgoing messages: each frame laid out field for field as the client's parser for its id reads it.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace GameServer
@@ -189,15 +190,15 @@ namespace GameServer
 
 		/// <summary>
 		/// The login pushes, in the order the client's handlers need: the time first; mercenaries
-		/// (with the clues found of those not recruited yet) before resource points (a gathering
-		/// slot names a mercenary); account info (player ID,
+		/// before resource points (a gathering slot names a mercenary); account info (player ID,
 		/// then the chat connection) and guide info (reads point 3000017) after the points; the dead
-		/// tide last, whose handler opens the map.
+		/// tide last, whose handler opens the map (only the clues found of mercenaries not recruited
+		/// yet follow it, before any screen can show them).
 		/// </summary>
 		public static byte[][] LoginPushes(Account account, long now)
 		{
 			AccountState s = account.State;
-			List<byte[]> frames = new List<byte[]>
+			return new[]
 			{
 				ServerTime(now).ToFrame(),
 				BasicInfo(s).ToFrame(),
@@ -205,13 +206,11 @@ namespace GameServer
 				Bag(s).ToFrame(),
 				CollectionInfo(s).ToFrame(),
 				Mercenaries(s).ToFrame(),
-			};
-			foreach (ClueState c in s.Clues) frames.Add(MercenaryClueInfo(c.MercenaryId, c.Count).ToFrame());
-			frames.Add(ResourcePoints(s).ToFrame());
-			frames.Add(AccountInfo(account).ToFrame());
-			frames.Add(GuideInfo(s).ToFrame());
-			frames.Add(DeadTide(s).ToFrame());
-			return frames.ToArray();
+				ResourcePoints(s).ToFrame(),
+				AccountInfo(account).ToFrame(),
+				GuideInfo(s).ToFrame(),
+				DeadTide(s).ToFrame(),
+			}.Concat(s.Clues.Select(c => MercenaryClueInfo(c.MercenaryId, c.Count).ToFrame())).ToArray();
 		}
 	}
 }
