@@ -81,6 +81,7 @@ namespace GameServer
 					if (p.FoodTime < 0) p.FoodTime += now;
 				}
 				if (state.DeadTide.BaseTime == 0) state.DeadTide.BaseTime = now;
+				foreach (MercenaryState m in state.Mercenaries) if (m.Status == MercenaryStatus.Dying && m.DeathTime == 0) m.DeathTime = now;
 				account = new Account(platform, platformId, nextRoleId++, nextPlayerId++, state);
 				byKey[Key(platform, platformId)] = account;
 				byRole[account.RoleId] = account;

@@ -1,5 +1,6 @@
 // Stand-in for the game server's outgoing messages: each frame laid out field for field as the client's parser for its id reads it.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace GameServer
@@ -145,6 +146,18 @@ namespace GameServer
 				.U16((ushort)used.Length).U16((ushort)emotions.Length).Bytes(used).Bytes(emotions);
 		}
 
+		/// <summary>GS2C_MERCENARY_CLUE_INFO, read by CMsgMercenaryClueInfo: i32 mercenary, i32 clues activated.</summary>
+		public static WireWriter MercenaryClueInfo(int mercenaryId, int count)
+		{
+			return new WireWriter(MsgIds.MercenaryClueInfo).I32(mercenaryId).I32(count);
+		}
+
+		/// <summary>GS2C_FRESH_ITEMS, read by CMsgFreshItem: i32 result, i32 item, u16 count (0: gone from the bag).</summary>
+		public static WireWriter FreshItem(int itemId, int count)
+		{
+			return new WireWriter(MsgIds.FreshItem).I32(0).I32(itemId).U16((ushort)count);
+		}
+
 		/// <summary>GS2C_ROLE_RESOURCE_POINT_INFO, read by CMsgResourcePoint: u16 n, n × 138-byte record.</summary>
 		public static WireWriter ResourcePoints(AccountState s)
 		{
@@ -205,7 +218,8 @@ namespace GameServer
 		/// before resource points (a gathering slot names a mercenary); account info (player ID,
 		/// then the chat connection) and guide info (reads point 3000017) after the points; the
 		/// helicopters, the oil well (status 0 hides it; the client shows one by default) and the
-		/// random events before the dead tide, which comes last: its handler opens the map.
+		/// random events before the dead tide, which comes last: its handler opens the map (only the
+		/// clues found of mercenaries not recruited yet follow it, before any screen can show them).
 		/// </summary>
 		public static byte[][] LoginPushes(Account account, long now)
 		{
@@ -227,7 +241,7 @@ namespace GameServer
 				OilWellInfo(s).ToFrame(),
 				RandomEvents(s).ToFrame(),
 				DeadTide(s).ToFrame(),
-			};
+			}.Concat(s.Clues.Select(c => MercenaryClueInfo(c.MercenaryId, c.Count).ToFrame())).ToArray();
 		}
 	}
 }

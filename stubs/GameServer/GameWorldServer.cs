@@ -45,6 +45,7 @@ namespace GameServer
 			RegisterRefuge();
 			RegisterBackpack();
 			RegisterMapEvents();
+			RegisterMercenary();
 		}
 
 		/// <summary>

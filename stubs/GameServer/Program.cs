@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public static class Program
 	{
-		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--gm-level N]";
+		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--gm-level N] [--seed N]";
 
 		public static int Main(string[] args)
 		{
@@ -19,6 +19,7 @@ namespace GameServer
 			int chatPort = Servers.DefaultChatPort;
 			string accountFile = Accounts.DefaultFile;
 			int gmLevel = -1;
+			int? seed = null;
 			if (args.Length % 2 != 0)
 			{
 				Console.Error.WriteLine(Usage);
@@ -42,6 +43,15 @@ namespace GameServer
 							return 2;
 						}
 						break;
+					case "--seed":
+						int n;
+						if (!int.TryParse(args[i + 1], out n))
+						{
+							Console.Error.WriteLine(Usage);
+							return 2;
+						}
+						seed = n;
+						break;
 					default:
 						Console.Error.WriteLine(Usage);
 						return 2;
@@ -62,6 +72,7 @@ namespace GameServer
 			Directory.CreateDirectory(root);
 			using (Servers servers = new Servers(accounts, loginPort, gamePort, chatPort))
 			{
+				if (seed.HasValue) servers.Game.Rolls = new Random(seed.Value);
 				servers.Start();
 				using (ResourceServer http = new ResourceServer(root, httpPort))
 				{

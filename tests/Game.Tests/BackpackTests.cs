@@ -125,14 +125,14 @@ public class BackpackTests
 			host.LoginToMap();
 			Tap(host, GameHost.Map + "ListBottom/BT_Refugee");
 			Assert.Equal("20", host.Label(People + "People/Val"));
-			Assert.Equal("46 food a day", host.Label(People + "Cost/Val"));
+			Assert.Equal("48 food a day", host.Label(People + "Cost/Val"));
 			Assert.NotNull(host.Player.Find(People + "room/Civilian(Clone)"));
 			Tap(host, People + "BT_ShowDrive");
 			Tap(host, Amount + "BT_Right", 2);
-			Assert.Equal("42", host.Label(Amount + "FR_Drive/LB_Food"));
+			Assert.Equal("44", host.Label(Amount + "FR_Drive/LB_Food"));
 			Tap(host, Amount + "BT_OK");
 			Assert.True(host.Player.RunUntil(() => host.Label(People + "People/Val") == "18", 5));
-			Assert.Equal("42 food a day", host.Label(People + "Cost/Val"));
+			Assert.Equal("44 food a day", host.Label(People + "Cost/Val"));
 			Assert.Equal(18, State(host).People);
 
 			host.Servers.Game.PushHunger(host.Servers.Accounts.All()[0], 50);

@@ -90,6 +90,7 @@ public sealed class GameHost : IDisposable
 		// What a new process would start with: the shipped words, no subscriptions and default local settings.
 		Language.ReadConfigFile();
 		((System.Collections.IDictionary)typeof(EventManager).GetField("subscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+		PlayerData.RestData();
 		GooglePlayGames.PlayGamesPlatform.DeviceAccountId = null;
 		Main.switchAccount = false;
 		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());
