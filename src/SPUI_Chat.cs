@@ -27,7 +27,7 @@ public class SPUI_Chat : SPUI_Panel
     /// </summary>
     private Dictionary<UILabel, long> TimeCount = new Dictionary<UILabel, long>();
 
-    public class UIChatItem
+    public struct UIChatItem
     {
         public bool isMe;
         public string name;

@@ -171,20 +171,19 @@ public class UI_Rank : UI_Logic
     private void ShowRankContent(GameObject go)
     {
         UILabel lable = go.GetComponentInChildren<UILabel>();
-        // isClick starts false, so the first tap switches to OrderArrange.
         if (isClick)
         {
             isClick = false;
             lable.text = Language.Instance.GetWord(1001814);
 
-            arrType = RankArrangeType.OwnArrange;
+            arrType = RankArrangeType.OrderArrange;
         }
         else
         {
             isClick = true;
             lable.text = Language.Instance.GetWord(1001815);
 
-            arrType = RankArrangeType.OrderArrange;
+            arrType = RankArrangeType.OwnArrange;
         }
 
         GetRankInfo();

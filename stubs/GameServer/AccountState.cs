@@ -83,6 +83,82 @@ namespace GameServer
 		public List<ResPointState> ResourcePoints { get; set; } = new List<ResPointState>();
 		public GuideState Guide { get; set; } = new GuideState();
 		public DeadTideState DeadTide { get; set; } = new DeadTideState();
+		/// <summary>Progress of the achievements that have any (AchievementConfig ids); the others are at 0.</summary>
+		public List<AchievementState> Achievements { get; set; } = new List<AchievementState>();
+		public List<RadioState> Radio { get; set; } = new List<RadioState>();
+		/// <summary>Radio types (RadioConfig) the player muted.</summary>
+		public List<ushort> MutedRadioTypes { get; set; } = new List<ushort>();
+		/// <summary>The fighting planes; the client shows plane 1 at the airport (its level is an ArmedHelicopterConfig id).</summary>
+		public List<PlaneState> Planes { get; set; } = new List<PlaneState>();
+		public MilitaryActionState MilitaryAction { get; set; } = new MilitaryActionState();
+		/// <summary>Private and group chat lines sent and received, for a device that asks for the record (C2GS_CHAT_RECORD_REQ).</summary>
+		public List<ChatLine> Chats { get; set; } = new List<ChatLine>();
+	}
+
+	public class AchievementState
+	{
+		public int Id { get; set; }
+		public int Progress { get; set; }
+		public bool Claimed { get; set; }
+	}
+
+	/// <summary>One radio message, field for field as the record of GS2C_RADIO_INFO.</summary>
+	public class RadioState
+	{
+		public int Id { get; set; }
+		/// <summary>A RadioConfig type (the client's RADIOTYPE).</summary>
+		public ushort Type { get; set; }
+		public bool IsNew { get; set; } = true;
+		/// <summary>Unix seconds the message came; 0 in the file is the account's creation.</summary>
+		public long Time { get; set; }
+		/// <summary>What the type's words are filled with (an area id, a map position...).</summary>
+		public int[] Params { get; set; } = new int[0];
+		/// <summary>A custom message's own title and text (type 8); empty for the others.</summary>
+		public string Title { get; set; } = "";
+		public string Text { get; set; } = "";
+	}
+
+	public class PlaneState
+	{
+		public int Id { get; set; }
+		public ushort Level { get; set; }
+		public int Oil { get; set; }
+	}
+
+	/// <summary>The account's latest sign-up to the military action.</summary>
+	public class MilitaryActionState
+	{
+		/// <summary>The cycle signed up to (counted from the server's start); -1: never.</summary>
+		public int Cycle { get; set; } = -1;
+		public long SignTime { get; set; }
+		/// <summary>The mercenaries' kills when signing up; the kills since then rank the group.</summary>
+		public int KillsAtSign { get; set; }
+		/// <summary>The reward of that cycle was taken.</summary>
+		public bool Claimed { get; set; }
+	}
+
+	public enum ChatKind
+	{
+		Private,
+		Group,
+	}
+
+	/// <summary>A chat line as one account holds it.</summary>
+	public class ChatLine
+	{
+		public ChatKind Kind { get; set; }
+		/// <summary>A private line this account wrote (to Peer); otherwise Peer wrote it.</summary>
+		public bool Mine { get; set; }
+		/// <summary>The other account's player ID (for a group line: the writer's).</summary>
+		public uint Peer { get; set; }
+		public string PeerName { get; set; } = "";
+		public long Time { get; set; }
+		public string Text { get; set; } = "";
+		/// <summary>A received private line has reached the client (else it waits for the next login).</summary>
+		public bool Delivered { get; set; } = true;
+		/// <summary>The connection it was pushed to at a login (that client holds it already); not kept in the data.</summary>
+		[JsonIgnore]
+		public Session DeliveredTo { get; set; }
 	}
 
 	public class ItemStack

@@ -9,7 +9,7 @@ namespace GameServer
 	/// each is named; lengths are fixed by those parsers (e.g. a resource point record is 138
 	/// bytes, a mercenary record 143 bytes plus its two strings).
 	/// </summary>
-	public static class GameMessages
+	public static partial class GameMessages
 	{
 		public const int NameWidth = 64;
 		public const int IpWidth = 16;

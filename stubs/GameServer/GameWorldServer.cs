@@ -40,8 +40,10 @@ namespace GameServer
 			Register(MsgIds.SetNameReq, OnSetName);
 			Register(MsgIds.UpdateGuideMain, OnGuideMain);
 			Register(MsgIds.UpdateGuideSub, OnGuideSub);
-			Register(MsgIds.ChatRecordReq, OnChatRecord);
 			Register(MsgIds.BindAccountReq, OnBindAccount);
+			RegisterSocial();
+			RegisterAirport();
+			RegisterTrade();
 		}
 
 		/// <summary>
@@ -142,11 +144,21 @@ namespace GameServer
 		{
 			LogOutOthers(session);
 			byte[][] pushes;
-			lock (session.Account) pushes = GameMessages.LoginPushes(session.Account, Clock());
-			byte[][] frames = new byte[pushes.Length + 1][];
+			byte[][] social;
+			lock (session.Account)
+			{
+				RefreshChatCount(session.Account.State);
+				pushes = GameMessages.LoginPushes(session.Account, Clock());
+				social = SocialLoginPushes(session.Account);
+			}
+			// The dead tide push stays last: it opens the map.
+			byte[][] frames = new byte[pushes.Length + social.Length + 1][];
 			frames[0] = reply.ToFrame();
-			Array.Copy(pushes, 0, frames, 1, pushes.Length);
+			Array.Copy(pushes, 0, frames, 1, pushes.Length - 1);
+			Array.Copy(social, 0, frames, pushes.Length, social.Length);
+			frames[frames.Length - 1] = pushes[pushes.Length - 1];
 			session.Send(frames);
+			DeliverPendingChats(session);
 		}
 
 		/// <summary>
@@ -178,11 +190,6 @@ namespace GameServer
 			ushort platform = request.U16();
 			Accounts.Bind(platform, request.Fixed(64), session.Account);
 			session.Send(new WireWriter(MsgIds.BindAccountRes).U8(0));
-		}
-
-		/// <summary>C2GS_CHAT_RECORD_REQ (130, no reply needed): there is no chat history to send.</summary>
-		private void OnChatRecord(Session session, WireReader request)
-		{
 		}
 
 		/// <summary>C2GS_SET_NAME_REQ (25): u16 length, UTF-8 name → stored, GS2C_SET_NAME_RES.</summary>

@@ -5,7 +5,7 @@ namespace GameServer
 	/// The wire ids the stand-in servers read and write. Requests are below 0x4000, replies and
 	/// pushes from 0x4000 on, the chat server's around 0xD400. Ids are u16 on the wire.
 	/// </summary>
-	public static class MsgIds
+	public static partial class MsgIds
 	{
 		// login server
 		public const ushort ServerListReq = 1;

@@ -29,7 +29,7 @@ namespace GameServer
 		{
 			Accounts = accounts;
 			Game = new GameWorldServer(accounts, gamePort);
-			Chat = new ChatServer(chatPort);
+			Chat = new ChatServer(accounts, chatPort);
 			Login = new LoginServer(loginPort, Game, Chat);
 		}
 

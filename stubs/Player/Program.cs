@@ -17,8 +17,9 @@ public static class Program
 				case "--data": data = args[i + 1]; break;
 				case "--resources": resources = args[i + 1]; break;
 				case "--google-account": GooglePlayGames.PlayGamesPlatform.DeviceAccountId = args[i + 1]; break;
+				case "--login-port": GameDefine.Setting_LoginServerPort = int.Parse(args[i + 1]); break;
 				default:
-					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--google-account ID]");
+					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--google-account ID] [--login-port N]");
 					return 2;
 			}
 		}
