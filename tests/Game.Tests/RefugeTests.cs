@@ -44,7 +44,7 @@ public class RefugeTests
 
 			OpenFarm(host, "BT_LevelUp");
 			ConfirmUntil(host, Res + "FR_LevelUp/NotMax/Runing/BT_OK", Res + "FR_LevelUp/NotMax/Start");
-			Assert.Equal("Level 2", host.Label(Res + "FR_LevelUp/NotMax/Basic/FR_From/LB_Level"));
+			Assert.Equal("Lv.2", host.Label(Res + "FR_LevelUp/NotMax/Basic/FR_From/LB_Level"));
 			Assert.Equal(2, Server(host).ResourcePoints.Find(p => p.Id == 3000001).Level);
 			Assert.Equal(99, Server(host).Oil);
 			Assert.True(host.Player.Click(Res + "BT_Close"));
