@@ -1,5 +1,6 @@
 // Stand-in for the Unity player (the host program): boots the first scene, runs the frame loop at
-// about 30 frames a second of real time, shows the UI as text and turns typed commands into taps.
+// about 30 frames a second of real time, shows the UI as text, turns typed commands into taps and
+// hands the app store its price list (host data).
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -19,15 +20,36 @@ public class Player
 
 	public bool QuitRequested { get; private set; }
 
-	public Player(string dataDir, string resourcesUrl)
+	/// <summary>The app store's price list beside the Player, read when no other file is named.</summary>
+	public const string StorePricesFile = "StorePrices.txt";
+
+	/// <param name="storePrices">The app store's price list (host data, not the game's); null: StorePrices.txt beside the Player, when there is one.</param>
+	public Player(string dataDir, string resourcesUrl, string storePrices = null)
 	{
 		PlayerLoop.Reset();
+		string prices = storePrices ?? Path.Combine(AppContext.BaseDirectory, StorePricesFile);
+		if (storePrices != null || File.Exists(prices)) LoadStorePrices(prices);
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
 		GameDefine.ResourceWebPath = resourcesUrl.TrimEnd('/');
 		Application.quitting += () => QuitRequested = true;
 		SceneManager.RegisterScene(BootScene.Name, BootScene.Build);
 		SceneManager.Load(BootScene.Name);
 		lastFrame = clock.Elapsed.TotalSeconds;
+	}
+
+	/// <summary>
+	/// Hands the store its prices: one product a line, its id and its price ('.' decimals);
+	/// blank lines and '#' lines are skipped.
+	/// </summary>
+	public static void LoadStorePrices(string file)
+	{
+		foreach (string raw in File.ReadAllLines(file))
+		{
+			string line = raw.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			UnityEngine.Purchasing.Store.SetPrice(parts[0], decimal.Parse(parts[1], NumberStyles.Number, CultureInfo.InvariantCulture));
+		}
 	}
 
 	/// <summary>One frame, after waiting for its turn so that frames keep to real time.</summary>
@@ -160,6 +182,16 @@ public class Player
 		return true;
 	}
 
+	/// <summary>What dragging a slider's thumb does: the slider takes the value (0 to 1) and tells its listeners.</summary>
+	public bool Slide(string path, float value)
+	{
+		GameObject go = Find(path);
+		UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+		if (slider == null) return false;
+		slider.value = value;
+		return true;
+	}
+
 	/// <summary>Runs one typed command; what it prints goes to output.</summary>
 	public void Execute(string line, TextWriter output)
 	{
@@ -181,6 +213,12 @@ public class Player
 				string path = split < 0 ? rest : rest.Substring(0, split);
 				if (!Type(path, split < 0 ? "" : rest.Substring(split + 1))) output.WriteLine("no input at " + path);
 				break;
+			case "slide":
+				int at = rest.LastIndexOf(' ');
+				float to;
+				if (at < 0 || !float.TryParse(rest.Substring(at + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out to)) output.WriteLine("slide PATH VALUE");
+				else if (!Slide(rest.Substring(0, at), to)) output.WriteLine("no slider at " + rest.Substring(0, at));
+				break;
 			case "wait":
 				float seconds;
 				if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Run(seconds);
@@ -190,7 +228,7 @@ public class Player
 				QuitRequested = true;
 				break;
 			default:
-				output.WriteLine("commands: show, click PATH, type PATH TEXT, wait SECONDS, quit");
+				output.WriteLine("commands: show, click PATH, type PATH TEXT, slide PATH VALUE, wait SECONDS, quit");
 				break;
 		}
 		output.Flush();

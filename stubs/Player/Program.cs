@@ -10,15 +10,17 @@ public static class Program
 	{
 		string data = "PlayerData";
 		string resources = "http://127.0.0.1:8080";
+		string prices = null;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
 			{
 				case "--data": data = args[i + 1]; break;
 				case "--resources": resources = args[i + 1]; break;
+				case "--store-prices": prices = args[i + 1]; break;
 				case "--google-account": GooglePlayGames.PlayGamesPlatform.DeviceAccountId = args[i + 1]; break;
 				default:
-					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--google-account ID]");
+					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--store-prices FILE] [--google-account ID]");
 					return 2;
 			}
 		}
@@ -33,7 +35,7 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
-		Player player = new Player(data, resources);
+		Player player = new Player(data, resources, prices);
 		while (!player.QuitRequested)
 		{
 			string command;
