@@ -83,6 +83,19 @@ namespace GameServer
 		public List<ResPointState> ResourcePoints { get; set; } = new List<ResPointState>();
 		public GuideState Guide { get; set; } = new GuideState();
 		public DeadTideState DeadTide { get; set; } = new DeadTideState();
+		/// <summary>The discount packs offered (GS2C_GIFT_BAG_INFO); a pack taken is no longer offered.</summary>
+		public List<GiftBagState> GiftBags { get; set; } = new List<GiftBagState>();
+		/// <summary>The gift codes this account has used.</summary>
+		public List<string> UsedGiftCodes { get; set; } = new List<string>();
+		/// <summary>The GM tool's event flags, by index.</summary>
+		public Dictionary<int, float> GmFlags { get; set; } = new Dictionary<int, float>();
+	}
+
+	/// <summary>A discount pack on offer: its DiscountConfig id and the seconds left from login.</summary>
+	public class GiftBagState
+	{
+		public int Id { get; set; }
+		public int RemainTime { get; set; }
 	}
 
 	public class ItemStack

@@ -88,6 +88,19 @@ namespace GameServer
 			lock (byKey) byKey[Key(platform, platformId)] = account;
 		}
 
+		/// <summary>The account is gone: no platform id logs in to it any more (the next login makes a new one).</summary>
+		public void Remove(Account account)
+		{
+			lock (byKey)
+			{
+				byRole.Remove(account.RoleId);
+				foreach (KeyValuePair<string, Account> entry in new List<KeyValuePair<string, Account>>(byKey))
+				{
+					if (entry.Value == account) byKey.Remove(entry.Key);
+				}
+			}
+		}
+
 		public List<Account> All()
 		{
 			lock (byKey) return new List<Account>(byRole.Values);

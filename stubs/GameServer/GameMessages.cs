@@ -149,7 +149,11 @@ namespace GameServer
 		/// <summary>GS2C_FRESH_DEAD_TIDE, read by CMsgFreshDeadTide: u8 status, i32 keep time, i64 base, i32 refuge, u16 n, n × (f32 x, f32 y).</summary>
 		public static WireWriter DeadTide(AccountState s)
 		{
-			DeadTideState t = s.DeadTide;
+			return DeadTide(s.DeadTide);
+		}
+
+		public static WireWriter DeadTide(DeadTideState t)
+		{
 			WireWriter w = new WireWriter(MsgIds.FreshDeadTide).U8((byte)t.Status).I32(t.KeepTime).I64(t.BaseTime).I32(t.RefugeId).U16((ushort)t.Path.Count);
 			foreach (float[] point in t.Path) w.F32(point[0]).F32(point[1]);
 			return w;

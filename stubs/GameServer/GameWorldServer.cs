@@ -1,5 +1,6 @@
 // Stand-in for the game's game server: the RSA/AES key exchange of the client's UEncrypt, login and role creation with the state pushes, then one handler a request.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Buffers.Binary;
 using System.Security.Cryptography;
@@ -42,6 +43,7 @@ namespace GameServer
 			Register(MsgIds.UpdateGuideSub, OnGuideSub);
 			Register(MsgIds.ChatRecordReq, OnChatRecord);
 			Register(MsgIds.BindAccountReq, OnBindAccount);
+			RegisterStore();
 		}
 
 		/// <summary>
@@ -142,11 +144,18 @@ namespace GameServer
 		{
 			LogOutOthers(session);
 			byte[][] pushes;
-			lock (session.Account) pushes = GameMessages.LoginPushes(session.Account, Clock());
-			byte[][] frames = new byte[pushes.Length + 1][];
-			frames[0] = reply.ToFrame();
-			Array.Copy(pushes, 0, frames, 1, pushes.Length);
-			session.Send(frames);
+			List<byte[]> store;
+			lock (session.Account)
+			{
+				pushes = GameMessages.LoginPushes(session.Account, Clock());
+				store = StorePushes(session.Account.State);
+			}
+			// The dead tide, last, opens the map: the packs and notices come before it.
+			List<byte[]> frames = new List<byte[]> { reply.ToFrame() };
+			frames.AddRange(pushes[..^1]);
+			frames.AddRange(store);
+			frames.Add(pushes[^1]);
+			session.Send(frames.ToArray());
 		}
 
 		/// <summary>

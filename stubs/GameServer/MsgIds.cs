@@ -16,6 +16,15 @@ namespace GameServer
 		public const ushort FastLoginReq = 3;
 		public const ushort CreateRoleReq = 4;
 		public const ushort SetNameReq = 25;
+		public const ushort DeadTideTest = 39;
+		public const ushort GmReq = 122;
+		public const ushort OrderReq = 135;
+		public const ushort SignReq = 139;
+		public const ushort SignMissingReq = 140;
+		public const ushort GoogleOrderReq = 141;
+		public const ushort ExchangeCodeReq = 142;
+		public const ushort IosOrderReq = 143;
+		public const ushort DeleteRole = 0x1FFF;
 		public const ushort UpdateGuideMain = 64;
 		public const ushort UpdateGuideSub = 65;
 		public const ushort ChatRecordReq = 130;
@@ -39,10 +48,19 @@ namespace GameServer
 		public const ushort FreshDeadTide = 0x403C;
 		public const ushort GuideInfo = 0x4050;
 		public const ushort UpdateGuideMainRes = 0x4051;
+		public const ushort GmRes = 0x4085;
 		public const ushort AccountInfo = 0x4086;
+		public const ushort DeleteRoleRes = 0x4095;
+		public const ushort OrderRes = 0x4097;
 		public const ushort ReturnRsaPublicKey = 0x4096;
 		public const ushort BindAccountRes = 0x4098;
 		public const ushort Logout = 0x4099;
+		public const ushort GiftBagInfo = 0x409A;
+		public const ushort NoticeInfo = 0x409C;
+		public const ushort SignRes = 0x409D;
+		public const ushort SignMissingRes = 0x409E;
+		public const ushort GoogleOrderRes = 0x40A0;
+		public const ushort ExchangeCodeRes = 0x40A1;
 		public const ushort IllegalMsg = 0x7FFF;
 
 		// chat server
