@@ -485,7 +485,7 @@ public class MsgGiftPkgInfoRes : CGameMessage {
             Offset += 4;
 
             //礼包名称
-            bag.szName = Encoding.UTF8.GetString(msg, Offset, 64);
+            bag.szName = Encoding.UTF8.GetString(msg, Offset, Math.Min(MsgTools.GetStringLength(msg, Offset), 64));
             Offset += 64;
 
             //剩余次数

@@ -6,7 +6,9 @@ using UnityEngine.Purchasing;
 /// <summary>
 /// In-app purchases through the store. The offers of PurchaseConfig and the paid packs of
 /// DiscountConfig are asked for by id; AllGoods holds what the store lists. A paid purchase goes on
-/// to the game server with the store's token, which checks it and answers the order.
+/// to the game server with the store's token, which checks it and answers the order. The pay mask
+/// covers the screens while the store is asked; a purchase the store does not complete is told
+/// with a message label.
 /// </summary>
 public class IAPManager : MonoBehaviour, IStoreListener
 {
@@ -25,6 +27,8 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	public bool IsInitialized;
 
 	private IStoreController controller;
+
+	private const int PurchaseFailedWord = 1009800;
 
 	public void InitIAP()
 	{
@@ -54,6 +58,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 			Debug.LogError("IAP: goods " + id + " not available");
 			return;
 		}
+		Globals.MUIManager.AddUI<UI_PayMask>();
 		controller.InitiatePurchase(id.ToString());
 	}
 
@@ -79,6 +84,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
 	{
 		int id = int.Parse(e.purchasedProduct.definition.id);
+		SDKReceiver.CloseMask();
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			NetSender.Instance.IOSOrderReq(id, JsonUtility.FromJson<Receipt>(e.purchasedProduct.receipt).Payload);
@@ -93,5 +99,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
 	{
 		Debug.Log("IAP: purchase of " + product.definition.id + " failed, " + reason);
+		SDKReceiver.CloseMask();
+		Globals.MUIManager.CreatMessageLabel(PurchaseFailedWord);
 	}
 }
