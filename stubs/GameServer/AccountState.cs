@@ -103,6 +103,12 @@ namespace GameServer
 		public MilitaryActionState MilitaryAction { get; set; } = new MilitaryActionState();
 		/// <summary>Private and group chat lines sent and received, for a device that asks for the record (C2GS_CHAT_RECORD_REQ).</summary>
 		public List<ChatLine> Chats { get; set; } = new List<ChatLine>();
+		/// <summary>The discount packs offered (GS2C_GIFT_BAG_INFO); a pack taken is no longer offered.</summary>
+		public List<GiftBagState> GiftBags { get; set; } = new List<GiftBagState>();
+		/// <summary>The gift codes this account has used.</summary>
+		public List<string> UsedGiftCodes { get; set; } = new List<string>();
+		/// <summary>The GM tool's event flags, by index.</summary>
+		public Dictionary<int, float> GmFlags { get; set; } = new Dictionary<int, float>();
 	}
 
 	public class AchievementState
@@ -162,6 +168,13 @@ namespace GameServer
 		/// <summary>The connection it was pushed to at a login (that client holds it already); not kept in the data.</summary>
 		[JsonIgnore]
 		public Session DeliveredTo { get; set; }
+	}
+
+	/// <summary>A discount pack on offer: its DiscountConfig id and the seconds left from login.</summary>
+	public class GiftBagState
+	{
+		public int Id { get; set; }
+		public int RemainTime { get; set; }
 	}
 
 	public class ItemStack

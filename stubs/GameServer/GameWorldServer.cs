@@ -1,5 +1,6 @@
 // Stand-in for the game's game server: the RSA/AES key exchange of the client's UEncrypt, login and role creation with the state pushes, then one handler a request.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Buffers.Binary;
 using System.Security.Cryptography;
@@ -47,6 +48,7 @@ namespace GameServer
 			RegisterMercenary();
 			RegisterSocial();
 			RegisterAirport();
+			RegisterStore();
 		}
 
 		/// <summary>
@@ -148,19 +150,21 @@ namespace GameServer
 			LogOutOthers(session);
 			byte[][] pushes;
 			byte[][] social;
+			List<byte[]> store;
 			lock (session.Account)
 			{
 				RefreshChatCount(session.Account.State);
 				pushes = GameMessages.LoginPushes(session.Account, Clock());
 				social = SocialLoginPushes(session.Account);
+				store = StorePushes(session.Account.State);
 			}
-			// The dead tide push stays last: it opens the map.
-			byte[][] frames = new byte[pushes.Length + social.Length + 1][];
-			frames[0] = reply.ToFrame();
-			Array.Copy(pushes, 0, frames, 1, pushes.Length - 1);
-			Array.Copy(social, 0, frames, pushes.Length, social.Length);
-			frames[frames.Length - 1] = pushes[pushes.Length - 1];
-			session.Send(frames);
+			// The dead tide, last, opens the map: the other pushes come before it.
+			List<byte[]> frames = new List<byte[]> { reply.ToFrame() };
+			frames.AddRange(pushes[..^1]);
+			frames.AddRange(social);
+			frames.AddRange(store);
+			frames.Add(pushes[^1]);
+			session.Send(frames.ToArray());
 			DeliverPendingChats(session);
 		}
 

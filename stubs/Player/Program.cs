@@ -10,16 +10,18 @@ public static class Program
 	{
 		string data = "PlayerData";
 		string resources = "http://127.0.0.1:8080";
+		string prices = null;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
 			{
 				case "--data": data = args[i + 1]; break;
 				case "--resources": resources = args[i + 1]; break;
+				case "--store-prices": prices = args[i + 1]; break;
 				case "--google-account": GooglePlayGames.PlayGamesPlatform.DeviceAccountId = args[i + 1]; break;
 				case "--login-port": GameDefine.Setting_LoginServerPort = int.Parse(args[i + 1]); break;
 				default:
-					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--google-account ID] [--login-port N]");
+					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--store-prices FILE] [--google-account ID] [--login-port N]");
 					return 2;
 			}
 		}
@@ -34,7 +36,7 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
-		Player player = new Player(data, resources);
+		Player player = new Player(data, resources, prices);
 		while (!player.QuitRequested)
 		{
 			string command;
