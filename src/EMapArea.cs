@@ -15,6 +15,6 @@ public enum EMapArea
 	JueDou = 3000013,
 	YangShi = 3000014,
 	TanPan = 3000015,
-	YiYuan = 3000016,
-	ZhongXinGuangChang = 3000017,
+	YiYuan = 3000017,
+	ZhongXinGuangChang = 3000016,
 }

@@ -317,9 +317,8 @@ public class CMsgSetNameRes : CGameMessage
 	{
 		int nIndex = 0;
 		
-		// m_nResult is declared but never read here: the length word directly follows the message
-		// id.
 		m_wMsgId		= BitConverter.ToUInt16(msg, nIndex);					nIndex += 2;
+		m_nResult		= BitConverter.ToInt32(msg, nIndex);					nIndex += 4;
 		ushort wLen		= BitConverter.ToUInt16(msg, nIndex);					nIndex += 2;
 		// When the length is 0, m_sName keeps its earlier value, which is string.Empty for a new
 		// instance.

@@ -204,10 +204,10 @@ namespace GameServer
 			return w;
 		}
 
-		/// <summary>GS2C_SET_NAME_RES, read by CMsgSetNameRes: u16 length, UTF-8 name (it reads no result).</summary>
-		public static WireWriter SetNameRes(string name)
+		/// <summary>GS2C_SET_NAME_RES, read by CMsgSetNameRes: i32 result (0 the name is set), u16 length, UTF-8 name.</summary>
+		public static WireWriter SetNameRes(int result, string name)
 		{
-			return new WireWriter(MsgIds.SetNameRes).Str16(name);
+			return new WireWriter(MsgIds.SetNameRes).I32(result).Str16(name);
 		}
 
 		/// <summary>GS2C_UPDATE_GUIDE_MAIN_RES, read by CMsgUpdateMainGuideRes: the id only.</summary>

@@ -199,14 +199,22 @@ namespace GameServer
 			session.Send(new WireWriter(MsgIds.BindAccountRes).U8(0));
 		}
 
-		/// <summary>C2GS_SET_NAME_REQ (25): u16 length, UTF-8 name → stored, GS2C_SET_NAME_RES.</summary>
+		/// <summary>
+		/// C2GS_SET_NAME_REQ (25): u16 length, UTF-8 name → stored, GS2C_SET_NAME_RES with result 0;
+		/// a name another account holds is refused (MSG_FAILED) and not stored.
+		/// </summary>
 		private void OnSetName(Session session, WireReader request)
 		{
 			Account account = LoggedIn(session, request);
 			if (account == null) return;
 			string name = request.Str16();
+			if (Accounts.All().Exists(a => a != account && a.State.Name == name))
+			{
+				session.Send(GameMessages.SetNameRes(Failed, name));
+				return;
+			}
 			lock (account) account.State.Name = name;
-			session.Send(GameMessages.SetNameRes(name));
+			session.Send(GameMessages.SetNameRes(0, name));
 		}
 
 		/// <summary>C2GS_UPDATE_GUIDE_MAIN (64): u16 step → stored, GS2C_UPDATE_GUIDE_MAIN_RES.</summary>

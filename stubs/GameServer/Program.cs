@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public static class Program
 	{
-		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--gm-level N] [--seed N]";
+		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--gm-level N] [--guide-step N] [--seed N]";
 
 		public static int Main(string[] args)
 		{
@@ -19,6 +19,7 @@ namespace GameServer
 			int chatPort = Servers.DefaultChatPort;
 			string accountFile = Accounts.DefaultFile;
 			int gmLevel = -1;
+			int guideStep = -1;
 			int? seed = null;
 			if (args.Length % 2 != 0)
 			{
@@ -39,6 +40,14 @@ namespace GameServer
 						if (!int.TryParse(args[i + 1], out gmLevel) || gmLevel < 0 || gmLevel > ushort.MaxValue)
 						{
 							Console.Error.WriteLine("GameServer: not a GM level: " + args[i + 1]);
+							Console.Error.WriteLine(Usage);
+							return 2;
+						}
+						break;
+					case "--guide-step":
+						if (!int.TryParse(args[i + 1], out guideStep) || guideStep < 0 || guideStep > ushort.MaxValue)
+						{
+							Console.Error.WriteLine("GameServer: not a tutorial step: " + args[i + 1]);
 							Console.Error.WriteLine(Usage);
 							return 2;
 						}
@@ -69,6 +78,8 @@ namespace GameServer
 			}
 			// New accounts get this GM level instead of the file's (above 0 they reach the GM tools and the private store).
 			if (gmLevel >= 0) accounts.NewAccount.GmPrivilege = (ushort)gmLevel;
+			// New accounts start the tutorial's main line at this step instead of the file's (0: its first step; 8500: past it).
+			if (guideStep >= 0) accounts.NewAccount.Guide.MainStep = (ushort)guideStep;
 			Directory.CreateDirectory(root);
 			using (Servers servers = new Servers(accounts, loginPort, gamePort, chatPort))
 			{
