@@ -111,6 +111,29 @@ namespace GameServer
 			return stacks;
 		}
 
+		/// <summary>A word of a table's text field (Language.xml), or "" when there is none.</summary>
+		public static string Word(string table, string field, int id)
+		{
+			return Text(Row("Language", "Table", table, "Field", field, "ID", id), "Text");
+		}
+
+		/// <summary>
+		/// A drop string (items "id,num,weight" joined by ';', then "_rate_count", groups joined by
+		/// '|') read as certain drops: each group's single entry, num × count of it. The client
+		/// draws such a string by chance, so rows the server reads hold one entry a group at rate
+		/// 10000, which both read alike.
+		/// </summary>
+		public static List<ItemStack> CertainDrops(string drops)
+		{
+			List<ItemStack> items = new List<ItemStack>();
+			foreach (string group in (drops ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] parts = group.Split('_');
+				string[] entry = parts[0].Split(',');
+				items.Add(new ItemStack { Id = int.Parse(entry[0]), Count = int.Parse(entry[1]) * int.Parse(parts[2]) });
+			}
+			return items;
+		}
 		/// <summary>ConfigConfig's function parameter; a missing one is 0.01, as the client's ConfigConfig reads it.</summary>
 		public static float Param(int id)
 		{

@@ -1,11 +1,9 @@
 // Stand-in for the game server's mercenary requests: weapon strengthen and reform, weapon mastery, physique, headshot training, clues and recruiting, rescue, keepsake sales.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 
 namespace GameServer
 {
@@ -40,7 +38,6 @@ namespace GameServer
 		/// <summary>Draws the weapon strengthen rolls; fix its seed (--seed, or a test) to know them.</summary>
 		public Random Rolls { get; set; } = new Random();
 
-		private static readonly ConcurrentDictionary<string, List<XElement>> tables = new ConcurrentDictionary<string, List<XElement>>();
 
 		private void RegisterMercenary()
 		{
@@ -69,17 +66,17 @@ namespace GameServer
 			lock (account)
 			{
 				MercenaryState m = FindMercenary(account.State, id);
-				XElement weapon = m == null ? null : Row("WeaponConfig", "Id", WeaponOf(m));
+				Dictionary<string, string> weapon = m == null ? null : ConfigTables.Row("WeaponConfig", "Id", WeaponOf(m));
 				int result = 0;
 				if (m == null) result = 0x0201;
 				else if (weapon == null) result = 0x0203;
 				else if (m.Level >= MaxWeaponLevel) result = 0x0202;
-				else if (ItemCount(account.State, Int(weapon, "StrItem")) < 1) result = 0x0204;
+				else if (ItemCount(account.State, ConfigTables.Int(weapon, "StrItem")) < 1) result = 0x0204;
 				else
 				{
-					int item = Int(weapon, "StrItem");
+					int item = ConfigTables.Int(weapon, "StrItem");
 					frames.Add(GameMessages.FreshItem(item, TakeItem(account.State, item, 1)).ToFrame());
-					int ratio = int.Parse(weapon.Attribute("StrRatio").Value.Split(',')[m.Level], CultureInfo.InvariantCulture);
+					int ratio = int.Parse(ConfigTables.Text(weapon, "StrRatio").Split(',')[m.Level], CultureInfo.InvariantCulture);
 					int roll;
 					lock (Rolls) roll = Rolls.Next(10000);
 					if (roll < ratio) m.Level++;
@@ -106,16 +103,16 @@ namespace GameServer
 			lock (account)
 			{
 				MercenaryState m = FindMercenary(account.State, id);
-				XElement weapon = m == null ? null : Row("WeaponConfig", "Id", WeaponOf(m));
-				string next = weapon == null ? "" : weapon.Attribute("NextWeapon").Value;
+				Dictionary<string, string> weapon = m == null ? null : ConfigTables.Row("WeaponConfig", "Id", WeaponOf(m));
+				string next = weapon == null ? "" : ConfigTables.Text(weapon, "NextWeapon");
 				int result = 0;
 				if (m == null) result = 0x0301;
-				else if (weapon == null || !next.Split('|').Contains(newWeapon.ToString(CultureInfo.InvariantCulture)) || Row("WeaponConfig", "Id", newWeapon) == null) result = 0x0302;
+				else if (weapon == null || !next.Split('|').Contains(newWeapon.ToString(CultureInfo.InvariantCulture)) || ConfigTables.Row("WeaponConfig", "Id", newWeapon) == null) result = 0x0302;
 				else if (m.Level < MaxWeaponLevel) result = 0x0303;
-				else if (ItemCount(account.State, Int(weapon, "ReformItem")) < 1) result = 0x0305;
+				else if (ItemCount(account.State, ConfigTables.Int(weapon, "ReformItem")) < 1) result = 0x0305;
 				else
 				{
-					int item = Int(weapon, "ReformItem");
+					int item = ConfigTables.Int(weapon, "ReformItem");
 					frames.Add(GameMessages.FreshItem(item, TakeItem(account.State, item, 1)).ToFrame());
 					int old = WeaponOf(m);
 					m.UsedWeapons = string.IsNullOrEmpty(m.UsedWeapons) ? old.ToString(CultureInfo.InvariantCulture) : m.UsedWeapons + "," + old;
@@ -144,15 +141,15 @@ namespace GameServer
 			lock (account)
 			{
 				MercenaryState m = FindMercenary(account.State, id);
-				XElement weapon = m == null ? null : Row("WeaponConfig", "Id", WeaponOf(m));
+				Dictionary<string, string> weapon = m == null ? null : ConfigTables.Row("WeaponConfig", "Id", WeaponOf(m));
 				int result = 0;
 				if (m == null) result = 0x0402;
-				else if (weapon == null || !Rows("WeaponMasterConfig").Any(r => Int(r, "Type") == Int(weapon, "Type") && Int(r, "Item") == item)) result = 0x0401;
+				else if (weapon == null || !ConfigTables.Rows("WeaponMasterConfig").Any(r => ConfigTables.Int(r, "Type") == ConfigTables.Int(weapon, "Type") && ConfigTables.Int(r, "Item") == item)) result = 0x0401;
 				else if (count < 1 || ItemCount(account.State, item) < count) result = 0x0403;
 				else
 				{
 					TakeItem(account.State, item, count);
-					m.WeaponMasterExp += (int)(count * Param(WeaponMasterParm4));
+					m.WeaponMasterExp += (int)(count * ConfigTables.Param(WeaponMasterParm4));
 				}
 				reply = new WireWriter(MsgIds.WeaponMasterRes).I32(result).I32(id).I32(item).I32(ItemCount(account.State, item)).I32(m == null ? 0 : m.WeaponMasterExp);
 			}
@@ -175,8 +172,8 @@ namespace GameServer
 			lock (account)
 			{
 				MercenaryState m = FindMercenary(account.State, id);
-				XElement config = m == null ? null : Row("MercenaryConfig", "ID", m.Id);
-				bool own = config != null && potion == PotionBase + Int(config, "BodyType");
+				Dictionary<string, string> config = m == null ? null : ConfigTables.Row("MercenaryConfig", "ID", m.Id);
+				bool own = config != null && potion == PotionBase + ConfigTables.Int(config, "BodyType");
 				int result = 0;
 				if (m == null || config == null) result = 1282;
 				else if (m.BodyLevel >= MaxBodyLevel || potion <= PotionBase || potion >= OriginSolvent) result = 1281;
@@ -209,20 +206,20 @@ namespace GameServer
 			lock (account)
 			{
 				MercenaryState m = FindMercenary(account.State, id);
-				XElement row = m == null ? null : Row("HeadShotTrainingConfig", "ID", m.HeadShotLevel + 1);
+				Dictionary<string, string> row = m == null ? null : ConfigTables.Row("HeadShotTrainingConfig", "ID", m.HeadShotLevel + 1);
 				int result = 0;
 				if (m == null) result = 1540;
 				else if (m.HeadShotLevel >= MaxHeadShotLevel || m.HeadShotTrainStart != 0) result = 1539;
 				else if (row == null) result = 1538;
-				else if (ItemCount(account.State, Int(row, "ItemID")) < Int(row, "Amount")) result = 1537;
+				else if (ItemCount(account.State, ConfigTables.Int(row, "ItemID")) < ConfigTables.Int(row, "Amount")) result = 1537;
 				else
 				{
-					TakeItem(account.State, Int(row, "ItemID"), Int(row, "Amount"));
+					TakeItem(account.State, ConfigTables.Int(row, "ItemID"), ConfigTables.Int(row, "Amount"));
 					m.HeadShotTrainStart = Clock();
 				}
-				int item = row == null ? 0 : Int(row, "ItemID");
+				int item = row == null ? 0 : ConfigTables.Int(row, "ItemID");
 				reply = new WireWriter(MsgIds.HeadShotRes).I32(result).I32(id)
-					.I64(m == null ? 0 : m.HeadShotTrainStart).I32(row == null ? 0 : Int(row, "Time") * 3600)
+					.I64(m == null ? 0 : m.HeadShotTrainStart).I32(row == null ? 0 : ConfigTables.Int(row, "Time") * 3600)
 					.I32(item).I32(ItemCount(account.State, item));
 			}
 			session.Send(reply);
@@ -244,15 +241,15 @@ namespace GameServer
 			lock (account)
 			{
 				MercenaryState m = FindMercenary(account.State, id);
-				XElement row = m == null ? null : Row("HeadShotTrainingConfig", "ID", m.HeadShotLevel + 1);
+				Dictionary<string, string> row = m == null ? null : ConfigTables.Row("HeadShotTrainingConfig", "ID", m.HeadShotLevel + 1);
 				int result = 0;
 				if (m == null) result = 1540;
 				else if (m.HeadShotTrainStart == 0) result = 1542;
 				else if (row == null) result = 1538;
 				else
 				{
-					int left = (int)(m.HeadShotTrainStart + Int(row, "Time") * 3600 - Clock());
-					int oil = left <= 0 ? 0 : (int)Math.Ceiling(left * Param(RestTunePara1)) * (int)Param(RestTunePara2);
+					int left = (int)(m.HeadShotTrainStart + ConfigTables.Int(row, "Time") * 3600 - Clock());
+					int oil = left <= 0 ? 0 : (int)Math.Ceiling(left * ConfigTables.Param(RestTunePara1)) * (int)ConfigTables.Param(RestTunePara2);
 					if (oil > 0 && (!buyOil || account.State.Oil < oil)) result = 1541;
 					else
 					{
@@ -282,7 +279,7 @@ namespace GameServer
 			lock (account)
 			{
 				AccountState s = account.State;
-				XElement config = Row("MercenaryConfig", "ID", id);
+				Dictionary<string, string> config = ConfigTables.Row("MercenaryConfig", "ID", id);
 				ClueState clues = s.Clues.Find(c => c.MercenaryId == id);
 				int count = clues == null ? 0 : clues.Count;
 				int result = 0;
@@ -291,15 +288,15 @@ namespace GameServer
 				else if (count >= 3)
 				{
 					s.Clues.Remove(clues);
-					MercenaryState m = new MercenaryState { Id = id, BodyLevel = 1, Hp = FullHp, HeadShotLevel = 1, WeaponId = Int(config, "InitialWeapon"), Level = 1, Status = MercenaryStatus.Active };
+					MercenaryState m = new MercenaryState { Id = id, BodyLevel = 1, Hp = FullHp, HeadShotLevel = 1, WeaponId = ConfigTables.Int(config, "InitialWeapon"), Level = 1, Status = MercenaryStatus.Active };
 					s.Mercenaries.Add(m);
 					reply = new WireWriter(MsgIds.MercenaryInfo);
 					GameMessages.Mercenary(reply, m);
 				}
-				else if (ItemCount(s, Int(config, "ClueId")) < 1) result = 1794;
+				else if (ItemCount(s, ConfigTables.Int(config, "ClueId")) < 1) result = 1794;
 				else
 				{
-					TakeItem(s, Int(config, "ClueId"), 1);
+					TakeItem(s, ConfigTables.Int(config, "ClueId"), 1);
 					if (clues == null) s.Clues.Add(clues = new ClueState { MercenaryId = id });
 					count = ++clues.Count;
 				}
@@ -326,7 +323,7 @@ namespace GameServer
 				int result = 0;
 				if (m == null) result = 2049;
 				else if (m.Status != MercenaryStatus.Dying) result = 2050;
-				else if (Clock() - m.DeathTime > Param(MercenaryDeadTimeContinue) * 60) result = 2049;
+				else if (Clock() - m.DeathTime > ConfigTables.Param(MercenaryDeadTimeContinue) * 60) result = 2049;
 				else if (ItemCount(account.State, FirstAidKit) < 1) result = 0x104;
 				else
 				{
@@ -388,8 +385,8 @@ namespace GameServer
 		private static int WeaponOf(MercenaryState m)
 		{
 			if (m.WeaponId > 0) return m.WeaponId;
-			XElement config = Row("MercenaryConfig", "ID", m.Id);
-			return config == null ? 0 : Int(config, "InitialWeapon");
+			Dictionary<string, string> config = ConfigTables.Row("MercenaryConfig", "ID", m.Id);
+			return config == null ? 0 : ConfigTables.Int(config, "InitialWeapon");
 		}
 
 		private static int ItemCount(AccountState s, int id)
@@ -407,30 +404,6 @@ namespace GameServer
 			if (item.Count > 0) return item.Count;
 			s.Items.Remove(item);
 			return 0;
-		}
-
-		/// <summary>The rows of one of the client's config tables (Config/&lt;table&gt;.xml beside the server), read once.</summary>
-		private static List<XElement> Rows(string table)
-		{
-			return tables.GetOrAdd(table, t => XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Config", t + ".xml")).Root.Elements().ToList());
-		}
-
-		private static XElement Row(string table, string key, int id)
-		{
-			string text = id.ToString(CultureInfo.InvariantCulture);
-			return Rows(table).Find(r => (string)r.Attribute(key) == text);
-		}
-
-		private static int Int(XElement row, string attribute)
-		{
-			return int.Parse(row.Attribute(attribute).Value, CultureInfo.InvariantCulture);
-		}
-
-		/// <summary>A ConfigConfig ParamValue (0 when the table has no row, as the client's unknown id nearly is).</summary>
-		private static float Param(int id)
-		{
-			XElement row = Row("ConfigConfig", "Id", id);
-			return row == null ? 0 : float.Parse(row.Attribute("ParamValue").Value, CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -335,7 +335,7 @@ namespace GameServer
 						{
 							List<ItemStack> finds;
 							if (GatherFinds().TryGetValue(p.ResourceId, out finds)) found = finds;
-							foreach (ItemStack item in found) Give(s, item.Id, item.Count);
+							foreach (ItemStack item in found) AccountItems.Give(s, item.Id, item.Count);
 						}
 						foreach (MercenaryState m in s.Mercenaries) if (Array.IndexOf(p.Gathering, m.Id) >= 0) m.Status = MercenaryStatus.Active;
 						team = p.Gathering;
@@ -452,23 +452,6 @@ namespace GameServer
 		{
 			if (gatherFinds == null) gatherFinds = JsonSerializer.Deserialize<Dictionary<int, List<ItemStack>>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Gathering.json")), Accounts.Json);
 			return gatherFinds;
-		}
-
-		/// <summary>An item into the account, the ids the client counts apart (NetReceiver.AddItem) into their counts.</summary>
-		private static void Give(AccountState s, int id, int count)
-		{
-			switch (id)
-			{
-				case 1: s.Money += count; return;
-				case 2: s.Oil += count; return;
-				case 3: s.Food += count; return;
-				case 4: s.Bullets += count; return;
-				case 5: s.PlaneOil += count; return;
-				case 9901: s.People += count; return;
-			}
-			ItemStack stack = s.Items.Find(i => i.Id == id);
-			if (stack == null) s.Items.Add(stack = new ItemStack { Id = id });
-			stack.Count += count;
 		}
 	}
 }

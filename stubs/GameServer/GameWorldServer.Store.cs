@@ -1,7 +1,6 @@
 // Stand-in for the game server's store and account services: orders (store purchases and free packs), the daily sign-in, notices, gift codes, deleting a role and the GM commands.
 using System.Collections.Generic;
 using System.Text;
-using System.Xml.Linq;
 
 namespace GameServer
 {
@@ -55,10 +54,10 @@ namespace GameServer
 			WireWriter bags = new WireWriter(MsgIds.GiftBagInfo).U16((ushort)s.GiftBags.Count);
 			foreach (GiftBagState bag in s.GiftBags)
 			{
-				XElement row = ClientConfig.Row("DiscountConfig", "ID", bag.Id);
-				string[] ids = row == null ? new string[0] : ((string)row.Attribute("ItemID")).Split(';');
-				string[] counts = row == null ? new string[0] : ((string)row.Attribute("ItemNumber")).Split(';');
-				bags.I32(bag.Id).Fixed(ClientConfig.Word("DiscountConfig", "Name", bag.Id), GameMessages.NameWidth).I32(bag.RemainTime).I32(row == null ? 0 : (int)row.Attribute("Price"));
+				Dictionary<string, string> row = ConfigTables.Row("DiscountConfig", "ID", bag.Id);
+				string[] ids = row == null ? new string[0] : ConfigTables.Text(row, "ItemID").Split(';');
+				string[] counts = row == null ? new string[0] : ConfigTables.Text(row, "ItemNumber").Split(';');
+				bags.I32(bag.Id).Fixed(ConfigTables.Word("DiscountConfig", "Name", bag.Id), GameMessages.NameWidth).I32(bag.RemainTime).I32(ConfigTables.Int(row, "Price"));
 				for (int i = 0; i < GiftBagItems; i++) bags.I32(i < ids.Length ? int.Parse(ids[i]) : 0).I32(i < ids.Length ? int.Parse(counts[i]) : 0);
 			}
 			frames.Add(bags.ToFrame());
@@ -85,8 +84,8 @@ namespace GameServer
 			byte result;
 			lock (account)
 			{
-				XElement row = ClientConfig.Row("DiscountConfig", "ID", item);
-				result = row != null && (int)row.Attribute("Price") == 0 ? TakePack(account.State, row) : Refused;
+				Dictionary<string, string> row = ConfigTables.Row("DiscountConfig", "ID", item);
+				result = row != null && ConfigTables.Int(row, "Price") == 0 ? TakePack(account.State, row) : Refused;
 			}
 			session.Send(new WireWriter(MsgIds.OrderRes).U8(result).I32(item));
 		}
@@ -123,29 +122,29 @@ namespace GameServer
 				}
 				else if (product < 100)
 				{
-					XElement row = ClientConfig.Row("PurchaseConfig", "ID", product);
+					Dictionary<string, string> row = ConfigTables.Row("PurchaseConfig", "ID", product);
 					if (row != null)
 					{
-						account.State.Oil += (int)row.Attribute("Oil");
+						account.State.Oil += ConfigTables.Int(row, "Oil");
 						result = 0;
 					}
 				}
 				else
 				{
-					XElement row = ClientConfig.Row("DiscountConfig", "ID", product);
-					if (row != null && (int)row.Attribute("Price") != 0) result = TakePack(account.State, row);
+					Dictionary<string, string> row = ConfigTables.Row("DiscountConfig", "ID", product);
+					if (row != null && ConfigTables.Int(row, "Price") != 0) result = TakePack(account.State, row);
 				}
 			}
 			session.Send(new WireWriter(MsgIds.GoogleOrderRes).U16(product).U8(result));
 		}
 
 		/// <summary>The pack's (DiscountConfig row) RealReward lands and it is no longer offered; Refused when it is not on offer.</summary>
-		private static byte TakePack(AccountState s, XElement row)
+		private static byte TakePack(AccountState s, Dictionary<string, string> row)
 		{
-			GiftBagState bag = s.GiftBags.Find(b => b.Id == (int)row.Attribute("ID"));
+			GiftBagState bag = s.GiftBags.Find(b => b.Id == ConfigTables.Int(row, "ID"));
 			if (bag == null) return Refused;
 			s.GiftBags.Remove(bag);
-			foreach (ItemStack item in ClientConfig.CertainDrops((string)row.Attribute("RealReward"))) Give(s, item.Id, item.Count);
+			foreach (ItemStack item in ConfigTables.CertainDrops(ConfigTables.Text(row, "RealReward"))) AccountItems.Give(s, item.Id, item.Count);
 			return 0;
 		}
 
@@ -178,7 +177,7 @@ namespace GameServer
 			WireWriter reply = new WireWriter(MsgIds.SignMissingRes);
 			lock (account)
 			{
-				string[] prices = ClientConfig.Param(2501).Split(',');
+				string[] prices = ConfigTables.Text(ConfigTables.Row("ConfigConfig", "Id", 2501), "ParamValue").Split(',');
 				int madeUp = (account.State.SignRecord ?? "").Split('2').Length - 1;
 				int price = 0;
 				int.TryParse(prices[System.Math.Min(madeUp, prices.Length - 1)], out price);
@@ -204,15 +203,15 @@ namespace GameServer
 			record[day - 1] = mark;
 			s.SignRecord = record.ToString();
 			s.Oil -= oil;
-			List<XElement> prizes = new List<XElement> { ClientConfig.Row("SignUpConfig", "ID", day) };
-			if (s.SignRecord.IndexOf('0') < 0) prizes.Add(ClientConfig.Row("SignUpConfig", "ID", SignBonusRow));
+			List<Dictionary<string, string>> prizes = new List<Dictionary<string, string>> { ConfigTables.Row("SignUpConfig", "ID", day) };
+			if (s.SignRecord.IndexOf('0') < 0) prizes.Add(ConfigTables.Row("SignUpConfig", "ID", SignBonusRow));
 			prizes.RemoveAll(p => p == null);
 			reply.U8(0).U16((ushort)prizes.Count);
-			foreach (XElement prize in prizes)
+			foreach (Dictionary<string, string> prize in prizes)
 			{
-				int item = (int)prize.Attribute("RealPrize");
-				int count = (int)prize.Attribute("Num");
-				Give(s, item, count);
+				int item = ConfigTables.Int(prize, "RealPrize");
+				int count = ConfigTables.Int(prize, "Num");
+				AccountItems.Give(s, item, count);
 				reply.I32(item).I32(count);
 			}
 		}
@@ -239,7 +238,7 @@ namespace GameServer
 					reply.U8(0).U16((ushort)gift.Items.Count);
 					foreach (ItemStack item in gift.Items)
 					{
-						Give(account.State, item.Id, item.Count);
+						AccountItems.Give(account.State, item.Id, item.Count);
 						reply.I32(item.Id).I32(item.Count);
 					}
 				}
