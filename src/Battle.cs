@@ -109,13 +109,13 @@ public class Battle : MonoBehaviour
         }
 
 
-        for (int i = 1; i <= 5; i++)
+        for (int i = 0; i < 5; i++)
         {
             int tempID = 0;
             if (PlayerData.Instance.BattleTeam.TryGetValue(i, out tempID))
             {
                 WeaponEffectConfig.WeaponEffectObject tempWCM = tempWCFG.GetConfigElementByID(PlayerData.Instance.MercenaryDic[tempID].weapon.ID);
-                string[] ss = tempMRF.GetConfigElementByID(tempID).UniqueSkillEffectExtra.Split('|');
+                string[] ss = tempMRF.GetConfigElementByID(Globals.MDataTableManager.GetConfig<MercenaryConfig>().GetConfigElementByID(tempID).MercenaryRes).UniqueSkillEffectExtra.Split('|');
                 Globals.MResourceManager.AddFightPerLoad("Effects/" + tempWCM.FireEffect);
                 Globals.MResourceManager.AddFightPerLoad("Effects/" + tempWCM.TraceEffect);
                 Globals.MResourceManager.AddFightPerLoad("Effects/" + tempWCM.NormalAttackEffect);
@@ -628,7 +628,6 @@ public class Battle : MonoBehaviour
     {
         bool bresult = false;
 
-        // Positions 0 to 4 are read here. AddResouse reads BattleTeam keys 1 to 5.
         for (int i = 0; i < 5; i++)
         {
             int intResult = 0;

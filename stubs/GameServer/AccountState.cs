@@ -83,6 +83,51 @@ namespace GameServer
 		public List<ResPointState> ResourcePoints { get; set; } = new List<ResPointState>();
 		public GuideState Guide { get; set; } = new GuideState();
 		public DeadTideState DeadTide { get; set; } = new DeadTideState();
+		/// <summary>The endless mode at the point that becomes Endless (GS2C_UNLIMITED_INFO).</summary>
+		public UnlimitedState Unlimited { get; set; } = new UnlimitedState();
+		/// <summary>The armed helicopters (GS2C_FIGHT_PLANE_INFO); the fight uses plane 1.</summary>
+		public List<FightPlaneState> FightPlanes { get; set; } = new List<FightPlaneState>();
+		/// <summary>Zombie kinds (MonsterEffectConfig ids) unlocked in the handbook.</summary>
+		public List<int> ZombieManual { get; set; } = new List<int>();
+		/// <summary>Achievement progress by achievement type, as the client last reported it.</summary>
+		public Dictionary<int, int> AchievementProgress { get; set; } = new Dictionary<int, int>();
+	}
+
+	/// <summary>The endless mode's counts and safe time, field for field as CMsgUnlimitedMode.</summary>
+	public class UnlimitedState
+	{
+		public int CurrentKill { get; set; }
+		public int RecentKill { get; set; }
+		public int BestKill { get; set; }
+		/// <summary>The kills of the player before (to beat).</summary>
+		public int PrevPlayerKill { get; set; }
+		/// <summary>The NormalStageConfig stage its battles are built from.</summary>
+		public int StageId { get; set; }
+		/// <summary>The zombies' strength factor (0: the client's own).</summary>
+		public float Param { get; set; }
+		/// <summary>Unix seconds the safe time started; 0 in the file: when the account was made.</summary>
+		public long SafeStart { get; set; }
+		public int SafeTime { get; set; }
+		public int Victories { get; set; }
+	}
+
+	public class FightPlaneState
+	{
+		public int Id { get; set; }
+		public ushort Level { get; set; } = 1;
+		/// <summary>The plane's tank (the client's MaxOIl).</summary>
+		public int Oil { get; set; }
+	}
+
+	/// <summary>
+	/// The supply plane a point's battle comes with (GS2C_BATTLE_PLANE_INFO): its type (the
+	/// client's EPlaneType: 0 bomber, 1 fighter, 2 transporter) and, a parachute each, the items
+	/// the parachute holds.
+	/// </summary>
+	public class PlaneState
+	{
+		public byte Type { get; set; }
+		public List<List<ItemStack>> Parachutes { get; set; } = new List<List<ItemStack>>();
 	}
 
 	public class ItemStack
@@ -164,6 +209,8 @@ namespace GameServer
 		/// <summary>Unix seconds food was last taken at a Main point (0: the client hides the food panel).</summary>
 		public long FoodTime { get; set; }
 		public int FoodBefore { get; set; }
+		/// <summary>The supply plane of this point's battles (null: none).</summary>
+		public PlaneState Plane { get; set; }
 	}
 
 	public class GuideState

@@ -168,6 +168,27 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// GS2C_UNLIMITED_INFO, read by CMsgUnlimitedMode: u16 count (1), i32 current, recent and best
+		/// kills, i32 kills of the player before, i32 stage, i32 factor (read as an integer), i64
+		/// safe start, i32 safe time, i32 victories. A safe start of 0 is the account's start.
+		/// </summary>
+		public static WireWriter UnlimitedInfo(AccountState s)
+		{
+			UnlimitedState u = s.Unlimited;
+			return new WireWriter(MsgIds.UnlimitedInfo).U16(1)
+				.I32(u.CurrentKill).I32(u.RecentKill).I32(u.BestKill).I32(u.PrevPlayerKill).I32(u.StageId)
+				.I32((int)u.Param).I64(u.SafeStart != 0 ? u.SafeStart : s.EnterGameTime).I32(u.SafeTime).I32(u.Victories);
+		}
+
+		/// <summary>GS2C_FIGHT_PLANE_INFO, read by CMsgFightPlanetInfo: u16 n, n × (i32 id, u16 level, i32 oil).</summary>
+		public static WireWriter FightPlanes(AccountState s)
+		{
+			WireWriter w = new WireWriter(MsgIds.FightPlaneInfo).U16((ushort)s.FightPlanes.Count);
+			foreach (FightPlaneState p in s.FightPlanes) w.I32(p.Id).U16(p.Level).I32(p.Oil);
+			return w;
+		}
+
+		/// <summary>
 		/// The login pushes, in the order the client's handlers need: the time first; mercenaries
 		/// before resource points (a gathering slot names a mercenary); account info (player ID,
 		/// then the chat connection) and guide info (reads point 3000017) after the points; the dead
@@ -186,6 +207,8 @@ namespace GameServer
 				ResourcePoints(s).ToFrame(),
 				AccountInfo(account).ToFrame(),
 				GuideInfo(s).ToFrame(),
+				UnlimitedInfo(s).ToFrame(),
+				FightPlanes(s).ToFrame(),
 				DeadTide(s).ToFrame(),
 			};
 		}

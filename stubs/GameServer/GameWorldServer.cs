@@ -42,6 +42,7 @@ namespace GameServer
 			Register(MsgIds.UpdateGuideSub, OnGuideSub);
 			Register(MsgIds.ChatRecordReq, OnChatRecord);
 			Register(MsgIds.BindAccountReq, OnBindAccount);
+			RegisterBattle();
 		}
 
 		/// <summary>

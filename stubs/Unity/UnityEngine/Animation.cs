@@ -1,9 +1,22 @@
 // Stand-in for Unity's legacy Animation, AnimationState and Animator: no clip data and nothing
 // moves; a state plays over its length (0 unless the host sets it) on Time.deltaTime, then stops.
+// A prefab layout can name an Animation's clips with their lengths in the stand-in's own field
+// clipTable ("name seconds" entries separated by ';', with "loop" or "clamp" after the seconds for
+// a clip whose wrap mode keeps it going past its end); such an Animation has only those clips.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum WrapMode
+	{
+		Once = 1,
+		Loop = 2,
+		PingPong = 4,
+		Default = 0,
+		ClampForever = 8,
+		Clamp = 1
+	}
+
 	public sealed class AnimationState
 	{
 		internal bool playing;
@@ -19,6 +32,11 @@ namespace UnityEngine
 
 		public float speed { get; set; } = 1f;
 
+		/// <summary>Once (the default) stops the state at its end, time back to 0; Loop and ClampForever keep it playing, its time going on.</summary>
+		public WrapMode wrapMode { get; set; } = WrapMode.Default;
+
+		internal bool StopsAtEnd { get { return wrapMode != WrapMode.Loop && wrapMode != WrapMode.ClampForever && wrapMode != WrapMode.PingPong; } }
+
 		public bool enabled { get { return playing; } set { playing = value; } }
 	}
 
@@ -29,19 +47,38 @@ namespace UnityEngine
 
 		private readonly List<AnimationState> states = new List<AnimationState>();
 		private readonly Queue<string> queued = new Queue<string>();
+		private string clipTable;
+		private bool tableRead;
 
-		/// <summary>The state for a clip name; one is made for any name.</summary>
+		/// <summary>The state for a clip name: with a clip table, null for a clip it does not name; else one is made for any name.</summary>
 		public AnimationState this[string name]
 		{
 			get
 			{
+				ReadTable();
 				foreach (AnimationState s in states)
 				{
 					if (s.name == name) return s;
 				}
+				if (!string.IsNullOrEmpty(clipTable)) return null;
 				AnimationState made = new AnimationState(name);
 				states.Add(made);
 				return made;
+			}
+		}
+
+		private void ReadTable()
+		{
+			if (tableRead || string.IsNullOrEmpty(clipTable)) return;
+			tableRead = true;
+			foreach (string entry in clipTable.Split(';'))
+			{
+				string[] p = entry.Split(new[] { ' ', '\t' }, System.StringSplitOptions.RemoveEmptyEntries);
+				if (p.Length < 2) continue;
+				AnimationState s = new AnimationState(p[0]);
+				s.length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture);
+				if (p.Length > 2) s.wrapMode = p[2] == "loop" ? WrapMode.Loop : p[2] == "clamp" ? WrapMode.ClampForever : WrapMode.Once;
+				states.Add(s);
 			}
 		}
 
@@ -69,6 +106,7 @@ namespace UnityEngine
 		/// <summary>Plays the default clip, taken here as the first state this component has.</summary>
 		public bool Play()
 		{
+			ReadTable();
 			if (states.Count == 0) return false;
 			return Play(states[0].name);
 		}
@@ -83,6 +121,7 @@ namespace UnityEngine
 		private bool PlayState(string animation)
 		{
 			AnimationState target = this[animation];
+			if (target == null) return false;
 			foreach (AnimationState s in states)
 			{
 				if (s != target && s.playing) StopState(s);
@@ -101,6 +140,7 @@ namespace UnityEngine
 		public AnimationState CrossFadeQueued(string animation)
 		{
 			AnimationState s = this[animation];
+			if (s == null) return null;
 			if (isPlaying) queued.Enqueue(animation);
 			else Play(animation);
 			return s;
@@ -152,7 +192,7 @@ namespace UnityEngine
 				{
 					if (!s.playing) continue;
 					s.time += Time.deltaTime * s.speed;
-					if (s.time >= s.length || s.time < 0f) StopState(s);
+					if ((s.time >= s.length || s.time < 0f) && s.StopsAtEnd) StopState(s);
 				}
 				if (!a.isPlaying && a.queued.Count > 0) a.PlayState(a.queued.Dequeue());
 				if (!a.isPlaying) running.Remove(a);
@@ -162,7 +202,15 @@ namespace UnityEngine
 		internal override void CopyStateTo(Component copy)
 		{
 			Animation a = (Animation)copy;
-			foreach (AnimationState s in states) a[s.name].length = s.length;
+			a.clipTable = clipTable;
+			a.ReadTable();
+			foreach (AnimationState s in states)
+			{
+				AnimationState c = a[s.name];
+				if (c == null) continue;
+				c.length = s.length;
+				c.wrapMode = s.wrapMode;
+			}
 		}
 	}
 

@@ -127,20 +127,48 @@ namespace UnityEngine
 
 	/// <summary>
 	/// No touch screen: the host's tap is one mouse press and release in the frame that follows,
-	/// at the current mousePosition.
+	/// at the current mousePosition; a touch (Press, then Release) holds the button down from the
+	/// frame after Press to the frame after Release.
 	/// </summary>
 	public static class Input
 	{
 		private static int tapFrame = -1;
+		private static int downFrame = -1;
+		private static int upFrame = -1;
+		private static bool held;
+
+		static Input()
+		{
+			PlayerLoop.Resetting += () =>
+			{
+				tapFrame = downFrame = upFrame = -1;
+				held = false;
+			};
+		}
 
 		public static void Tap() { tapFrame = Time.frameCount; }
+
+		/// <summary>The host puts the finger down at a screen position (seen from the next frame).</summary>
+		public static void Press(Vector3 position)
+		{
+			mousePosition = position;
+			downFrame = Time.frameCount;
+			held = true;
+		}
+
+		/// <summary>The host lifts the finger (seen from the next frame).</summary>
+		public static void Release()
+		{
+			upFrame = Time.frameCount;
+			held = false;
+		}
 
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { return new Touch(); }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && tapFrame == Time.frameCount; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && tapFrame == Time.frameCount; }
+		public static bool GetMouseButton(int button) { return button == 0 && (held || downFrame == Time.frameCount) && upFrame != Time.frameCount; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && (tapFrame == Time.frameCount || downFrame == Time.frameCount); }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && (tapFrame == Time.frameCount || upFrame == Time.frameCount); }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static float GetAxis(string axisName) { return 0f; }
 	}
