@@ -224,6 +224,7 @@ public class NetReceiver
         PlayerData.Instance.BasicData.ID = msg.nIncreaseId;
         Globals.MCSNetManager.Init(GameDefine.m_strChatServerAddr, GameDefine.m_nChatServerPort);
         Globals.MChatManager.InitChatModel();
+        Globals.MGambleManager.ReadGambleData();
     }
 
     public void OnSetName(CMsgSetNameRes msg)

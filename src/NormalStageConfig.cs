@@ -4,8 +4,8 @@ using UnityEngine;
 using System.Security;
 
 /// <summary>
-/// Loads stage rows; only Id and FightAbilityFix are read from XML, all other fields stay at their
-/// defaults.
+/// Loads stage rows; Id, FightAbilityFix and the spawn strings are read from XML, all other fields
+/// stay at their defaults.
 /// </summary>
 public class NormalStageConfig : ConfigBase
 {
@@ -249,6 +249,8 @@ public class NormalStageConfig : ConfigBase
                 NormalStageObject mo = new NormalStageObject();
                 mo.ID = int.Parse(e.Attribute("Id"));
                 mo.FightAbilityFix = float.Parse(e.Attribute("FightAbilityFix"));
+                mo.SpawnInitial = e.Attribute("SpawnInitial");
+                mo.SpawnBattle = e.Attribute("SpawnBattle");
                 _dictMonsterObject[mo.ID] = mo;
             }
         }

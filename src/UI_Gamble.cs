@@ -101,7 +101,7 @@ public class UI_Gamble : UI_Logic
             else
             {
                 item.name = mercenaryCfg.GetConfigElementByID(value.ID).Name;
-                item.icon = mercenaryEftCfg.GetConfigElementByID(value.ID).ResName;
+                item.icon = mercenaryEftCfg.GetConfigElementByID(mercenaryCfg.GetConfigElementByID(value.ID).MercenaryRes).ResName;
                 item.lv = PlayerData.Instance.MercenaryDic[value.ID].Lv;
             }
             item.side = value.PourSide;

@@ -397,7 +397,11 @@ namespace GameServer
 			session.Send(new WireWriter(MsgIds.BattleRankMy).I32(mine).I32(rank).I32(best).Fixed(bestName, GameMessages.NameWidth));
 		}
 
-		/// <summary>C2GS_GET_BATTLE_RANK_TOP (132): i32 point → GS2C_BATTLE_RANK_TOP: u16 n, n × (u64 role, char[64] name, i32 record, i32 rank), best first.</summary>
+		/// <summary>
+		/// C2GS_GET_BATTLE_RANK_TOP (132): i32 point → GS2C_BATTLE_RANK_TOP: u16 n, n × (u64 id,
+		/// char[64] name, i32 record, i32 rank), best first; the id is the player ID (the client
+		/// shows it as the player code and finds its own row by it).
+		/// </summary>
 		private void OnBattleRankTop(Session session, WireReader request)
 		{
 			if (LoggedIn(session, request) == null) return;
@@ -406,7 +410,7 @@ namespace GameServer
 			WireWriter w = new WireWriter(MsgIds.BattleRankTop).U16((ushort)records.Count);
 			for (int i = 0; i < records.Count; i++)
 			{
-				w.U64(records[i].Key.RoleId).Fixed(ShownName(records[i].Key), GameMessages.NameWidth).I32(records[i].Value).I32(i + 1);
+				w.U64(records[i].Key.PlayerId).Fixed(ShownName(records[i].Key), GameMessages.NameWidth).I32(records[i].Value).I32(i + 1);
 			}
 			session.Send(w);
 		}

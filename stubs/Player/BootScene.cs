@@ -6,6 +6,11 @@ public static class BootScene
 {
 	public const string Name = "Boot";
 
+	/// <summary>The boot scene also carries TestConfig (the designers' table check), disabled until the tables are read.</summary>
+	public static bool WithTestConfig;
+
+	private static TestConfig testConfig;
+
 	/// <summary>
 	/// The managers wake first and their object is then put under the starter, so that the starter
 	/// keeps them across scene loads (its Awake calls DontDestroyOnLoad) while UIManager.Start still
@@ -47,11 +52,24 @@ public static class BootScene
 			go.transform.SetParent(starter.transform, false);
 		}
 
+		if (WithTestConfig)
+		{
+			testConfig = globals.AddComponent<TestConfig>();
+			testConfig.enabled = false;
+		}
+
 		globals.SetActive(true);
 		starter.SetActive(true);
 		globals.transform.SetParent(starter.transform, false);
 
 		new GameObject("xx5").AddComponent<Animator>();
 		new GameObject("Camera_denglu").AddComponent<Animator>();
+	}
+
+	/// <summary>As a designer ticks it in the editor: TestConfig is enabled once the config tables can be read.</summary>
+	public static void EnableTestConfigWhenTablesAreRead()
+	{
+		if (testConfig == null || testConfig.enabled || Globals.MDataTableManager == null || Globals.MDataTableManager.GetConfig<ConfigConfig>() == null) return;
+		testConfig.enabled = true;
 	}
 }

@@ -19,12 +19,14 @@ public class Player
 
 	public bool QuitRequested { get; private set; }
 
-	public Player(string dataDir, string resourcesUrl)
+	/// <summary>testConfig: the boot scene carries the designers' TestConfig, enabled once the tables are read.</summary>
+	public Player(string dataDir, string resourcesUrl, bool testConfig = false)
 	{
 		PlayerLoop.Reset();
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
 		GameDefine.ResourceWebPath = resourcesUrl.TrimEnd('/');
 		Application.quitting += () => QuitRequested = true;
+		BootScene.WithTestConfig = testConfig;
 		SceneManager.RegisterScene(BootScene.Name, BootScene.Build);
 		SceneManager.Load(BootScene.Name);
 		lastFrame = clock.Elapsed.TotalSeconds;
@@ -42,6 +44,7 @@ public class Player
 		}
 		PlayerLoop.Frame((float)Math.Min(now - lastFrame, 0.25));
 		lastFrame = now;
+		BootScene.EnableTestConfigWhenTablesAreRead();
 	}
 
 	public void Run(float seconds)
@@ -149,6 +152,48 @@ public class Player
 		return true;
 	}
 
+	/// <summary>
+	/// A touch of the screen where the main camera sees an active object of the scene (outside the
+	/// UI root) by its name or the end of its path ("name[2]" for the second of one name): the
+	/// finger goes down on the middle of its collider (or on the object), stays for the seconds
+	/// given (a tap: one frame) and comes up.
+	/// </summary>
+	public bool Touch(string path, float seconds)
+	{
+		GameObject go = FindInScene(path);
+		Camera camera = Camera.main;
+		if (go == null || camera == null) return false;
+		Collider collider = go.GetComponentInChildren<Collider>();
+		Vector3 world = collider != null ? collider.bounds.center : go.transform.position;
+		Input.Press(camera.WorldToScreenPoint(world));
+		Frame();
+		if (seconds > 0f) Run(seconds);
+		Input.Release();
+		Frame();
+		return true;
+	}
+
+	/// <summary>An active scene object (not under the UI root) whose name, or path ending, is path.</summary>
+	public static GameObject FindInScene(string path)
+	{
+		int nth = 1;
+		Match m = Regex.Match(path, @"^(.*)\[(\d+)\]$");
+		if (m.Success)
+		{
+			path = m.Groups[1].Value;
+			nth = int.Parse(m.Groups[2].Value);
+		}
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		{
+			Transform t = (Transform)o;
+			if (Main.UIROOT != null && t.IsChildOf(Main.UIROOT.transform)) continue;
+			string full = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent) full = p.name + "/" + full;
+			if ((full == path || full.EndsWith("/" + path)) && --nth == 0) return t.gameObject;
+		}
+		return null;
+	}
+
 	public bool Type(string path, string text)
 	{
 		GameObject go = Find(path);
@@ -181,6 +226,14 @@ public class Player
 				string path = split < 0 ? rest : rest.Substring(0, split);
 				if (!Type(path, split < 0 ? "" : rest.Substring(split + 1))) output.WriteLine("no input at " + path);
 				break;
+			case "touch":
+				int at = rest.LastIndexOf(' ');
+				float hold = 0f;
+				string target = rest;
+				if (at > 0 && float.TryParse(rest.Substring(at + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out hold)) target = rest.Substring(0, at);
+				else hold = 0f;
+				if (!Touch(target, hold)) output.WriteLine("nothing in the scene at " + target);
+				break;
 			case "wait":
 				float seconds;
 				if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Run(seconds);
@@ -190,7 +243,7 @@ public class Player
 				QuitRequested = true;
 				break;
 			default:
-				output.WriteLine("commands: show, click PATH, type PATH TEXT, wait SECONDS, quit");
+				output.WriteLine("commands: show, click PATH, type PATH TEXT, touch OBJECT [SECONDS], wait SECONDS, quit");
 				break;
 		}
 		output.Flush();

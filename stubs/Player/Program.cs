@@ -10,15 +10,23 @@ public static class Program
 	{
 		string data = "PlayerData";
 		string resources = "http://127.0.0.1:8080";
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		bool testConfig = false;
+		for (int i = 0; i < args.Length; i += 2)
 		{
+			if (args[i] == "--test-config")
+			{
+				testConfig = true;
+				i--;
+				continue;
+			}
+			if (i + 1 >= args.Length) args[i] = "";
 			switch (args[i])
 			{
 				case "--data": data = args[i + 1]; break;
 				case "--resources": resources = args[i + 1]; break;
 				case "--google-account": GooglePlayGames.PlayGamesPlatform.DeviceAccountId = args[i + 1]; break;
 				default:
-					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--google-account ID]");
+					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--google-account ID] [--test-config]");
 					return 2;
 			}
 		}
@@ -33,7 +41,7 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
-		Player player = new Player(data, resources);
+		Player player = new Player(data, resources, testConfig);
 		while (!player.QuitRequested)
 		{
 			string command;

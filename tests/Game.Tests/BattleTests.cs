@@ -1,0 +1,104 @@
+using GameServer;
+
+public class BattleTests
+{
+	private const string Prep = "UI_Unlimited/Anchor_Center/";
+	private const string Fight = "UI_Fight/Anchor_Center/";
+	private const string Settlement = "UI_Account/Anchor_Center/";
+
+	/// <summary>The point's battle preparation from its button on the map.</summary>
+	private static void OpenPoint(GameHost host, int point)
+	{
+		Assert.True(host.Player.Click(GameHost.Map + "MapPanel/ResPoint/" + point));
+		Assert.NotNull(host.Player.Find(Prep + "BT_Fight"));
+	}
+
+	/// <summary>Fight: through the loading screen to the HUD, the first zombies on the field.</summary>
+	private static void StartFight(GameHost host)
+	{
+		Assert.True(host.Player.Click(Prep + "BT_Fight"));
+		Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "BT_Escape") != null && Zombies().Length > 0, 20));
+	}
+
+	private static Monster[] Zombies()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Monster>();
+	}
+
+	private static void RunToSettlement(GameHost host, float seconds)
+	{
+		Assert.True(host.Player.RunUntil(() => host.Player.Find(Settlement + "FR_Account/BT_OK") != null, seconds));
+	}
+
+	private static AccountState Account(GameHost host)
+	{
+		return host.Servers.Accounts.All()[0].State;
+	}
+
+	[Fact]
+	public void RedPointWithTwoMercenaries_FightsByItself_ZombiesFallAndDropsReachTheHud()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.LoginToMap();
+			OpenPoint(host, 3000002);
+			Assert.Equal("Glenn", host.Label(Prep + "Slots/3/Hero/txtName"));
+			Assert.True(host.Player.Click(Prep + "FR_HeroList/SV_Hero/GD/1008"));
+			Assert.Null(host.Player.Find(Prep + "Slots/3/Hero"));
+			StartFight(host);
+			Assert.Equal(new[] { 1003, 1005, 0, 0, 0 }, Account(host).Formations[0]);
+			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Hero>().Length);
+
+			Assert.True(host.Player.RunUntil(() => host.Label(Fight + "GD/TA_Money/LB_Num") != "10000", 20));
+			RunToSettlement(host, 30);
+			Assert.Empty(Zombies());
+			Assert.NotNull(host.Player.Find(Settlement + "FR_Account/BG/FR_Win"));
+		}
+	}
+
+	[Fact]
+	public void Win_TheSettlementShowsScoreExperienceAndItems_TheAccountHasThem()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.LoginToMap();
+			OpenPoint(host, 3000002);
+			StartFight(host);
+			RunToSettlement(host, 40);
+
+			Assert.Equal("Victory", host.Label(Settlement + "FR_Account/BG/FR_Win/Label"));
+			Assert.True(int.Parse(host.Label(Settlement + "Score/Label")) > 0);
+			string heroes = Settlement + "FR_Account/FR_Hero/SV_Hero/TB_Hero/";
+			Assert.Equal("30", host.Label(heroes + "Item(Clone)/LB_Exp"));
+			string items = Settlement + "FR_Account/FR_Item/SV_Item/GD_Item/";
+			Assert.Equal("3", host.Label(items + "1/LB_Amount"));
+			Assert.Equal("3", host.Label(items + "701/LB_Amount"));
+
+			Assert.True(host.Player.Click(Settlement + "FR_Account/BT_OK"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(GameHost.Map + "GD/TA_Money/LB_Num") != null, 15));
+			Assert.Equal("10030", host.Label(GameHost.Map + "GD/TA_Money/LB_Num"));
+			AccountState account = Account(host);
+			Assert.Equal(10030, account.Money);
+			Assert.Equal(3, account.Items.Find(i => i.Id == 701).Count);
+			Assert.All(account.Mercenaries, m => Assert.Equal(30, m.Exp));
+			Assert.Equal(ResPointStatus.Colorful, account.ResourcePoints.Find(p => p.Id == 3000002).Status);
+		}
+	}
+
+	[Fact]
+	public void Lose_AgainstWavesThatBeatTheTeam_TheSettlementShowsTheDefeat()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.LoginToMap();
+			OpenPoint(host, 3000004);
+			StartFight(host);
+			RunToSettlement(host, 40);
+
+			Assert.Equal("Defeat", host.Label(Settlement + "FR_Account/BG/FR_Lose/Label"));
+			Assert.Null(host.Player.Find(Settlement + "FR_Account/BG/FR_Win"));
+			Assert.True(host.Player.RunUntil(() => Account(host).Mercenaries.TrueForAll(m => m.Status == MercenaryStatus.Dying), 5));
+			Assert.Equal(ResPointStatus.Red, Account(host).ResourcePoints.Find(p => p.Id == 3000004).Status);
+		}
+	}
+}
