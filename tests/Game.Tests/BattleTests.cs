@@ -101,4 +101,90 @@ public class BattleTests
 			Assert.Equal(ResPointStatus.Red, Account(host).ResourcePoints.Find(p => p.Id == 3000004).Status);
 		}
 	}
+
+	private static Hero[] Heroes()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Hero>();
+	}
+
+	[Fact]
+	public void DuringAFight_EditTheFormation_SwitchIt_AndEscapeWithConfirm()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Servers.Accounts.NewAccount.Formations[1] = new[] { 1005, 0, 0, 0, 0 };
+			host.LoginToMap();
+			OpenPoint(host, 3000002);
+			StartFight(host);
+			Assert.Equal(3, Heroes().Length);
+
+			Assert.True(host.Player.Click(Fight + "BT_SetFromation"));
+			host.Player.Run(0.2f);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(host.Player.Touch("2", 0f));
+			Assert.NotNull(host.Player.Find(Fight + "FR_ChooseM/SV_Hero/GD/1008/SP_Choose"));
+			Assert.True(host.Player.Click(Fight + "FR_ChooseM/SV_Hero/GD/1008"));
+			Assert.True(host.Player.Click(Fight + "BT_OK"));
+			host.Player.Run(0.2f);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.DoesNotContain(Heroes(), h => h.name == "1008");
+
+			Assert.True(host.Player.Click(Fight + "Formations/1"));
+			host.Player.Run(0.2f);
+			Assert.Equal(new[] { "1005" }, System.Array.ConvertAll(Heroes(), h => h.name));
+
+			Assert.True(host.Player.Click(Fight + "BT_Escape"));
+			Assert.Equal("Escape from this battle? The zombies keep the point.", host.Label(Fight + "MessageBox/L"));
+			Assert.True(host.Player.Click(Fight + "MessageBox/BT_OK"));
+			RunToSettlement(host, 10);
+			Assert.NotNull(host.Player.Find(Settlement + "FR_Account/BG/FR_Lose"));
+			Assert.True(host.Player.Click(Settlement + "FR_Account/BT_OK"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(GameHost.Map + "MapPanel/ResPoint/3000002") != null, 15));
+			Assert.Equal(ResPointStatus.Red, Account(host).ResourcePoints.Find(p => p.Id == 3000002).Status);
+		}
+	}
+
+	[Fact]
+	public void Helicopter_CallAimAtAZombieRecall_ThePlaneOilUsedIsSentAtTheEnd()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.LoginToMap();
+			OpenPoint(host, 3000008);
+			StartFight(host);
+
+			Assert.True(host.Player.Click(Fight + "Helicopter/BT_Come"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "Helicopter/TG") != null, 6));
+			int ammo = BattleManager.Instance.AmmoCostAll;
+			Assert.True(host.Player.Touch("0_3", 2.5f));
+			Assert.NotNull(host.Player.Find(Fight + "Helicopter/Pointer_EFT(Clone)"));
+			Assert.True(BattleManager.Instance.AmmoCostAll >= ammo + 3);
+
+			Assert.True(host.Player.Click(Fight + "Helicopter/BT_Come"));
+			host.Player.Run(0.1f);
+			Assert.Null(host.Player.Find(Fight + "Helicopter/TG"));
+			Assert.True(host.Player.Find(Fight + "Helicopter/PB_Oil").GetComponent<UIProgressBar>().value < 1f);
+			Assert.True(host.Player.Click(Fight + "BT_Escape"));
+			Assert.True(host.Player.Click(Fight + "MessageBox/BT_OK"));
+			RunToSettlement(host, 10);
+			Assert.True(host.Player.RunUntil(() => Account(host).PlaneOil < 100, 5));
+			Assert.Equal(100 - Account(host).PlaneOil, 100 - PlayerData.Instance.BasicData.PlaneOil);
+		}
+	}
+
+	[Fact]
+	public void HelicopterOutsideTheWild_IsRefusedByTheClient()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.LoginToMap();
+			OpenPoint(host, 3000002);
+			StartFight(host);
+			Assert.True(host.Player.Click(Fight + "Helicopter/BT_Come"));
+			Assert.Equal("The helicopter can only be called to battles in the wild.", host.Label("UI_Message/Anchor_Top/FR_MessageLabel(Clone)/Label"));
+			host.Player.Run(4);
+			Assert.Null(host.Player.Find(Fight + "Helicopter/TG"));
+			Assert.Equal(0, BattleManager.Instance.MHelicopter.callCount);
+		}
+	}
 }

@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UICamera: nothing is drawn, so Raycast hits nothing; the host delivers taps
-// through Notify, which calls the named message method on the components of an object, as NGUI does.
+// Stand-in for NGUI's UICamera: nothing is drawn; the host delivers taps through Notify, which calls
+// the named message method on the components of an object, as NGUI does, and Raycast finds UI under
+// the finger only during the host's tap on the UI.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -45,8 +46,8 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	/// <summary>Nothing is drawn, so no UI is ever under a screen position.</summary>
-	public static bool Raycast(Vector3 inPos) { return false; }
+	/// <summary>UI is under the finger only in the frame of the host's tap on the UI (Input.Tap).</summary>
+	public static bool Raycast(Vector3 inPos) { return Input.TappedUI; }
 
 	/// <summary>
 	/// Calls the method funcName (OnClick, OnPress(bool), OnSelect(bool), OnDrag(Vector2),

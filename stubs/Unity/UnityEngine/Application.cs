@@ -126,9 +126,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// No touch screen: the host's tap is one mouse press and release in the frame that follows,
-	/// at the current mousePosition; a touch (Press, then Release) holds the button down from the
-	/// frame after Press to the frame after Release.
+	/// No touch screen: the host's tap on the UI (Tap) is one mouse press and release in the frame
+	/// that follows, at the current mousePosition; a touch (Press, then Release) holds the button
+	/// down from the frame after Press to the frame after Release.
 	/// </summary>
 	public static class Input
 	{
@@ -148,6 +148,9 @@ namespace UnityEngine
 
 		public static void Tap() { tapFrame = Time.frameCount; }
 
+		/// <summary>Whether this frame's press is the host's tap on the UI.</summary>
+		public static bool TappedUI { get { return tapFrame == Time.frameCount; } }
+
 		/// <summary>The host puts the finger down at a screen position (seen from the next frame).</summary>
 		public static void Press(Vector3 position)
 		{
@@ -166,7 +169,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { return new Touch(); }
-		public static bool GetMouseButton(int button) { return button == 0 && (held || downFrame == Time.frameCount) && upFrame != Time.frameCount; }
+		public static bool GetMouseButton(int button) { return button == 0 && (tapFrame == Time.frameCount || ((held || downFrame == Time.frameCount) && upFrame != Time.frameCount)); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && (tapFrame == Time.frameCount || downFrame == Time.frameCount); }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && (tapFrame == Time.frameCount || upFrame == Time.frameCount); }
 		public static bool GetKeyDown(KeyCode key) { return false; }

@@ -1,5 +1,8 @@
 // Stand-in for UnityEngine.GameObject, Component and Behaviour: the hierarchy, activation and
-// component lookup that src relies on.
+// component lookup that src relies on; a destroyed hierarchy's scripts all get OnDisable before
+// any of it is destroyed. GetComponentInChildren looks at the object itself first
+// whether or not it is active (the engine version the game was made with did; SPUI_Fight recolours
+// its hidden helicopter countdown so), then at its active children.
 using System;
 using System.Collections.Generic;
 
@@ -115,6 +118,8 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
+			Component own = GetComponent(typeof(T));
+			if (own != null) return (T)(object)own;
 			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
 			return all.Length > 0 ? (T)(object)all[0] : default(T);
 		}
@@ -250,11 +255,27 @@ namespace UnityEngine
 		internal override void DestroyNow()
 		{
 			if (destroyed) return;
+			DisableBeforeDestroy();
 			for (int i = trans.childCount - 1; i >= 0; i--) trans.GetChild(i).gameObject.DestroyNow();
 			foreach (Component c in components.ToArray()) c.DestroyComponent();
 			destroyed = true;
 			trans.DetachFromParent();
 			PlayerLoop.RemoveRoot(this);
+		}
+
+		/// <summary>As Unity does, every script of the hierarchy gets OnDisable before any part of it is destroyed.</summary>
+		private void DisableBeforeDestroy()
+		{
+			foreach (Component c in components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && mb.enableState && !mb.destroyed)
+				{
+					mb.enableState = false;
+					mb.Send("OnDisable");
+				}
+			}
+			for (int i = trans.childCount - 1; i >= 0; i--) trans.GetChild(i).gameObject.DisableBeforeDestroy();
 		}
 
 		internal void RemoveComponent(Component c) { components.Remove(c); }
