@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -450,7 +451,7 @@ public class UI_Unlimited : UI_Logic
                 BattleManager.Instance.MMonsterManager = battle.gameObject.AddComponent<MonsterManager>();
                 BattleManager.Instance.MHelicopter = battle.gameObject.AddComponent<Helicopter>();
                 BattleManager.Instance.MSignalPlane = battle.gameObject.AddComponent<SignalPlane>();
-                battle.InitBattle();
+                battle.StartCoroutine(InitBattleAfterStart(battle));
             });
         }, () =>
         {
@@ -459,6 +460,16 @@ public class UI_Unlimited : UI_Logic
         });
 
         Close();
+    }
+
+    /// <summary>
+    /// The helicopter and the signal plane take their data in Start, so the first wave (which
+    /// may spawn at once and carry a plane's mark) comes a frame later.
+    /// </summary>
+    private static IEnumerator InitBattleAfterStart(Battle battle)
+    {
+        yield return null;
+        battle.InitBattle();
     }
 
     /// <summary>

@@ -187,4 +187,29 @@ public class BattleTests
 			Assert.Equal(0, BattleManager.Instance.MHelicopter.callCount);
 		}
 	}
+
+	[Fact]
+	public void SignalFlare_TheParachuteTappedIsSentAtTheEndAndLandsInTheBag()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.LoginToMap();
+			OpenPoint(host, 3000005);
+			StartFight(host);
+
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "BT_SignalBomb") != null, 20));
+			Assert.True(host.Player.Click(Fight + "BT_SignalBomb"));
+			Assert.True(host.Player.RunUntil(() => Player.FindInScene("parachute(Clone)") != null, 5));
+			host.Player.Run(1);
+			Assert.True(host.Player.Touch("parachute(Clone)", 0f));
+			host.Player.Run(3);
+			Assert.True(host.Player.Click(Fight + "BT_Escape"));
+			Assert.True(host.Player.Click(Fight + "MessageBox/BT_OK"));
+			RunToSettlement(host, 10);
+
+			Assert.Equal("2", host.Label(Settlement + "FR_Account/FR_Item/SV_Item/GD_Item/701/LB_Amount"));
+			Assert.True(host.Player.RunUntil(() => Account(host).Items.Exists(i => i.Id == 701 && i.Count == 2), 5));
+			Assert.Equal(2, PlayerData.Instance.ItemDic[701].Count);
+		}
+	}
 }
