@@ -1,3 +1,4 @@
+using System.IO;
 using GameServer;
 
 public class BattleTests
@@ -211,5 +212,123 @@ public class BattleTests
 			Assert.True(host.Player.RunUntil(() => Account(host).Items.Exists(i => i.Id == 701 && i.Count == 2), 5));
 			Assert.Equal(2, PlayerData.Instance.ItemDic[701].Count);
 		}
+	}
+
+	[Fact]
+	public void Endless_AtPoint3000016_KillsCount_AndResetClearsThem()
+	{
+		using (GameHost host = new GameHost())
+		{
+			// Point 3000017 won: 3000016 is the endless point.
+			AccountState start = host.Servers.Accounts.NewAccount;
+			start.ResourcePoints.Find(p => p.Id == 3000017).Status = ResPointStatus.Colorful;
+			ResPointState endless = start.ResourcePoints.Find(p => p.Id == 3000016);
+			endless.Type = ResPointType.Endless;
+			endless.Status = ResPointStatus.Colorful;
+			host.LoginToMap();
+			OpenPoint(host, 3000016);
+			Assert.Equal("0", host.Label(Prep + "Unlimited/GD/Current/Val"));
+			Assert.NotNull(host.Player.Find(Prep + "Unlimited/BT_Reset"));
+			StartFight(host);
+			Assert.Equal("0", host.Label(Fight + "LB_Kill"));
+			Assert.True(host.Player.RunUntil(() => host.Label(Fight + "LB_Kill") == "3", 30));
+			RunToSettlement(host, 15);
+
+			Assert.True(host.Player.Click(Settlement + "FR_Account/BT_OK"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Prep + "Unlimited/GD/Current/Val") != null, 15));
+			Assert.Equal("3", host.Label(Prep + "Unlimited/GD/Current/Val"));
+			Assert.Equal(3, Account(host).Unlimited.CurrentKill);
+			Assert.True(host.Player.Click(Prep + "Unlimited/BT_Reset"));
+			Assert.True(host.Player.RunUntil(() => host.Label(Prep + "Unlimited/GD/Current/Val") == "0", 5));
+			Assert.Equal("3", host.Label(Prep + "Unlimited/GD/Recent/Val"));
+			Assert.Equal(0, Account(host).Unlimited.CurrentKill);
+		}
+	}
+
+	[Fact]
+	public void Bet_OnABattle_FightIt_TheBetIsSettledOnTheSettlement()
+	{
+		using (GameHost host = new GameHost())
+		{
+			// The round of bets saved on this device: one mercenary says yes, one says no.
+			host.Servers.Accounts.NewAccount.Mercenaries.ForEach(m => m.Money = 500);
+			Directory.CreateDirectory(Path.Combine(host.Data, "100001"));
+			File.WriteAllText(Path.Combine(host.Data, "100001", "GambleData.txt"), "{\"TitleID\":1,\"PourList\":[{\"ID\":1003,\"PourMoney\":100,\"PourSide\":1},{\"ID\":1005,\"PourMoney\":100,\"PourSide\":0}]}");
+			host.LoginToMap();
+			OpenPoint(host, 3000002);
+			Assert.True(host.Player.Click(Prep + "Normal/BT_Guess"));
+			const string Bet = "UI_Gamble/Anchor_Center/";
+			Assert.Equal("Will more male zombies than female ones come?", host.Label(Bet + "LB_Content"));
+			Assert.True(host.Player.Click(Bet + "BT_YesPour"));
+			for (int i = 0; i < 5; i++) Assert.True(host.Player.Click(Bet + "PourMessage/TW/BT_Right"));
+			Assert.True(host.Player.Click(Bet + "PourMessage/TW/BT_OK"));
+			Assert.Equal("5", host.Label(Bet + "FR_Center/HeroPourInfo_L/GD/Player/LB_PourMoney"));
+			Assert.Equal("105", host.Label(Bet + "LB_TotalMoneyL"));
+
+			Assert.True(host.Player.Click(Bet + "BT_Fight"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "BT_Escape") != null, 20));
+			RunToSettlement(host, 40);
+			Assert.True(host.Player.Click(Settlement + "FR_Account/BT_GuessResult"));
+			Assert.Equal("3 male and 0 female zombies came.", host.Label(Bet + "LB_Content"));
+			Assert.Equal("+4", host.Label(Bet + "FR_Center/HeroPourInfo_L/GD/Player/LB_ExpectEarn"));
+			Assert.True(host.Player.RunUntil(() => Account(host).Mercenaries.Find(m => m.Id == 1005).Money == 400, 5));
+			Assert.Equal(595, Account(host).Mercenaries.Find(m => m.Id == 1003).Money);
+			Assert.Equal(PlayerData.Instance.BasicData.Money, Account(host).Money);
+		}
+	}
+
+	[Fact]
+	public void Ranking_ThePointsBattleRankingListShows()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Servers.Accounts.NewAccount.ResourcePoints.Find(p => p.Id == 3000002).BestBattlePoint = 500;
+			host.LoginToMap();
+			OpenPoint(host, 3000002);
+			const string Record = Prep + "Normal/SecondaryResPoint/";
+			Assert.True(host.Player.RunUntil(() => host.Label(Record + "2/Line2/LB2") == "500", 5));
+			Assert.Equal("1", host.Label(Record + "2/Line1/LB2"));
+			Assert.Equal("0000100001", host.Label(Record + "1/Line1/LB2"));
+
+			Assert.True(host.Player.Click(Record + "1/BT_Rank"));
+			const string Rank = "UI_ResPointRank/Anchor_Center/";
+			Assert.Equal("Highway • Battle ranking", host.Label(Rank + "FR_Up/LB_ResPointName"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Rank + "FR_Center/SV_Rank/GD/100001") != null, 5));
+			Assert.Equal("1", host.Label(Rank + "FR_Center/SV_Rank/GD/100001/LB_RankNum"));
+			Assert.Equal("0000100001", host.Label(Rank + "FR_Center/SV_Rank/GD/100001/LB_ID"));
+			Assert.Equal("500", host.Label(Rank + "FR_Center/SV_Rank/GD/100001/LB_Points"));
+		}
+	}
+
+	[Fact]
+	public void TestConfig_EnabledAtBoot_ReportsTheShippedTablesFindings()
+	{
+		TextWriter error = System.Console.Error;
+		StringWriter report = new StringWriter();
+		System.Console.SetError(TextWriter.Synchronized(report));
+		try
+		{
+			using (GameHost host = new GameHost())
+			{
+				GameDefine.Setting_LoginServerPort = host.LoginPort;
+				host.Player = new Player(host.Data, "http://127.0.0.1:" + host.HttpPort, true);
+				host.StartToLoginFrom(host.Player);
+				host.Player.Run(0.2f);
+			}
+		}
+		finally
+		{
+			System.Console.SetError(error);
+		}
+		string text = report.ToString();
+		// Stage 1 names no monsters; the map areas name no stages; event 1's place is in no area.
+		Assert.Contains("[Error] 无初始怪", text);
+		Assert.Contains("[Error] Empty", text);
+		Assert.Contains("did not found  0 in LocationArea Config", text);
+		// The stages' monster groups, monsters and their looks are all there.
+		Assert.DoesNotContain("in MonsterGroup Config", text);
+		Assert.DoesNotContain("Monster ID Error", text);
+		Assert.DoesNotContain("Monster EFT ID Error", text);
+		Assert.DoesNotContain("Path Error", text);
 	}
 }
