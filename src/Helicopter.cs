@@ -481,7 +481,7 @@ public class Helicopter : MonoBehaviour
 			EAttackType attakType=HitMonster(monster ,out dmg);//调用击中方法确定击中
 			Vector3 hitPos=monster.GetBloodPointWithTpye((int)attakType);
 			
-			monster.MonsterBeHit(null, attakType, dmg, GetEffects(attakType), hitPos);
+			monster.MonsterBeHit(null, attakType, dmg, GetEffects(attakType), hitPos, flag: 2);
 
 			MGameObject trail=Globals.MResourceManager.PoolCreateGameObject(FightEffects.APQ_Dandao);
 			trail.obj.GetComponent<ITail>().SetPos(GunFirePoint.position,hitPos,TrailSpeed);

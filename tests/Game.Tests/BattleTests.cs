@@ -51,6 +51,7 @@ public class BattleTests
 			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Hero>().Length);
 
 			Assert.True(host.Player.RunUntil(() => host.Label(Fight + "GD/TA_Money/LB_Num") != "10000", 20));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "ProgressBar").GetComponent<UIProgressBar>().value > 0.5f, 10));
 			RunToSettlement(host, 30);
 			Assert.Empty(Zombies());
 			Assert.NotNull(host.Player.Find(Settlement + "FR_Account/BG/FR_Win"));
