@@ -165,7 +165,8 @@ public class Player
 		if (go == null || camera == null) return false;
 		Collider collider = go.GetComponentInChildren<Collider>();
 		Vector3 world = collider != null ? collider.bounds.center : go.transform.position;
-		Input.Press(camera.WorldToScreenPoint(world));
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		Input.Press(new Vector3(screen.x, screen.y, 0f));
 		Frame();
 		if (seconds > 0f) Run(seconds);
 		Input.Release();

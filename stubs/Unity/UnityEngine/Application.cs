@@ -143,6 +143,7 @@ namespace UnityEngine
 			{
 				tapFrame = downFrame = upFrame = -1;
 				held = false;
+				mousePosition = Vector3.zero;
 			};
 		}
 
