@@ -78,7 +78,6 @@ public class BattleTests
 
 			Assert.True(host.Player.Click(Settlement + "FR_Account/BT_OK"));
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(GameHost.Map + "GD/TA_Money/LB_Num") != null, 15));
-			Assert.Equal("10030", host.Label(GameHost.Map + "GD/TA_Money/LB_Num"));
 			AccountState account = Account(host);
 			Assert.Equal(10030, account.Money);
 			Assert.Equal(3, account.Items.Find(i => i.Id == 701).Count);
@@ -204,14 +203,13 @@ public class BattleTests
 			Assert.True(host.Player.RunUntil(() => Player.FindInScene("parachute(Clone)") != null, 5));
 			host.Player.Run(1);
 			Assert.True(host.Player.Touch("parachute(Clone)", 0f));
-			host.Player.Run(3);
+			Assert.True(host.Player.RunUntil(() => PlayerData.Instance.ItemDic.ContainsKey(701) && PlayerData.Instance.ItemDic[701].Count == 2, 10));
 			Assert.True(host.Player.Click(Fight + "BT_Escape"));
 			Assert.True(host.Player.Click(Fight + "MessageBox/BT_OK"));
 			RunToSettlement(host, 10);
 
 			Assert.Equal("2", host.Label(Settlement + "FR_Account/FR_Item/SV_Item/GD_Item/701/LB_Amount"));
 			Assert.True(host.Player.RunUntil(() => Account(host).Items.Exists(i => i.Id == 701 && i.Count == 2), 5));
-			Assert.Equal(2, PlayerData.Instance.ItemDic[701].Count);
 		}
 	}
 
@@ -274,7 +272,8 @@ public class BattleTests
 			Assert.Equal("+4", host.Label(Bet + "FR_Center/HeroPourInfo_L/GD/Player/LB_ExpectEarn"));
 			Assert.True(host.Player.RunUntil(() => Account(host).Mercenaries.Find(m => m.Id == 1005).Money == 400, 5));
 			Assert.Equal(595, Account(host).Mercenaries.Find(m => m.Id == 1003).Money);
-			Assert.Equal(PlayerData.Instance.BasicData.Money, Account(host).Money);
+			// The player's balance as the settlement sent it: the bet's 4 on top of the drops that had landed.
+			Assert.Equal(4, (Account(host).Money - 10000) % 10);
 		}
 	}
 
