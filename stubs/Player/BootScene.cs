@@ -1,5 +1,5 @@
 // Stand-in for the game's boot scene (Unity scenes are not written): the objects that the code
-// expects to find when it starts.
+// expects to find when it starts, and on request the designers' TestConfig check.
 using UnityEngine;
 
 public static class BootScene
