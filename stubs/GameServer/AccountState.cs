@@ -109,6 +109,8 @@ namespace GameServer
 		public List<string> UsedGiftCodes { get; set; } = new List<string>();
 		/// <summary>The GM tool's event flags, by index.</summary>
 		public Dictionary<int, float> GmFlags { get; set; } = new Dictionary<int, float>();
+		/// <summary>The endless mode at the point that becomes Endless (GS2C_UNLIMITED_INFO).</summary>
+		public UnlimitedState Unlimited { get; set; } = new UnlimitedState();
 	}
 
 	public class AchievementState
@@ -168,6 +170,35 @@ namespace GameServer
 		/// <summary>The connection it was pushed to at a login (that client holds it already); not kept in the data.</summary>
 		[JsonIgnore]
 		public Session DeliveredTo { get; set; }
+	}
+
+	/// <summary>The endless mode's counts and safe time, field for field as CMsgUnlimitedMode.</summary>
+	public class UnlimitedState
+	{
+		public int CurrentKill { get; set; }
+		public int RecentKill { get; set; }
+		public int BestKill { get; set; }
+		/// <summary>The kills of the player before (to beat).</summary>
+		public int PrevPlayerKill { get; set; }
+		/// <summary>The NormalStageConfig stage its battles are built from.</summary>
+		public int StageId { get; set; }
+		/// <summary>The zombies' strength factor (0: the client's own).</summary>
+		public float Param { get; set; }
+		/// <summary>Unix seconds the safe time started; 0 in the file: when the account was made.</summary>
+		public long SafeStart { get; set; }
+		public int SafeTime { get; set; }
+		public int Victories { get; set; }
+	}
+
+	/// <summary>
+	/// The supply plane a point's battle comes with (GS2C_BATTLE_PLANE_INFO): its type (the
+	/// client's EPlaneType: 0 bomber, 1 fighter, 2 transporter) and, a parachute each, the items
+	/// the parachute holds.
+	/// </summary>
+	public class SupplyPlaneState
+	{
+		public byte Type { get; set; }
+		public List<List<ItemStack>> Parachutes { get; set; } = new List<List<ItemStack>>();
 	}
 
 	/// <summary>A discount pack on offer: its DiscountConfig id and the seconds left from login.</summary>
@@ -265,6 +296,8 @@ namespace GameServer
 		/// <summary>Unix seconds food was last taken at a Main point (0: the client hides the food panel); in the new-account file, below 0 is seconds before the account's creation.</summary>
 		public long FoodTime { get; set; }
 		public int FoodBefore { get; set; }
+		/// <summary>The supply plane of this point's battles (null: none).</summary>
+		public SupplyPlaneState Plane { get; set; }
 	}
 
 	/// <summary>A box of GS2C_ITEM_PKG_INFO: its own id, where it was found, its kind and what it holds.</summary>

@@ -11,8 +11,16 @@ public static class Program
 		string data = "PlayerData";
 		string resources = "http://127.0.0.1:8080";
 		string prices = null;
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		bool testConfig = false;
+		for (int i = 0; i < args.Length; i += 2)
 		{
+			if (args[i] == "--test-config")
+			{
+				testConfig = true;
+				i--;
+				continue;
+			}
+			if (i + 1 >= args.Length) args[i] = "";
 			switch (args[i])
 			{
 				case "--data": data = args[i + 1]; break;
@@ -21,7 +29,7 @@ public static class Program
 				case "--google-account": GooglePlayGames.PlayGamesPlatform.DeviceAccountId = args[i + 1]; break;
 				case "--login-port": GameDefine.Setting_LoginServerPort = int.Parse(args[i + 1]); break;
 				default:
-					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--store-prices FILE] [--google-account ID] [--login-port N]");
+					Console.Error.WriteLine("usage: Player [--data DIR] [--resources URL] [--store-prices FILE] [--google-account ID] [--login-port N] [--test-config]");
 					return 2;
 			}
 		}
@@ -36,7 +44,7 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
-		Player player = new Player(data, resources, prices);
+		Player player = new Player(data, resources, prices, testConfig);
 		while (!player.QuitRequested)
 		{
 			string command;
