@@ -217,6 +217,19 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// GS2C_UNLIMITED_INFO, read by CMsgUnlimitedMode: u16 count (1), i32 current, recent and best
+		/// kills, i32 kills of the player before, i32 stage, i32 factor (read as an integer), i64
+		/// safe start, i32 safe time, i32 victories. A safe start of 0 is the account's start.
+		/// </summary>
+		public static WireWriter UnlimitedInfo(AccountState s)
+		{
+			UnlimitedState u = s.Unlimited;
+			return new WireWriter(MsgIds.UnlimitedInfo).U16(1)
+				.I32(u.CurrentKill).I32(u.RecentKill).I32(u.BestKill).I32(u.PrevPlayerKill).I32(u.StageId)
+				.I32((int)u.Param).I64(u.SafeStart != 0 ? u.SafeStart : s.EnterGameTime).I32(u.SafeTime).I32(u.Victories);
+		}
+
+		/// <summary>
 		/// The login pushes, in the order the client's handlers need: the time first; the boxes after
 		/// the bag (which the client rebuilds from scratch); mercenaries
 		/// before resource points (a gathering slot names a mercenary); account info (player ID,
@@ -244,6 +257,7 @@ namespace GameServer
 				GuideInfo(s).ToFrame(),
 				OilWellInfo(s).ToFrame(),
 				RandomEvents(s).ToFrame(),
+				UnlimitedInfo(s).ToFrame(),
 				DeadTide(s).ToFrame(),
 			}.Concat(s.Clues.Select(c => MercenaryClueInfo(c.MercenaryId, c.Count).ToFrame())).ToArray();
 		}

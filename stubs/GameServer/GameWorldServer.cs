@@ -49,6 +49,7 @@ namespace GameServer
 			RegisterSocial();
 			RegisterAirport();
 			RegisterStore();
+			RegisterBattle();
 		}
 
 		/// <summary>

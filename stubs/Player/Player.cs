@@ -24,7 +24,9 @@ public class Player
 	public const string StorePricesFile = "StorePrices.txt";
 
 	/// <param name="storePrices">The app store's price list (host data, not the game's); null: StorePrices.txt beside the Player, when there is one.</param>
-	public Player(string dataDir, string resourcesUrl, string storePrices = null)
+	/// <param name="storePrices">The app store's price list (host data, not the game's); null: StorePrices.txt beside the Player, when there is one.</param>
+	/// <param name="testConfig">The boot scene carries the designers' TestConfig, enabled once the tables are read.</param>
+	public Player(string dataDir, string resourcesUrl, string storePrices = null, bool testConfig = false)
 	{
 		PlayerLoop.Reset();
 		string prices = storePrices ?? Path.Combine(AppContext.BaseDirectory, StorePricesFile);
@@ -32,6 +34,7 @@ public class Player
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
 		GameDefine.ResourceWebPath = resourcesUrl.TrimEnd('/');
 		Application.quitting += () => QuitRequested = true;
+		BootScene.WithTestConfig = testConfig;
 		SceneManager.RegisterScene(BootScene.Name, BootScene.Build);
 		SceneManager.Load(BootScene.Name);
 		lastFrame = clock.Elapsed.TotalSeconds;
@@ -64,6 +67,7 @@ public class Player
 		}
 		PlayerLoop.Frame((float)Math.Min(now - lastFrame, 0.25));
 		lastFrame = now;
+		BootScene.EnableTestConfigWhenTablesAreRead();
 	}
 
 	public void Run(float seconds)
@@ -171,6 +175,49 @@ public class Player
 		return true;
 	}
 
+	/// <summary>
+	/// A touch of the screen where the main camera sees an active object of the scene (outside the
+	/// UI root) by its name or the end of its path ("name[2]" for the second of one name): the
+	/// finger goes down on the middle of its collider (or on the object), stays for the seconds
+	/// given (a tap: one frame) and comes up.
+	/// </summary>
+	public bool Touch(string path, float seconds)
+	{
+		GameObject go = FindInScene(path);
+		Camera camera = Camera.main;
+		if (go == null || camera == null) return false;
+		Collider collider = go.GetComponentInChildren<Collider>();
+		Vector3 world = collider != null ? collider.bounds.center : go.transform.position;
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		Input.Press(new Vector3(screen.x, screen.y, 0f));
+		Frame();
+		if (seconds > 0f) Run(seconds);
+		Input.Release();
+		Frame();
+		return true;
+	}
+
+	/// <summary>An active scene object (not under the UI root) whose name, or path ending, is path.</summary>
+	public static GameObject FindInScene(string path)
+	{
+		int nth = 1;
+		Match m = Regex.Match(path, @"^(.*)\[(\d+)\]$");
+		if (m.Success)
+		{
+			path = m.Groups[1].Value;
+			nth = int.Parse(m.Groups[2].Value);
+		}
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		{
+			Transform t = (Transform)o;
+			if (Main.UIROOT != null && t.IsChildOf(Main.UIROOT.transform)) continue;
+			string full = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent) full = p.name + "/" + full;
+			if ((full == path || full.EndsWith("/" + path)) && --nth == 0) return t.gameObject;
+		}
+		return null;
+	}
+
 	public bool Type(string path, string text)
 	{
 		GameObject go = Find(path);
@@ -219,6 +266,14 @@ public class Player
 				if (at < 0 || !float.TryParse(rest.Substring(at + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out to)) output.WriteLine("slide PATH VALUE");
 				else if (!Slide(rest.Substring(0, at), to)) output.WriteLine("no slider at " + rest.Substring(0, at));
 				break;
+			case "touch":
+				int last = rest.LastIndexOf(' ');
+				float hold = 0f;
+				string target = rest;
+				if (last > 0 && float.TryParse(rest.Substring(last + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out hold)) target = rest.Substring(0, last);
+				else hold = 0f;
+				if (!Touch(target, hold)) output.WriteLine("nothing in the scene at " + target);
+				break;
 			case "wait":
 				float seconds;
 				if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Run(seconds);
@@ -228,7 +283,7 @@ public class Player
 				QuitRequested = true;
 				break;
 			default:
-				output.WriteLine("commands: show, click PATH, type PATH TEXT, slide PATH VALUE, wait SECONDS, quit");
+				output.WriteLine("commands: show, click PATH, type PATH TEXT, slide PATH VALUE, touch OBJECT [SECONDS], wait SECONDS, quit");
 				break;
 		}
 		output.Flush();
