@@ -41,9 +41,9 @@ public class TutorialTests
 		Assert.True(host.Player.RunUntil(() => host.Player.Find("UI_WaiteLoading") == null && host.Player.Click(path), seconds), "no tappable " + path);
 	}
 
-	private static void TapTip(GameHost host, int word)
+	private static void TapTip(GameHost host, int word, float seconds = 5)
 	{
-		Assert.True(host.Player.RunUntil(() => host.Label(TipText) == Language.Instance.GetWord(word), 5), "no tip " + word + " at step " + Globals.MGuidanceManager.CurrentStep);
+		Assert.True(host.Player.RunUntil(() => host.Label(TipText) == Language.Instance.GetWord(word), seconds), "no tip " + word + " at step " + Globals.MGuidanceManager.CurrentStep);
 		Tap(host, Tip);
 	}
 
@@ -90,6 +90,47 @@ public class TutorialTests
 			Restart(host);
 			Assert.Equal("Alex", PlayerData.Instance.BasicData.Name);
 			Assert.True(host.Player.RunUntil(() => host.Label(Drama + "Text/LB_Text") == Language.Instance.GetWord(1008104), 10));
+			Tap(host, Drama + "Text");
+			TapTip(host, 1008105);
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Highlight) != null, 5));
+		}
+	}
+
+	[Fact]
+	public void Walk_TheFirstFightsWithTheHelicopter_AndTheDiary_ToTheSearch()
+	{
+		using (GameHost host = Host())
+		{
+			host.Servers.Accounts.NewAccount.Guide.MainStep = 400;
+			host.LoginToMap();
+			Tap(host, Highlight);
+			Tap(host, Highlight);
+			TapTip(host, 1008106, 20);
+			TapTip(host, 1008107, 20);
+			Tap(host, Highlight);
+			TapTip(host, 1008108, 20);
+			int touches = 0;
+			Assert.True(host.Player.RunUntil(() =>
+			{
+				Monster[] zombies = UnityEngine.Object.FindObjectsOfType<Monster>();
+				return host.Player.Touch(zombies[touches++ % zombies.Length].name, 2) && Globals.MGuidanceManager.CurrentStep == 100421;
+			}, 15), "no attack at step " + Globals.MGuidanceManager.CurrentStep);
+			Tap(host, "UI_Account/Anchor_Center/FR_Account/BT_OK", 60);
+			TapTip(host, 1008109);
+			Tap(host, Highlight);
+			Tap(host, "UI_Sign/Anchor_Center/FR_Book/Diary");
+			Tap(host, "UI_Sign/Anchor_Center/FR_Book/Diary");
+			Tap(host, "UI_Sign/Anchor_Center/FR_Sign/T/BT_Close");
+			TapTip(host, 1008110);
+			Tap(host, Highlight);
+			Assert.Equal("Hospital · Easy", host.Label("UI_Unlimited/Anchor_Center/Normal/Title/LB_Name"));
+			Tap(host, "UI_Unlimited/Anchor_Center/FR_HeroList/SV_Hero/GD/1008");
+			host.Player.Run(1);
+			Tap(host, Highlight);
+			TapTip(host, 1008111, 20);
+			Tap(host, "UI_Account/Anchor_Center/FR_Account/BT_OK", 60);
+			Assert.True(host.Player.RunUntil(() => Account(host).Guide.MainStep == 1200 && host.Player.Find(Highlight) != null, 5));
+			Assert.Equal(new[] { 1003, 1005, 1008, 0, 0 }, Account(host).Formations[0]);
 		}
 	}
 
