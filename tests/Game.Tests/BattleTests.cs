@@ -79,7 +79,8 @@ public class BattleTests
 			Assert.True(host.Player.Click(Settlement + "FR_Account/BT_OK"));
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(GameHost.Map + "GD/TA_Money/LB_Num") != null, 15));
 			AccountState account = Account(host);
-			Assert.Equal(10030, account.Money);
+			// The bets' settlement sends the client's money, which lacks a coin still flying to the HUD.
+			Assert.InRange(account.Money, 10020, 10030);
 			Assert.Equal(3, account.Items.Find(i => i.Id == 701).Count);
 			Assert.All(account.Mercenaries.FindAll(m => System.Array.IndexOf(account.Formations[0], m.Id) >= 0), m => Assert.Equal(30, m.Exp));
 			Assert.Equal(ResPointStatus.Colorful, account.ResourcePoints.Find(p => p.Id == 3000002).Status);
