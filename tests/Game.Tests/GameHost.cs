@@ -31,11 +31,12 @@ public sealed class GameHost : IDisposable
 		return port;
 	}
 
-	public void StartServers()
+	/// <summary>The resource server and the stand-in servers; new accounts start from accountFile (NewAccount.json by default).</summary>
+	public void StartServers(string accountFile = null)
 	{
 		Http = new ResourceServer(Www, HttpPort);
 		Http.LoginPort = LoginPort;
-		Servers = new Servers(LoginPort, 0, 0);
+		Servers = new Servers(LoginPort, 0, 0, accountFile);
 		Servers.Start();
 	}
 
@@ -74,6 +75,22 @@ public sealed class GameHost : IDisposable
 		return Player;
 	}
 
+	/// <summary>The game started again as a new process would: its own data gone, only the persistent folder kept.</summary>
+	public Player Restart()
+	{
+		Player = null;
+		ResetProcessState();
+		return LoginToMap();
+	}
+
+	/// <summary>What a new process would start with: no subscriptions, no player data and default local settings.</summary>
+	private static void ResetProcessState()
+	{
+		((System.Collections.IDictionary)typeof(EventManager).GetField("subscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+		PlayerData.RestData();
+		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());
+	}
+
 	public const string Map = "UI_Main/Anchor_Center/";
 
 	public string Label(string path)
@@ -89,10 +106,8 @@ public sealed class GameHost : IDisposable
 		PlayerLoop.Reset();
 		// What a new process would start with: the shipped words, no subscriptions and default local settings.
 		Language.ReadConfigFile();
-		((System.Collections.IDictionary)typeof(EventManager).GetField("subscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-		PlayerData.RestData();
 		GooglePlayGames.PlayGamesPlatform.DeviceAccountId = null;
 		Main.switchAccount = false;
-		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());
+		ResetProcessState();
 	}
 }

@@ -26,15 +26,6 @@ public class SocialTests
 		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 	}
 
-	/// <summary>The game closed and opened again on this device, as a new process would start it.</summary>
-	private static void Restart(GameHost host)
-	{
-		host.Player = null;
-		((System.Collections.IDictionary)typeof(EventManager).GetField("subscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-		PlayerData.RestData();
-		host.LoginToMap();
-	}
-
 	private static void OpenFriends(Player player)
 	{
 		Assert.True(player.Click(GameHost.Map + "ListBottom/BT_Infomation"));
@@ -128,7 +119,7 @@ public class SocialTests
 			Assert.True(host.Player.Click(Friends + them));
 			Assert.Equal("We are, at the prison.", host.Label(Lines + them + "/BG/LB_Text"));
 
-			Restart(host);
+			host.Restart();
 			other.Restart();
 			OpenFriends(host.Player);
 			Assert.True(host.Player.Click(Friends + them));
@@ -184,7 +175,7 @@ public class SocialTests
 
 			// The sign-up (ConfigConfig 1903: 2 days) and the action (1904: 5 days) are over.
 			host.Servers.Game.Clock = () => Now() + 8 * 86400;
-			Restart(host);
+			host.Restart();
 			Assert.True(host.Player.Click(GameHost.Map + "MapPanel/ResPoint/BT_JiDi"));
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(Military + "FR_RankInfo/BT_GetReward") != null, 5));
 			Assert.True(host.Player.Click(Military + "FR_RankInfo/BT_GetReward"));

@@ -15,15 +15,6 @@ public class StoreTests
 		return new GameHost();
 	}
 
-	/// <summary>The game started again as a new process would: its own data gone, only the persistent folder kept.</summary>
-	private static void Restart(GameHost host)
-	{
-		PlayerData.RestData();
-		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());
-		host.Player = null;
-		host.LoginToMap();
-	}
-
 	private static bool Says(GameHost host, string text)
 	{
 		GameObject top = host.Player.Find("UI_Message/Anchor_Top");
@@ -135,7 +126,7 @@ public class StoreTests
 			Assert.Equal("Welcome, survivor", host.Label("UI_Notice/Anchor_Center/Panel/Table/Item(Clone)[2]/LB_Title"));
 			Assert.True(host.Player.Click("UI_Notice/Anchor_Center/BT_Close"));
 
-			Restart(host);
+			host.Restart();
 			Assert.NotNull(host.Player.Find(GameHost.Map + "BT_Notice"));
 			Assert.Null(host.Player.Find(GameHost.Map + "BT_Notice/NEW"));
 		}
@@ -158,7 +149,7 @@ public class StoreTests
 			Assert.Contains("\"SoundVol\": 0.2", saved);
 			Assert.Contains("\"KeepBright\": false", saved);
 
-			Restart(host);
+			host.Restart();
 			Assert.Equal(0f, GameObject.Find("BGM").GetComponent<AudioSource>().volume);
 			Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
 			Assert.True(host.Player.Click(GameHost.Map + "Right/BT_Setting"));

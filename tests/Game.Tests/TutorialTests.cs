@@ -14,20 +14,8 @@ public class TutorialTests
 	{
 		PlayerData.RestData();
 		GameHost host = new GameHost(false);
-		host.Http = new ResourceServer(host.Www, host.HttpPort);
-		host.Http.LoginPort = host.LoginPort;
-		host.Servers = new Servers(host.LoginPort, 0, 0, Path.Combine(AppContext.BaseDirectory, "TutorialAccount.json"));
-		host.Servers.Start();
+		host.StartServers(Path.Combine(AppContext.BaseDirectory, "TutorialAccount.json"));
 		return host;
-	}
-
-	/// <summary>The game started again as a new process would: its own data gone, only the persistent folder kept.</summary>
-	private static void Restart(GameHost host)
-	{
-		PlayerData.RestData();
-		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());
-		host.Player = null;
-		host.LoginToMap();
 	}
 
 	private static AccountState Account(GameHost host)
@@ -87,7 +75,7 @@ public class TutorialTests
 			Tap(host, Drama + "Name/Tween");
 			Assert.True(host.Player.RunUntil(() => host.Label(Drama + "Text/LB_Text") == Language.Instance.GetWord(1008104), 10));
 
-			Restart(host);
+			host.Restart();
 			Assert.Equal("Alex", PlayerData.Instance.BasicData.Name);
 			Assert.True(host.Player.RunUntil(() => host.Label(Drama + "Text/LB_Text") == Language.Instance.GetWord(1008104), 10));
 			Tap(host, Drama + "Text");
@@ -158,7 +146,7 @@ public class TutorialTests
 			TapTip(host, 1008114);
 			Assert.True(host.Player.RunUntil(() => Account(host).ResourcePoints.Single(p => p.Id == 3000017).GatherStart == 0 && Account(host).Guide.MainStep == 1300, 5));
 
-			Restart(host);
+			host.Restart();
 			Assert.Null(host.Player.Find("UI_Guidance"));
 			foreach (int area in new[] { 3000002, 3000003, 3000001 })
 			{
