@@ -31,26 +31,16 @@ namespace GameServer
 				switch (args[i])
 				{
 					case "--root": root = args[i + 1]; break;
-					case "--http-port": if (!ParsePort(args[i + 1], out httpPort)) return 2; break;
-					case "--login-port": if (!ParsePort(args[i + 1], out loginPort)) return 2; break;
-					case "--game-port": if (!ParsePort(args[i + 1], out gamePort)) return 2; break;
-					case "--chat-port": if (!ParsePort(args[i + 1], out chatPort)) return 2; break;
+					case "--http-port": if (!ParseUShort(args[i + 1], "port", out httpPort)) return 2; break;
+					case "--login-port": if (!ParseUShort(args[i + 1], "port", out loginPort)) return 2; break;
+					case "--game-port": if (!ParseUShort(args[i + 1], "port", out gamePort)) return 2; break;
+					case "--chat-port": if (!ParseUShort(args[i + 1], "port", out chatPort)) return 2; break;
 					case "--account": accountFile = args[i + 1]; break;
 					case "--gm-level":
-						if (!int.TryParse(args[i + 1], out gmLevel) || gmLevel < 0 || gmLevel > ushort.MaxValue)
-						{
-							Console.Error.WriteLine("GameServer: not a GM level: " + args[i + 1]);
-							Console.Error.WriteLine(Usage);
-							return 2;
-						}
+						if (!ParseUShort(args[i + 1], "GM level", out gmLevel)) return 2;
 						break;
 					case "--guide-step":
-						if (!int.TryParse(args[i + 1], out guideStep) || guideStep < 0 || guideStep > ushort.MaxValue)
-						{
-							Console.Error.WriteLine("GameServer: not a tutorial step: " + args[i + 1]);
-							Console.Error.WriteLine(Usage);
-							return 2;
-						}
+						if (!ParseUShort(args[i + 1], "tutorial step", out guideStep)) return 2;
 						break;
 					case "--seed":
 						int n;
@@ -99,10 +89,11 @@ namespace GameServer
 			return 0;
 		}
 
-		private static bool ParsePort(string text, out int port)
+		/// <summary>A number from 0 to 65535 (a port, a GM level, a tutorial step); else the usage and false.</summary>
+		private static bool ParseUShort(string text, string what, out int value)
 		{
-			if (int.TryParse(text, out port) && port >= 0 && port <= 65535) return true;
-			Console.Error.WriteLine("GameServer: not a port: " + text);
+			if (int.TryParse(text, out value) && value >= 0 && value <= ushort.MaxValue) return true;
+			Console.Error.WriteLine("GameServer: not a " + what + ": " + text);
 			Console.Error.WriteLine(Usage);
 			return false;
 		}
