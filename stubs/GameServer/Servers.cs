@@ -33,12 +33,12 @@ namespace GameServer
 			Login = new LoginServer(loginPort, Game, Chat);
 		}
 
-		/// <summary>Starts all three (the login server last, so the ports it hands out are bound).</summary>
+		/// <summary>Starts all three, the login server first, so that a free port the game or chat server is given can't be the login port picked before.</summary>
 		public void Start()
 		{
+			Login.Start();
 			Game.Start();
 			Chat.Start();
-			Login.Start();
 		}
 
 		public void StopGame()

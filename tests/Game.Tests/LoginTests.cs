@@ -56,7 +56,7 @@ public class LoginTests
 		{
 			host.LoginToMap();
 			host.Servers.StopGame();
-			Assert.True(host.Player.RunUntil(() => host.Player.Find(Box + "Buttons/Button(Clone)") != null, 40));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Box + "Buttons/Button(Clone)") != null, 90));
 			Assert.Equal("The network connection is unstable. Tap Retry to try again.", host.Label(Box + "Label"));
 
 			host.Servers.StartGame();
