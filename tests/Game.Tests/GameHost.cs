@@ -83,9 +83,10 @@ public sealed class GameHost : IDisposable
 		return LoginToMap();
 	}
 
-	/// <summary>What a new process would start with: no subscriptions, no player data and default local settings.</summary>
+	/// <summary>What a new process would start with: no subscriptions, no player data, no battle state and default local settings.</summary>
 	private static void ResetProcessState()
 	{
+		typeof(BattleManager).GetField("_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		((System.Collections.IDictionary)typeof(EventManager).GetField("subscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		PlayerData.RestData();
 		typeof(GameDefine).GetField("_locaData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new LocalData());

@@ -71,7 +71,8 @@ public class SocialTests
 		using (GameHost host = new GameHost())
 		{
 			host.LoginToMap();
-			AccountState state = host.Servers.Accounts.All()[0].State;
+			Account account = host.Servers.Accounts.All()[0];
+			AccountState state = account.State;
 			Assert.True(host.Player.Click(GameHost.Map + "ListBottom/BT_Infomation"));
 			Assert.True(host.Player.Click(Friends + "2"));
 			Assert.Equal("Scouts found supplies out on the map.", host.Label(Radio + "FT_Text/FR_Detail/LB_Content"));
@@ -79,7 +80,7 @@ public class SocialTests
 
 			Assert.True(host.Player.Click(Radio + "FT_Text/FR_Detail/Toggle"));
 			Assert.True(host.Player.Click(Radio + "FT_Text/FR_Detail/BT_Delete"));
-			Assert.True(host.Player.RunUntil(() => state.MutedRadioTypes.Contains(13) && state.Radio.All(r => r.Id != 2), 5));
+			Assert.True(host.Player.RunUntil(() => { lock (account) return state.MutedRadioTypes.Contains(13) && state.Radio.All(r => r.Id != 2); }, 5));
 			Assert.Null(host.Player.Find(Friends + "2"));
 			Assert.NotNull(host.Player.Find(Friends + "3"));
 			Assert.Null(host.Player.Find(Friends + "3/NEW"));
