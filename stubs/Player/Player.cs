@@ -24,7 +24,6 @@ public class Player
 	public const string StorePricesFile = "StorePrices.txt";
 
 	/// <param name="storePrices">The app store's price list (host data, not the game's); null: StorePrices.txt beside the Player, when there is one.</param>
-	/// <param name="storePrices">The app store's price list (host data, not the game's); null: StorePrices.txt beside the Player, when there is one.</param>
 	/// <param name="testConfig">The boot scene carries the designers' TestConfig, enabled once the tables are read.</param>
 	public Player(string dataDir, string resourcesUrl, string storePrices = null, bool testConfig = false)
 	{
