@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Xml.Linq;
 
 namespace GameServer
@@ -42,8 +41,6 @@ namespace GameServer
 		private readonly Dictionary<int, XElement> items = new Dictionary<int, XElement>();
 		private readonly Random random = new Random();
 
-		public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Config"); } }
-
 		public BattleTables()
 		{
 			Read("NormalStageConfig", "Id", stages);
@@ -53,9 +50,9 @@ namespace GameServer
 
 		private static void Read(string table, string key, Dictionary<int, XElement> rows)
 		{
-			string file = Path.Combine(Folder, table + ".xml");
-			if (!File.Exists(file)) return;
-			foreach (XElement row in XDocument.Load(file).Root.Elements())
+			XElement root = ConfigTables.Load(table);
+			if (root == null) return;
+			foreach (XElement row in root.Elements())
 			{
 				rows[int.Parse((string)row.Attribute(key), CultureInfo.InvariantCulture)] = row;
 			}
@@ -113,7 +110,11 @@ namespace GameServer
 			limit = int.Parse((string)row.Attribute("StoreLimit"), CultureInfo.InvariantCulture);
 		}
 
-		private List<ItemStack> RollDrops(string dropList)
+		/// <summary>
+		/// A drop list as the client's RandomHelper.GetDropList reads it: groups "id,count,weight;..._rate_picks"
+		/// split by '|'; a group drops with rate/10000, picking by weight (an id of 0 is nothing).
+		/// </summary>
+		public List<ItemStack> RollDrops(string dropList)
 		{
 			Dictionary<int, int> drops = new Dictionary<int, int>();
 			foreach (string group in Split(dropList, '|'))
@@ -132,6 +133,7 @@ namespace GameServer
 						roll -= int.Parse(f[2], CultureInfo.InvariantCulture);
 						if (roll >= 0) continue;
 						int id = int.Parse(f[0], CultureInfo.InvariantCulture);
+						if (id <= 0) break;
 						int count;
 						drops.TryGetValue(id, out count);
 						drops[id] = count + int.Parse(f[1], CultureInfo.InvariantCulture);

@@ -29,11 +29,9 @@ namespace GameServer
 			lock (account)
 			{
 				PlaneState plane = account.State.Planes.FirstOrDefault(p => p.Id == id);
-				ItemStack material = account.State.Items.FirstOrDefault(i => i.Id == RemouldMaterial);
-				if (plane != null && plane.Level < top && material != null && material.Count >= RemouldCount)
+				if (plane != null && plane.Level < top && AccountItems.Count(account.State.Items, RemouldMaterial) >= RemouldCount)
 				{
-					material.Count -= RemouldCount;
-					if (material.Count == 0) account.State.Items.Remove(material);
+					AccountItems.Take(account.State.Items, RemouldMaterial, RemouldCount);
 					plane.Level++;
 					result = 0;
 				}

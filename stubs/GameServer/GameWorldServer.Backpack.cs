@@ -78,7 +78,7 @@ namespace GameServer
 					if (result == AccountItems.ResultOk)
 					{
 						AccountItems.Take(s.Items, id, count);
-						foreach (ItemStack content in AccountItems.Contents(ConfigTables.Text(row, "Function"))) given.Add(new ItemStack { Id = content.Id, Count = content.Count * count });
+						foreach (ItemStack content in ConfigTables.Stacks(ConfigTables.Text(row, "Function"))) given.Add(new ItemStack { Id = content.Id, Count = content.Count * count });
 					}
 				}
 				foreach (ItemStack g in given) AccountItems.Give(s, g.Id, g.Count);
@@ -243,36 +243,29 @@ namespace GameServer
 		/// <summary>Item ids that are the account's counts rather than bag items, as the client's NetReceiver.AddItem takes them.</summary>
 		private const int MoneyItem = 1, OilItem = 2, FoodItem = 3, BulletsItem = 4, PlaneOilItem = 5, PeopleItem = 9901;
 
-		/// <summary>An ItemConfig Function of "item,count;item,count...".</summary>
-		public static List<ItemStack> Contents(string function)
-		{
-			List<ItemStack> items = new List<ItemStack>();
-			foreach (string part in (function ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
-			{
-				string[] pair = part.Split(',');
-				int id, count;
-				if (pair.Length == 2 && int.TryParse(pair[0], out id) && int.TryParse(pair[1], out count)) items.Add(new ItemStack { Id = id, Count = count });
-			}
-			return items;
-		}
-
-		/// <summary>Adds what an item id gives: the account's counts for the resource ids, else bag items.</summary>
+		/// <summary>
+		/// An item count added to the account as the client's HelpUtil.AddItem books it: the account's
+		/// counts for the resource ids (not below 0), else bag items (a stack at 0 leaves the bag).
+		/// </summary>
 		public static void Give(AccountState s, int id, int count)
 		{
 			switch (id)
 			{
-				case MoneyItem: s.Money += count; break;
-				case OilItem: s.Oil += count; break;
-				case FoodItem: s.Food += count; break;
-				case BulletsItem: s.Bullets += count; break;
-				case PlaneOilItem: s.PlaneOil += count; break;
-				case PeopleItem: s.People += count; break;
-				default:
-					ItemStack stack = Stack(s.Items, id);
-					if (stack == null) s.Items.Add(new ItemStack { Id = id, Count = count });
-					else stack.Count += count;
-					break;
+				case MoneyItem: s.Money = Math.Max(0, s.Money + count); return;
+				case OilItem: s.Oil = Math.Max(0, s.Oil + count); return;
+				case FoodItem: s.Food = Math.Max(0, s.Food + count); return;
+				case BulletsItem: s.Bullets = Math.Max(0, s.Bullets + count); return;
+				case PlaneOilItem: s.PlaneOil = Math.Max(0, s.PlaneOil + count); return;
+				case PeopleItem: s.People = Math.Max(0, s.People + count); return;
 			}
+			ItemStack stack = Stack(s.Items, id);
+			if (stack == null)
+			{
+				if (count <= 0) return;
+				s.Items.Add(stack = new ItemStack { Id = id });
+			}
+			stack.Count += count;
+			if (stack.Count <= 0) s.Items.Remove(stack);
 		}
 
 		public static ItemStack Stack(List<ItemStack> items, int id)

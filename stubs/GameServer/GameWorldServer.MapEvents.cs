@@ -18,8 +18,6 @@ namespace GameServer
 	/// </summary>
 	public sealed partial class GameWorldServer
 	{
-		private const int MsgFailed = 0xFFFF;
-
 		private void RegisterMapEvents()
 		{
 			Register(MsgIds.HandleRandomEvent, OnHandleRandomEvent);
@@ -85,7 +83,7 @@ namespace GameServer
 						next = (int?)node.Attribute("Next") ?? 0;
 						node = Node(file, next);
 					}
-					foreach (ItemStack drop in drops) AddToAccount(s, drop.Id, drop.Count);
+					foreach (ItemStack drop in drops) AccountItems.Give(s, drop.Id, drop.Count);
 					if (node == null)
 					{
 						s.RandomEvents.Remove(e);
@@ -117,33 +115,6 @@ namespace GameServer
 				foreach (XElement o in node.Element("Options").Elements("Option")) ids.Add((int)o.Attribute("Id"));
 			}
 			return ids;
-		}
-
-		/// <summary>
-		/// An item count added to the account as the client's HelpUtil.AddItem books it: ids 1 to 5
-		/// and 9901 are money, oil, food, bullets, plane oil and people, the others bag items (a
-		/// stack at 0 leaves the bag).
-		/// </summary>
-		private static void AddToAccount(AccountState s, int id, int count)
-		{
-			switch (id)
-			{
-				case 1: s.Money = Math.Max(0, s.Money + count); return;
-				case 2: s.Oil = Math.Max(0, s.Oil + count); return;
-				case 3: s.Food = Math.Max(0, s.Food + count); return;
-				case 4: s.Bullets = Math.Max(0, s.Bullets + count); return;
-				case 5: s.PlaneOil = Math.Max(0, s.PlaneOil + count); return;
-				case 9901: s.People = Math.Max(0, s.People + count); return;
-			}
-			ItemStack stack = s.Items.Find(i => i.Id == id);
-			if (stack == null)
-			{
-				if (count <= 0) return;
-				stack = new ItemStack { Id = id };
-				s.Items.Add(stack);
-			}
-			stack.Count += count;
-			if (stack.Count <= 0) s.Items.Remove(stack);
 		}
 
 		#endregion
@@ -238,7 +209,7 @@ namespace GameServer
 					Log("dead tide done while " + s.DeadTide.Status + ", ignored");
 					return;
 				}
-				foreach (ItemStack item in s.DeadTide.Items) AddToAccount(s, item.Id, item.Count);
+				foreach (ItemStack item in s.DeadTide.Items) AccountItems.Give(s, item.Id, item.Count);
 				WireWriter items = GameMessages.Items(MsgIds.DeadTideDoneRes, s.DeadTide.Items);
 				s.DeadTide.Status = DeadTideStatus.Safe;
 				s.DeadTide.BaseTime = Clock();
@@ -303,7 +274,7 @@ namespace GameServer
 				if (s.OilWell.Status == 0 || Digging(s.OilWell) || steps <= 0 || food > s.Food)
 				{
 					Log("dig of " + depth + " m refused (well " + s.OilWell.Status + ", digging " + Digging(s.OilWell) + ", food " + s.Food + " of " + food + ")");
-					reply = GameMessages.DigOilWellRes(MsgFailed, 0, s);
+					reply = GameMessages.DigOilWellRes(AccountItems.ResultFailed, 0, s);
 				}
 				else
 				{
@@ -336,7 +307,7 @@ namespace GameServer
 				if (!Digging(w) || cost > s.Oil)
 				{
 					Log("finishing the dig now refused (digging " + Digging(w) + ", oil " + s.Oil + " of " + cost + ")");
-					reply = GameMessages.CompleteOilWellRes(MsgFailed, s.Oil, new KeyValuePair<int, int>[0]);
+					reply = GameMessages.CompleteOilWellRes(AccountItems.ResultFailed, s.Oil, new KeyValuePair<int, int>[0]);
 				}
 				else
 				{
@@ -391,13 +362,13 @@ namespace GameServer
 			{
 				AccountState s = account.State;
 				List<ResPointState> points = s.ResourcePoints.FindAll(p => p.Type == ResPointType.Secondary && ConfigTables.Location(p.Id) == location);
-				ItemStack stack = s.Items.Find(i => i.Id == item);
-				if (stack != null && stack.Count > 0 && points.Count > 0)
+				int held = AccountItems.Count(s.Items, item);
+				if (held > 0 && points.Count > 0)
 				{
-					AddToAccount(s, item, -1);
+					AccountItems.Give(s, item, -1);
 					foreach (ResPointState p in points) p.ActivePieces++;
 				}
-				else Log("map piece " + item + " refused (held " + (stack == null ? 0 : stack.Count) + ", points of location " + location + ": " + points.Count + ")");
+				else Log("map piece " + item + " refused (held " + held + ", points of location " + location + ": " + points.Count + ")");
 				reply = GameMessages.ActiveMapPieceRes(location, points.Count == 0 ? 0 : points.Max(p => p.ActivePieces));
 			}
 			session.Send(reply);

@@ -71,11 +71,12 @@ namespace GameServer
 				if (m == null) result = 0x0201;
 				else if (weapon == null) result = 0x0203;
 				else if (m.Level >= MaxWeaponLevel) result = 0x0202;
-				else if (ItemCount(account.State, ConfigTables.Int(weapon, "StrItem")) < 1) result = 0x0204;
+				else if (AccountItems.Count(account.State.Items, ConfigTables.Int(weapon, "StrItem")) < 1) result = 0x0204;
 				else
 				{
 					int item = ConfigTables.Int(weapon, "StrItem");
-					frames.Add(GameMessages.FreshItem(item, TakeItem(account.State, item, 1)).ToFrame());
+					AccountItems.Take(account.State.Items, item, 1);
+					frames.Add(GameMessages.FreshItem(item, AccountItems.Count(account.State.Items, item)).ToFrame());
 					int ratio = int.Parse(ConfigTables.Text(weapon, "StrRatio").Split(',')[m.Level], CultureInfo.InvariantCulture);
 					int roll;
 					lock (Rolls) roll = Rolls.Next(10000);
@@ -109,11 +110,12 @@ namespace GameServer
 				if (m == null) result = 0x0301;
 				else if (weapon == null || !next.Split('|').Contains(newWeapon.ToString(CultureInfo.InvariantCulture)) || ConfigTables.Row("WeaponConfig", "Id", newWeapon) == null) result = 0x0302;
 				else if (m.Level < MaxWeaponLevel) result = 0x0303;
-				else if (ItemCount(account.State, ConfigTables.Int(weapon, "ReformItem")) < 1) result = 0x0305;
+				else if (AccountItems.Count(account.State.Items, ConfigTables.Int(weapon, "ReformItem")) < 1) result = 0x0305;
 				else
 				{
 					int item = ConfigTables.Int(weapon, "ReformItem");
-					frames.Add(GameMessages.FreshItem(item, TakeItem(account.State, item, 1)).ToFrame());
+					AccountItems.Take(account.State.Items, item, 1);
+					frames.Add(GameMessages.FreshItem(item, AccountItems.Count(account.State.Items, item)).ToFrame());
 					int old = WeaponOf(m);
 					m.UsedWeapons = string.IsNullOrEmpty(m.UsedWeapons) ? old.ToString(CultureInfo.InvariantCulture) : m.UsedWeapons + "," + old;
 					m.WeaponId = newWeapon;
@@ -145,13 +147,13 @@ namespace GameServer
 				int result = 0;
 				if (m == null) result = 0x0402;
 				else if (weapon == null || !ConfigTables.Rows("WeaponMasterConfig").Any(r => ConfigTables.Int(r, "Type") == ConfigTables.Int(weapon, "Type") && ConfigTables.Int(r, "Item") == item)) result = 0x0401;
-				else if (count < 1 || ItemCount(account.State, item) < count) result = 0x0403;
+				else if (count < 1 || AccountItems.Count(account.State.Items, item) < count) result = 0x0403;
 				else
 				{
-					TakeItem(account.State, item, count);
+					AccountItems.Take(account.State.Items, item, count);
 					m.WeaponMasterExp += (int)(count * ConfigTables.Param(WeaponMasterParm4));
 				}
-				reply = new WireWriter(MsgIds.WeaponMasterRes).I32(result).I32(id).I32(item).I32(ItemCount(account.State, item)).I32(m == null ? 0 : m.WeaponMasterExp);
+				reply = new WireWriter(MsgIds.WeaponMasterRes).I32(result).I32(id).I32(item).I32(AccountItems.Count(account.State.Items, item)).I32(m == null ? 0 : m.WeaponMasterExp);
 			}
 			session.Send(reply);
 		}
@@ -177,16 +179,16 @@ namespace GameServer
 				int result = 0;
 				if (m == null || config == null) result = 1282;
 				else if (m.BodyLevel >= MaxBodyLevel || potion <= PotionBase || potion >= OriginSolvent) result = 1281;
-				else if (ItemCount(account.State, potion) < 1 || (!own && ItemCount(account.State, OriginSolvent) < 1)) result = 1283;
+				else if (AccountItems.Count(account.State.Items, potion) < 1 || (!own && AccountItems.Count(account.State.Items, OriginSolvent) < 1)) result = 1283;
 				else
 				{
-					TakeItem(account.State, potion, 1);
-					if (!own) TakeItem(account.State, OriginSolvent, 1);
+					AccountItems.Take(account.State.Items, potion, 1);
+					if (!own) AccountItems.Take(account.State.Items, OriginSolvent, 1);
 					m.BodyLevel++;
 				}
 				reply = new WireWriter(MsgIds.BodyLvRes).I32(result).I32(id)
-					.I32(potion).I32(ItemCount(account.State, potion))
-					.I32(OriginSolvent).I32(ItemCount(account.State, OriginSolvent))
+					.I32(potion).I32(AccountItems.Count(account.State.Items, potion))
+					.I32(OriginSolvent).I32(AccountItems.Count(account.State.Items, OriginSolvent))
 					.I32(m == null ? 0 : m.BodyLevel).I32(m == null ? 0 : m.Hp);
 			}
 			session.Send(reply);
@@ -211,16 +213,16 @@ namespace GameServer
 				if (m == null) result = 1540;
 				else if (m.HeadShotLevel >= MaxHeadShotLevel || m.HeadShotTrainStart != 0) result = 1539;
 				else if (row == null) result = 1538;
-				else if (ItemCount(account.State, ConfigTables.Int(row, "ItemID")) < ConfigTables.Int(row, "Amount")) result = 1537;
+				else if (AccountItems.Count(account.State.Items, ConfigTables.Int(row, "ItemID")) < ConfigTables.Int(row, "Amount")) result = 1537;
 				else
 				{
-					TakeItem(account.State, ConfigTables.Int(row, "ItemID"), ConfigTables.Int(row, "Amount"));
+					AccountItems.Take(account.State.Items, ConfigTables.Int(row, "ItemID"), ConfigTables.Int(row, "Amount"));
 					m.HeadShotTrainStart = Clock();
 				}
 				int item = row == null ? 0 : ConfigTables.Int(row, "ItemID");
 				reply = new WireWriter(MsgIds.HeadShotRes).I32(result).I32(id)
 					.I64(m == null ? 0 : m.HeadShotTrainStart).I32(row == null ? 0 : ConfigTables.Int(row, "Time") * 3600)
-					.I32(item).I32(ItemCount(account.State, item));
+					.I32(item).I32(AccountItems.Count(account.State.Items, item));
 			}
 			session.Send(reply);
 		}
@@ -293,10 +295,10 @@ namespace GameServer
 					reply = new WireWriter(MsgIds.MercenaryInfo);
 					GameMessages.Mercenary(reply, m);
 				}
-				else if (ItemCount(s, ConfigTables.Int(config, "ClueId")) < 1) result = 1794;
+				else if (AccountItems.Count(s.Items, ConfigTables.Int(config, "ClueId")) < 1) result = 1794;
 				else
 				{
-					TakeItem(s, ConfigTables.Int(config, "ClueId"), 1);
+					AccountItems.Take(s.Items, ConfigTables.Int(config, "ClueId"), 1);
 					if (clues == null) s.Clues.Add(clues = new ClueState { MercenaryId = id });
 					count = ++clues.Count;
 				}
@@ -324,10 +326,10 @@ namespace GameServer
 				if (m == null) result = 2049;
 				else if (m.Status != MercenaryStatus.Dying) result = 2050;
 				else if (Clock() - m.DeathTime > ConfigTables.Param(MercenaryDeadTimeContinue) * 60) result = 2049;
-				else if (ItemCount(account.State, FirstAidKit) < 1) result = 0x104;
+				else if (AccountItems.Count(account.State.Items, FirstAidKit) < 1) result = 0x104;
 				else
 				{
-					TakeItem(account.State, FirstAidKit, 1);
+					AccountItems.Take(account.State.Items, FirstAidKit, 1);
 					m.Hp = FullHp;
 					m.Status = MercenaryStatus.Active;
 					m.DeathTime = 0;
@@ -387,23 +389,6 @@ namespace GameServer
 			if (m.WeaponId > 0) return m.WeaponId;
 			Dictionary<string, string> config = ConfigTables.Row("MercenaryConfig", "ID", m.Id);
 			return config == null ? 0 : ConfigTables.Int(config, "InitialWeapon");
-		}
-
-		private static int ItemCount(AccountState s, int id)
-		{
-			ItemStack item = s.Items.Find(i => i.Id == id);
-			return item == null ? 0 : item.Count;
-		}
-
-		/// <summary>Takes count of the item from the bag (a stack used up goes); returns what is left.</summary>
-		private static int TakeItem(AccountState s, int id, int count)
-		{
-			ItemStack item = s.Items.Find(i => i.Id == id);
-			if (item == null) return 0;
-			item.Count -= count;
-			if (item.Count > 0) return item.Count;
-			s.Items.Remove(item);
-			return 0;
 		}
 	}
 }

@@ -16,8 +16,6 @@ namespace GameServer
 	/// </summary>
 	public sealed partial class GameWorldServer
 	{
-		private const int Failed = 0xFFFF;
-		private const int NotEnough = 0x103;
 		/// <summary>The item an upgrade takes, one a level (the client's DataReadOnly.BuildingMaterial).</summary>
 		private const int BuildingMaterial = 101;
 
@@ -42,20 +40,19 @@ namespace GameServer
 			Account account = LoggedIn(session, request);
 			if (account == null) return;
 			int id = request.I32();
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			long start = 0;
 			int time = 0;
 			lock (account)
 			{
 				AccountState s = account.State;
 				ResPointState p = MainPoint(s, id);
-				ItemStack material = s.Items.Find(i => i.Id == BuildingMaterial);
 				if (p != null && p.UpgradeStart == 0 && Area(p.Id, p.Level + 1) != null)
 				{
-					result = NotEnough;
-					if (material != null && material.Count > 0)
+					result = AccountItems.ResultNotEnoughItems;
+					if (AccountItems.Count(s.Items, BuildingMaterial) > 0)
 					{
-						if (--material.Count == 0) s.Items.Remove(material);
+						AccountItems.Take(s.Items, BuildingMaterial, 1);
 						p.UpgradeStart = start = Clock();
 						p.UpgradeTime = time = (int)ConfigTables.Number(Area(p.Id, p.Level), "Time");
 						result = 0;
@@ -72,7 +69,7 @@ namespace GameServer
 			if (account == null) return;
 			int id = request.I32();
 			bool buy = request.U16() != 0;
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			int level = 0;
 			int oil = 0;
 			lock (account)
@@ -110,7 +107,7 @@ namespace GameServer
 			int mercenary = request.I32();
 			int hours = request.I32();
 			ushort twice = request.U16();
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			long start = 0;
 			int food, bullets;
 			lock (account)
@@ -122,7 +119,7 @@ namespace GameServer
 				int bulletCost = twice != 0 ? hours * (int)ConfigTables.Param(50) : 0;
 				if (p != null && p.TrainStart == 0 && m != null && m.Status == MercenaryStatus.Active && hours > 0)
 				{
-					result = NotEnough;
+					result = AccountItems.ResultNotEnoughItems;
 					if (s.Food >= foodCost && s.Bullets >= bulletCost)
 					{
 						s.Food -= foodCost;
@@ -152,7 +149,7 @@ namespace GameServer
 			if (account == null) return;
 			int id = request.I32();
 			bool buy = request.U16() != 0;
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			int mercenary = 0;
 			int exp = 0;
 			int oil;
@@ -194,7 +191,7 @@ namespace GameServer
 			if (account == null) return;
 			int id = request.I32();
 			int mercenary = request.I32();
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			long start = 0;
 			int time = 0;
 			lock (account)
@@ -221,7 +218,7 @@ namespace GameServer
 			if (account == null) return;
 			int id = request.I32();
 			bool buy = request.U16() != 0;
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			int mercenary = 0;
 			int hp = 0;
 			int oil;
@@ -265,7 +262,7 @@ namespace GameServer
 			int[] team = new int[5];
 			for (int i = 0; i < 5; i++) team[i] = request.I32();
 			int people = request.I32();
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			long start = 0;
 			int time = 0;
 			lock (account)
@@ -316,7 +313,7 @@ namespace GameServer
 			if (account == null) return;
 			int id = request.I32();
 			bool buy = request.U16() != 0;
-			int result = Failed;
+			int result = AccountItems.ResultFailed;
 			int[] team = new int[5];
 			int people = 0, time = 0, oil, value = 0;
 			long start = 0;
@@ -418,7 +415,7 @@ namespace GameServer
 		{
 			if (rest <= 0 || !buy) return 0;
 			int oil = (int)Math.Ceiling(rest * ConfigTables.Param(c1)) * (c2 == 0 ? 0 : (int)ConfigTables.Param(c2));
-			if (oil > s.Oil) return NotEnough;
+			if (oil > s.Oil) return AccountItems.ResultNotEnoughItems;
 			s.Oil -= oil;
 			return 0;
 		}

@@ -335,58 +335,11 @@ namespace GameServer
 			lock (account)
 			{
 				account.State.MilitaryAction.Claimed = true;
-				foreach (KeyValuePair<int, int> item in Drops(ConfigTables.Text(row, "Reward"))) AddItem(account.State, item.Key, item.Value);
+				foreach (ItemStack item in BattleTables.RollDrops(ConfigTables.Text(row, "Reward"))) AccountItems.Give(account.State, item.Id, item.Count);
 			}
 			session.Send(new WireWriter(MsgIds.GetMaRewardRes).U8(0));
 		}
 
-		/// <summary>
-		/// A drop list as the client's RandomHelper.GetDropList reads it: groups "id,count,weight;..._rate_picks"
-		/// split by '|'; a group drops with rate/10000, picking by weight.
-		/// </summary>
-		public static Dictionary<int, int> Drops(string text)
-		{
-			Dictionary<int, int> drops = new Dictionary<int, int>();
-			if (string.IsNullOrEmpty(text)) return drops;
-			foreach (string group in text.Split('|'))
-			{
-				string[] parts = group.Split('_');
-				string[] choices = parts[0].Split(';');
-				int total = choices.Sum(c => int.Parse(c.Split(',')[2]));
-				if (random.Next(10000) >= int.Parse(parts[1])) continue;
-				for (int n = int.Parse(parts[2]); n > 0; n--)
-				{
-					int roll = random.Next(total);
-					foreach (string choice in choices)
-					{
-						string[] f = choice.Split(',');
-						roll -= int.Parse(f[2]);
-						if (roll >= 0) continue;
-						int id = int.Parse(f[0]);
-						if (id > 0) drops[id] = (drops.ContainsKey(id) ? drops[id] : 0) + int.Parse(f[1]);
-						break;
-					}
-				}
-			}
-			return drops;
-		}
-
-		/// <summary>An item into the account, as the client's HelpUtil.AddItem takes one: 1 money, 2 oil, 3 food, 4 bullets, 5 plane fuel, 9901 people, others into the bag.</summary>
-		public static void AddItem(AccountState s, int id, int count)
-		{
-			switch (id)
-			{
-				case 1: s.Money += count; return;
-				case 2: s.Oil += count; return;
-				case 3: s.Food += count; return;
-				case 4: s.Bullets += count; return;
-				case 5: s.PlaneOil += count; return;
-				case 9901: s.People += count; return;
-			}
-			ItemStack stack = s.Items.FirstOrDefault(i => i.Id == id);
-			if (stack == null) s.Items.Add(new ItemStack { Id = id, Count = count });
-			else stack.Count += count;
-		}
 		#endregion
 
 		#region Private chat

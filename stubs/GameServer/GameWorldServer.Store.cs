@@ -14,7 +14,6 @@ namespace GameServer
 		private const byte Refused = 1;
 		private const byte CodeUsed = 1;
 		private const byte CodeUnknown = 2;
-		private const ushort GmFailed = 0xFFFF;
 		private const int SecondsADay = 86400;
 		/// <summary>SignUpConfig's row given when the seventh day of the record is signed.</summary>
 		private const int SignBonusRow = 100;
@@ -277,7 +276,7 @@ namespace GameServer
 			{
 				Dictionary<int, float> flags = account.State.GmFlags;
 				float value;
-				if (account.State.GmPrivilege == 0) reply.U16(GmFailed).U16(0);
+				if (account.State.GmPrivilege == 0) reply.U16(AccountItems.ResultFailed).U16(0);
 				else if (command == GmCommand.ChangeFlag && args.Length == 2)
 				{
 					flags[(int)args[0]] = args[1];
@@ -296,7 +295,7 @@ namespace GameServer
 				else
 				{
 					Log("GM command " + (ushort)command + " is not kept by the stand-in, failed");
-					reply.U16(GmFailed).U16(0);
+					reply.U16(AccountItems.ResultFailed).U16(0);
 				}
 			}
 			session.Send(reply);

@@ -211,7 +211,7 @@ namespace GameServer
 			string name = request.Str16();
 			if (Accounts.All().Exists(a => a != account && a.State.Name == name))
 			{
-				session.Send(GameMessages.SetNameRes(Failed, name));
+				session.Send(GameMessages.SetNameRes(AccountItems.ResultFailed, name));
 				return;
 			}
 			lock (account) account.State.Name = name;
