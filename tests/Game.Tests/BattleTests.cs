@@ -311,7 +311,6 @@ public class BattleTests
 		{
 			using (GameHost host = new GameHost())
 			{
-				GameDefine.Setting_LoginServerPort = host.LoginPort;
 				host.Player = new Player(host.Data, "http://127.0.0.1:" + host.HttpPort, testConfig: true);
 				host.StartToLoginFrom(host.Player);
 				host.Player.Run(0.2f);

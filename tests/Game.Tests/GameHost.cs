@@ -10,8 +10,8 @@ public sealed class GameHost : IDisposable
 	public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
 	public readonly string Www = Path.Combine(Path.GetTempPath(), "game-tests-www-" + Path.GetRandomFileName());
 	public readonly int HttpPort = FreePort();
-	/// <summary>The login server's port: the client's setting is pointed at it, so that tests can run beside each other.</summary>
-	public readonly int LoginPort = FreePort();
+	/// <summary>The login server's port, free when it was bound: the client's setting is pointed at it, so that tests can run beside each other.</summary>
+	public int LoginPort { get { return Servers.Login.Port; } }
 	public ResourceServer Http;
 	public Servers Servers;
 	public Player Player;
@@ -34,15 +34,15 @@ public sealed class GameHost : IDisposable
 	/// <summary>The resource server and the stand-in servers; new accounts start from accountFile (NewAccount.json by default).</summary>
 	public void StartServers(string accountFile = null)
 	{
+		Servers = new Servers(0, 0, 0, accountFile);
+		Servers.Start();
 		Http = new ResourceServer(Www, HttpPort);
 		Http.LoginPort = LoginPort;
-		Servers = new Servers(LoginPort, 0, 0, accountFile);
-		Servers.Start();
+		GameDefine.Setting_LoginServerPort = LoginPort;
 	}
 
 	public Player Start()
 	{
-		GameDefine.Setting_LoginServerPort = LoginPort;
 		Player = new Player(Data, "http://127.0.0.1:" + HttpPort);
 		return Player;
 	}
