@@ -196,6 +196,43 @@ public class Player
 		return true;
 	}
 
+	/// <summary>
+	/// A drag on the UI: the finger goes down on the object from at its screen position (through the
+	/// UI camera), moves up or down to the height of to, then across to it, a frame a step, and comes
+	/// up there; press, drag start, drag, drag end and drop reach the objects as NGUI sends them.
+	/// </summary>
+	public bool Drag(string from, string to)
+	{
+		GameObject a = Find(from), b = Find(to);
+		Camera camera = UICamera.mainCamera;
+		if (a == null || b == null || camera == null) return false;
+		Vector3 start = ScreenPoint(camera, a), end = ScreenPoint(camera, b);
+		Vector3 corner = new Vector3(start.x, end.y, 0f);
+		Input.Press(start);
+		UICamera.Notify(a, "OnPress", true);
+		for (int i = 1; i <= 6; i++)
+		{
+			Vector3 last = Input.mousePosition;
+			Input.mousePosition = i <= 3 ? Vector3.Lerp(start, corner, i / 3f) : Vector3.Lerp(corner, end, (i - 3) / 3f);
+			if (i == 1) UICamera.Notify(a, "OnDragStart", null);
+			UICamera.Notify(a, "OnDrag", (Vector2)(Input.mousePosition - last));
+			Frame();
+		}
+		UICamera.Notify(a, "OnDragEnd", null);
+		UICamera.Notify(a, "OnPress", false);
+		UICamera.Notify(b, "OnDrop", a);
+		Input.Release();
+		Frame();
+		return true;
+	}
+
+	private static Vector3 ScreenPoint(Camera camera, GameObject go)
+	{
+		Collider collider = go.GetComponent<Collider>();
+		Vector3 screen = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : go.transform.position);
+		return new Vector3(screen.x, screen.y, 0f);
+	}
+
 	/// <summary>An active scene object (not under the UI root) whose name, or path ending, is path.</summary>
 	public static GameObject FindInScene(string path)
 	{
@@ -265,6 +302,11 @@ public class Player
 				if (at < 0 || !float.TryParse(rest.Substring(at + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out to)) output.WriteLine("slide PATH VALUE");
 				else if (!Slide(rest.Substring(0, at), to)) output.WriteLine("no slider at " + rest.Substring(0, at));
 				break;
+			case "drag":
+				string[] ends = rest.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (ends.Length != 2) output.WriteLine("drag FROM TO");
+				else if (!Drag(ends[0], ends[1])) output.WriteLine("no UI object at " + (Find(ends[0]) == null ? ends[0] : ends[1]));
+				break;
 			case "touch":
 				int last = rest.LastIndexOf(' ');
 				float hold = 0f;
@@ -282,7 +324,7 @@ public class Player
 				QuitRequested = true;
 				break;
 			default:
-				output.WriteLine("commands: show, click PATH, type PATH TEXT, slide PATH VALUE, touch OBJECT [SECONDS], wait SECONDS, quit");
+				output.WriteLine("commands: show, click PATH, type PATH TEXT, slide PATH VALUE, drag FROM TO, touch OBJECT [SECONDS], wait SECONDS, quit");
 				break;
 		}
 		output.Flush();

@@ -26,9 +26,11 @@ public class BattleTests
 		return UnityEngine.Object.FindObjectsOfType<Monster>();
 	}
 
+	/// <summary>To the settlement, with no script thrown on the way (the frame loop logs it and that script stops).</summary>
 	private static void RunToSettlement(GameHost host, float seconds)
 	{
 		Assert.True(host.Player.RunUntil(() => host.Player.Find(Settlement + "FR_Account/BT_OK") != null, seconds));
+		Assert.DoesNotContain("[Exception]", host.Errors.ToString());
 	}
 
 	private static AccountState Account(GameHost host)
@@ -44,10 +46,16 @@ public class BattleTests
 			host.LoginToMap();
 			OpenPoint(host, 3000002);
 			Assert.Equal("Glenn", host.Label(Prep + "Slots/3/Hero/txtName"));
-			Assert.True(host.Player.Click(Prep + "FR_HeroList/SV_Hero/GD/1008"));
+			const string List = Prep + "FR_HeroList/SV_Hero/GD/";
+			for (int slot = 1; slot <= 3; slot++) Assert.True(host.Player.Drag(Prep + "Slots/" + slot, List + "1012"));
 			Assert.Null(host.Player.Find(Prep + "Slots/3/Hero"));
+			Assert.True(host.Player.Click(Prep + "BT_Fight"));
+			Assert.Equal("Put at least one ready mercenary in the formation.", host.Label("UI_Message/Anchor_Top/FR_MessageLabel(Clone)/Label"));
+			Assert.True(host.Player.Drag(List + "1005", Prep + "Slots/1"));
+			Assert.True(host.Player.Drag(List + "1003", Prep + "Slots/5"));
+			Assert.Equal("Rick", host.Label(Prep + "Slots/5/Hero/txtName"));
 			StartFight(host);
-			Assert.Equal(new[] { 1003, 1005, 0, 0, 0 }, Account(host).Formations[0]);
+			Assert.Equal(new[] { 1005, 0, 0, 0, 1003 }, Account(host).Formations[0]);
 			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Hero>().Length);
 
 			Assert.True(host.Player.RunUntil(() => host.Label(Fight + "GD/TA_Money/LB_Num") != "10000", 20));
@@ -219,12 +227,6 @@ public class BattleTests
 	{
 		using (GameHost host = new GameHost())
 		{
-			// Point 3000017 won: 3000016 is the endless point.
-			AccountState start = host.Servers.Accounts.NewAccount;
-			start.ResourcePoints.Find(p => p.Id == 3000017).Status = ResPointStatus.Colorful;
-			ResPointState endless = start.ResourcePoints.Find(p => p.Id == 3000016);
-			endless.Type = ResPointType.Endless;
-			endless.Status = ResPointStatus.Colorful;
 			host.LoginToMap();
 			OpenPoint(host, 3000016);
 			Assert.Equal("0", host.Label(Prep + "Unlimited/GD/Current/Val"));
@@ -251,7 +253,6 @@ public class BattleTests
 		using (GameHost host = new GameHost())
 		{
 			// The round of bets saved on this device: one mercenary says yes, one says no.
-			host.Servers.Accounts.NewAccount.Mercenaries.ForEach(m => m.Money = 500);
 			Directory.CreateDirectory(Path.Combine(host.Data, "100001"));
 			File.WriteAllText(Path.Combine(host.Data, "100001", "GambleData.txt"), "{\"TitleID\":1,\"PourList\":[{\"ID\":1003,\"PourMoney\":100,\"PourSide\":1},{\"ID\":1005,\"PourMoney\":100,\"PourSide\":0}]}");
 			host.LoginToMap();
@@ -304,23 +305,14 @@ public class BattleTests
 	[Fact]
 	public void TestConfig_EnabledAtBoot_ReportsTheShippedTablesFindings()
 	{
-		TextWriter error = System.Console.Error;
-		StringWriter report = new StringWriter();
-		System.Console.SetError(TextWriter.Synchronized(report));
-		try
+		string text;
+		using (GameHost host = new GameHost())
 		{
-			using (GameHost host = new GameHost())
-			{
-				host.Player = new Player(host.Data, "http://127.0.0.1:" + host.HttpPort, testConfig: true);
-				host.StartToLoginFrom(host.Player);
-				host.Player.Run(0.2f);
-			}
+			host.Player = new Player(host.Data, "http://127.0.0.1:" + host.HttpPort, testConfig: true);
+			host.StartToLoginFrom(host.Player);
+			host.Player.Run(0.2f);
+			text = host.Errors.ToString();
 		}
-		finally
-		{
-			System.Console.SetError(error);
-		}
-		string text = report.ToString();
 		// Stage 1 names no monsters; the map areas name no stages; event 1's place is in no area.
 		Assert.Contains("[Error] 无初始怪", text);
 		Assert.Contains("[Error] Empty", text);

@@ -15,9 +15,13 @@ public sealed class GameHost : IDisposable
 	public ResourceServer Http;
 	public Servers Servers;
 	public Player Player;
+	/// <summary>What the game writes on standard error while the host lives: a script that throws is logged there as an exception.</summary>
+	public readonly StringWriter Errors = new StringWriter();
+	private readonly TextWriter standardError = Console.Error;
 
 	public GameHost(bool startServers = true)
 	{
+		Console.SetError(TextWriter.Synchronized(Errors));
 		Directory.CreateDirectory(Www);
 		if (startServers) StartServers();
 	}
@@ -102,6 +106,7 @@ public sealed class GameHost : IDisposable
 
 	public void Dispose()
 	{
+		Console.SetError(standardError);
 		if (Http != null) Http.Dispose();
 		if (Servers != null) Servers.Dispose();
 		PlayerLoop.Reset();

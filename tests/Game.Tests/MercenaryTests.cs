@@ -245,7 +245,7 @@ public class MercenaryTests
 		{
 			Open(host, 1008);
 			string main = Pages + "FR_Main/";
-			Assert.Equal("0", host.Label(main + "LB_PrivateMoney"));
+			Assert.Equal("500", host.Label(main + "LB_PrivateMoney"));
 			Assert.True(host.Player.Click(main + "Colletcion/3"));
 			string detail = "UI_CollectionDetail/FR_Detail/TW/";
 			Assert.Equal("Pocket watch", host.Label(detail + "LB_Name"));
@@ -254,10 +254,10 @@ public class MercenaryTests
 			Assert.True(host.Player.Click(detail + "BT_Buy"));
 			Assert.Equal("Glenn\nI will let you have it for 500 money.", host.Label(Box + "Label"));
 			Assert.True(host.Player.Click(Box + "Buttons/Button(Clone)[2]"));
-			Assert.True(host.Player.RunUntil(() => host.Label(main + "LB_PrivateMoney") == "500", 5));
+			Assert.True(host.Player.RunUntil(() => host.Label(main + "LB_PrivateMoney") == "1000", 5));
 			Assert.Null(host.Player.Find(main + "Colletcion/3"));
 			Assert.NotNull(host.Player.Find(main + "Colletcion/4"));
-			Assert.Equal(500, Mercenary(host, 1008).Money);
+			Assert.Equal(1000, Mercenary(host, 1008).Money);
 			Assert.Equal(new uint[] { 0, 4, 0, 0, 0 }, Mercenary(host, 1008).Collections);
 			Assert.Equal(9500, Account(host).Money);
 		}
