@@ -342,7 +342,8 @@ namespace GameServer
 		/// <summary>
 		/// C2GS_BUY_COLLECTION (70): i32 mercenary, i32 collection, i64 money, i32 bullion (the
 		/// price the client worked out). The mercenary's keepsake goes to the player's collection;
-		/// the money and bullion go from the player to the mercenary. GS2C_BUY_COLLECTION_RES, read
+		/// the money and bullion go to the mercenary; the player gives the bullion and the money less
+		/// what the bullion covers (each at its CollectionConfig value). GS2C_BUY_COLLECTION_RES, read
 		/// by CMsgBuyCollectionRes: u8 done (the client reads nothing of it and applies the sale itself).
 		/// </summary>
 		private void OnBuyCollection(Session session, WireReader request)
@@ -360,12 +361,13 @@ namespace GameServer
 				MercenaryState m = FindMercenary(s, id);
 				int slot = m == null || m.Collections == null ? -1 : Array.IndexOf(m.Collections, (uint)collection);
 				ItemStack gold = s.Collections.Find(c => c.Id == BullionId);
-				if (slot >= 0 && money >= 0 && bullion >= 0 && s.Money >= money && (gold == null ? 0 : gold.Count) >= bullion)
+				long paid = Math.Max(0, money - (long)bullion * ConfigTables.Int(ConfigTables.Row("CollectionConfig", "ID", BullionId), "Value"));
+				if (slot >= 0 && money >= 0 && bullion >= 0 && s.Money >= paid && (gold == null ? 0 : gold.Count) >= bullion)
 				{
 					m.Collections[slot] = 0;
 					m.Money += money;
 					m.Bullion += (uint)bullion;
-					s.Money -= money;
+					s.Money -= paid;
 					if (bullion > 0) gold.Count -= bullion;
 					ItemStack mine = s.Collections.Find(c => c.Id == collection);
 					if (mine == null) s.Collections.Add(new ItemStack { Id = collection, Count = 1 });

@@ -21,9 +21,11 @@ namespace GameServer
 
 		private enum GmCommand : ushort
 		{
+			EventTrigger = 1,
 			ChangeFlag = 2,
 			QueryFlag = 3,
 			ResetFlags = 4,
+			BattleStart = 5,
 		}
 
 		public ServiceData Services { get; set; } = ServiceData.Load(ServiceData.DefaultFile);
@@ -261,8 +263,11 @@ namespace GameServer
 		/// <summary>
 		/// C2GS_GM_REQ (122): u16 command, u16 n, n × f32 → GS2C_GM_RES, read by CMsgGMRes: u16
 		/// result, u16 n, n × f32. A GM account (GmPrivilege above 0) sets a flag (index, value),
-		/// queries one (index → its value) or resets them all; the event and battle commands are not
-		/// kept here and fail, as does any command from an account that is not a GM.
+		/// queries one (index → its value) or resets them all, sets a point's battle (point, count,
+		/// stage: the next fight there is that NormalStageConfig stage; no battle reply carries a
+		/// count) or triggers a random event (EventsInfoConfig id: it stands at EventLocationConfig's
+		/// place, pushed as at login); an unknown point, stage or event fails, as does any command
+		/// from an account that is not a GM.
 		/// </summary>
 		private void OnGm(Session session, WireReader request)
 		{
@@ -272,10 +277,12 @@ namespace GameServer
 			float[] args = new float[request.U16()];
 			for (int i = 0; i < args.Length; i++) args[i] = request.F32();
 			WireWriter reply = new WireWriter(MsgIds.GmRes);
+			WireWriter events = null;
 			lock (account)
 			{
 				Dictionary<int, float> flags = account.State.GmFlags;
 				float value;
+				ResPointState point;
 				if (account.State.GmPrivilege == 0) reply.U16(AccountItems.ResultFailed).U16(0);
 				else if (command == GmCommand.ChangeFlag && args.Length == 2)
 				{
@@ -292,13 +299,26 @@ namespace GameServer
 					flags.Clear();
 					reply.U16(0).U16(0);
 				}
+				else if (command == GmCommand.BattleStart && args.Length == 3 && BattleTables.HasStage((int)args[2]) && (point = account.State.ResourcePoints.Find(p => p.Id == (int)args[0])) != null)
+				{
+					point.CurrentStage = (int)args[2];
+					reply.U16(0).U16(0);
+				}
+				else if (command == GmCommand.EventTrigger && args.Length == 1 && ConfigTables.Row("EventsInfoConfig", "ID", (int)args[0]) != null)
+				{
+					Dictionary<string, string> place = ConfigTables.Row("EventLocationConfig");
+					if (!account.State.RandomEvents.Exists(e => e.Id == (int)args[0])) account.State.RandomEvents.Add(new RandomEventState { Id = (int)args[0], X = ConfigTables.Number(place, "X"), Y = ConfigTables.Number(place, "Y") });
+					reply.U16(0).U16(0);
+					events = GameMessages.RandomEvents(account.State);
+				}
 				else
 				{
-					Log("GM command " + (ushort)command + " is not kept by the stand-in, failed");
+					Log("GM command " + (ushort)command + " (" + string.Join(", ", args) + ") is not kept by the stand-in or names no point, stage or event it has, failed");
 					reply.U16(AccountItems.ResultFailed).U16(0);
 				}
 			}
 			session.Send(reply);
+			if (events != null) session.Send(events);
 		}
 
 		/// <summary>

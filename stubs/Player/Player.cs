@@ -146,6 +146,8 @@ public class Player
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line.Append("  [").Append(sprite.spriteName).Append(']');
 		UIInput input = t.GetComponent<UIInput>();
 		if (input != null) line.Append("  input=\"").Append(input.value).Append('"');
+		UIPopupList list = t.GetComponent<UIPopupList>();
+		if (list != null) line.Append("  list=\"").Append(list.value).Append("\" of \"").Append(string.Join("\", \"", list.items)).Append('"');
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) line.Append("  toggle=").Append(toggle.value ? "on" : "off");
 		UIProgressBar bar = t.GetComponent<UIProgressBar>();
@@ -217,9 +219,13 @@ public class Player
 		return null;
 	}
 
+	/// <summary>Types into an input and submits it; in a drop-down list, picks the item of that text.</summary>
 	public bool Type(string path, string text)
 	{
 		GameObject go = Find(path);
+		UIPopupList list = go != null ? go.GetComponent<UIPopupList>() : null;
+		if (list != null && list.items.Contains(text)) list.value = text;
+		if (list != null) return list.items.Contains(text);
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 		if (input == null) return false;
 		UICamera.selectedObject = go;
@@ -257,7 +263,7 @@ public class Player
 			case "type":
 				int split = rest.IndexOf(' ');
 				string path = split < 0 ? rest : rest.Substring(0, split);
-				if (!Type(path, split < 0 ? "" : rest.Substring(split + 1))) output.WriteLine("no input at " + path);
+				if (!Type(path, split < 0 ? "" : rest.Substring(split + 1))) output.WriteLine("no input or list item at " + path);
 				break;
 			case "slide":
 				int at = rest.LastIndexOf(' ');

@@ -65,22 +65,19 @@ public class MapEventTests
 	}
 
 	[Fact]
-	public void FightEvent_OpensTheBattlePreparationForARandomEventFight()
+	public void FightEvent_OnTheMapEventsAccount_GoesOnToARandomEventFight()
 	{
-		using (GameHost host = new GameHost())
+		using (GameHost host = new GameHost(false))
 		{
-			NewAccount(host).RandomEvents.Add(new RandomEventState { Id = 2, X = -450, Y = -160 });
-			// The battle start the preparation sends (C2GS_BATTLE_START_REQ: u8 fight type, i32 point), as the server gets it.
-			int[] battle = null;
-			host.Servers.Game.Register(29, (session, request) => Volatile.Write(ref battle, new int[] { request.U8(), request.I32() }));
+			host.StartServers(Path.Combine(AppContext.BaseDirectory, "MapEvents.json"));
 			host.LoginToMap();
 			Assert.Equal("xue_1", host.Player.Find(GameHost.Map + "MapPanel/EventRoot/2/Down").GetComponent<UISprite>().spriteName);
 
 			Tap(host, GameHost.Map + "MapPanel/EventRoot/2");
 			Assert.True(host.Player.RunUntil(() => host.Label("UI_Unlimited/Anchor_Center/Normal/Title/LB_Name") == "Highway · Easy", 5));
 			Tap(host, "UI_Unlimited/Anchor_Center/BT_Fight");
-			Assert.True(host.Player.RunUntil(() => Volatile.Read(ref battle) != null, 5));
-			Assert.Equal(new int[] { (int)EFightType.RANDOM_EVENT, 3000002 }, battle);
+			Assert.True(host.Player.RunUntil(() => host.Player.Find("UI_Fight/Anchor_Center/BT_Escape") != null, 20));
+			Assert.Equal((EFightType.RANDOM_EVENT, 3000002), (BattleManager.Instance.FightType, BattleManager.Instance.ResPointID));
 		}
 	}
 

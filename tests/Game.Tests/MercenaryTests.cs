@@ -238,11 +238,22 @@ public class MercenaryTests
 		}
 	}
 
+	/// <summary>The player's money on the map and gold bars on the collection screen.</summary>
+	private static (string, string) Wallet(GameHost host)
+	{
+		Assert.True(host.Player.Click(GameHost.Map + "ListBottom/BT_Colloction"));
+		(string, string) wallet = (host.Label(GameHost.Map + "GD/TA_Money/LB_Num"), host.Label("UI_Collection/FR/LB_GlodNum"));
+		Assert.True(host.Player.Click("UI_Collection/FR/BT_Close"));
+		return wallet;
+	}
+
 	[Fact]
 	public void Keepsake_SoldToThePlayer_TheMercenarysMoneyRisesAndTheKeepsakeGoes()
 	{
 		using (GameHost host = new GameHost())
 		{
+			host.Servers.Accounts.NewAccount.Money = 1200;
+			host.Servers.Accounts.NewAccount.Mercenaries.Find(m => m.Id == 1005).Collections[0] = 4;
 			Open(host, 1008);
 			string main = Pages + "FR_Main/";
 			Assert.Equal("0", host.Label(main + "LB_PrivateMoney"));
@@ -259,7 +270,28 @@ public class MercenaryTests
 			Assert.NotNull(host.Player.Find(main + "Colletcion/4"));
 			Assert.Equal(500, Mercenary(host, 1008).Money);
 			Assert.Equal(new uint[] { 0, 4, 0, 0, 0 }, Mercenary(host, 1008).Collections);
-			Assert.Equal(9500, Account(host).Money);
+			Assert.Equal(700, Account(host).Money);
+
+			// 100 short of Lori's ring at 800, the player pays a gold bar (worth 100) with the money; a new login finds the sale as the client showed it.
+			long before = Mercenary(host, 1005).Money;
+			Assert.True(host.Player.Click(Heads + "1005"));
+			Assert.True(host.Player.Click(main + "Colletcion/4"));
+			Assert.True(host.Player.Click(detail + "BT_Buy"));
+			Assert.Equal("Lori\nI will let you have it for 1 bullion and 800 money.", host.Label(Box + "Label"));
+			Assert.True(host.Player.Click(Box + "Buttons/Button(Clone)[2]"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(main + "Colletcion/4") == null, 5));
+			string lori = host.Label(main + "LB_PrivateMoney");
+			Assert.True(host.Player.Click(Merc + "BT_Close"));
+			(string, string) wallet = Wallet(host);
+			Assert.Equal(("0", "4"), wallet);
+
+			host.Restart();
+			Assert.Equal(wallet, Wallet(host));
+			Assert.True(host.Player.Click(GameHost.Map + "ListBottom/BT_Mercenary"));
+			Assert.True(host.Player.Click(Heads + "1005"));
+			Assert.Equal(lori, host.Label(main + "LB_PrivateMoney"));
+			Assert.Null(host.Player.Find(main + "Colletcion/4"));
+			Assert.Equal((before + 800, 1u), (Mercenary(host, 1005).Money, Mercenary(host, 1005).Bullion));
 		}
 	}
 

@@ -214,6 +214,13 @@ public class SocialTests
 		}
 	}
 
+	/// <summary>The helicopter's attack, fuel and ready time on the airport (the level's, or with "UpObj/", "Add" the next level's).</summary>
+	private static (string, string, string) Stats(GameHost host, string frame, string suffix = "")
+	{
+		string at = Airport + "FR_Right/" + frame;
+		return (host.Label(at + "LB_Attack" + suffix), host.Label(at + "LB_Oil" + suffix), host.Label(at + "LB_PlanTime" + suffix));
+	}
+
 	[Fact]
 	public void Airport_RemouldRaisesTheLevel_FuelIsBoughtThroughTheTrade()
 	{
@@ -223,9 +230,12 @@ public class SocialTests
 			AccountState state = host.Servers.Accounts.All()[0].State;
 			Assert.True(host.Player.Click(GameHost.Map + "MapPanel/ResPoint/BT_Airport"));
 			Assert.Equal(("Lv.1", "[DCA200]2[-]/1"), (host.Label(Airport + "FR_Right/LB_Level"), host.Label(Airport + "FR_Right/LB_Num")));
+			Assert.Equal(("50", "200", "3"), Stats(host, ""));
+			Assert.Equal(("150", "300", "50"), Stats(host, "UpObj/", "Add"));
 			Assert.True(host.Player.Click(Airport + "FR_Right/BT_Remould"));
 			Assert.True(host.Player.RunUntil(() => host.Label(Airport + "FR_Right/LB_Level") == "Lv.2", 5));
 			Assert.Equal("[DCA200]1[-]/1", host.Label(Airport + "FR_Right/LB_Num"));
+			Assert.Equal(("150", "300", "50"), Stats(host, ""));
 			Assert.Equal((2, 1), (state.Planes.Single().Level, state.Items.Single(i => i.Id == 1401).Count));
 
 			Assert.Equal("100", host.Label(Airport + "FR_Left/LB_FuelTank"));

@@ -102,6 +102,7 @@ public class StoreTests
 			Assert.True(host.Player.Click(Sign + "BT_Use"));
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(Reward + "PL_Close/BT_Close") != null, 5));
 			Assert.Equal("qd-dui", host.Player.Find(Sign + "Grid/1/Sign").GetComponent<UISprite>().spriteName);
+			Assert.Equal(host.Player.Find(Reward + "Panel/GD/Item(Clone)/Icon").GetComponent<UISprite>().spriteName, host.Player.Find(Sign + "Grid/1/Icon").GetComponent<UISprite>().spriteName);
 			Assert.Equal("2010000", Account(host).SignRecord);
 			Assert.Equal(90, Account(host).Oil);
 			Assert.Equal(90, PlayerData.Instance.BasicData.Oil);
@@ -264,7 +265,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void GmTool_SetsAFlagQueriesItAndRunsDeadTideTestWaves()
+	public void GmTool_SetsAFlagQueriesItRunsDeadTideTestWavesSetsABattleAndTriggersAnEvent()
 	{
 		using (GameHost host = Host())
 		{
@@ -272,6 +273,18 @@ public class StoreTests
 			host.LoginToMap();
 			Assert.True(host.Player.Click(GameHost.Map + "MapPanel/ResPoint/BT_GM"));
 			host.Player.Run(0.2f);
+			Assert.True(host.Player.Click("UI_GMTool/Anchor_Center/Battle/BT_Battle"));
+			Assert.True(Says(host, "Stage Error OR Prams Error"));
+			Assert.True(host.Player.Type("UI_GMTool/Anchor_Center/Battle/List_Res", "Highway"));
+			Assert.True(host.Player.Type("UI_GMTool/Anchor_Center/Battle/IP_Stage", "5"));
+			Assert.True(host.Player.Type("UI_GMTool/Anchor_Center/Battle/IP_Pram", "1"));
+			Assert.True(host.Player.Click("UI_GMTool/Anchor_Center/Battle/BT_Battle"));
+			Assert.True(host.Player.RunUntil(() => Says(host, "成功设置战斗信息"), 5));
+			Assert.Equal(5, Account(host).ResourcePoints.Single(p => p.Id == 3000002).CurrentStage);
+
+			Assert.True(host.Player.Type("UI_GMTool/Anchor_Center/Event/IP_ID", "1"));
+			Assert.True(host.Player.Click("UI_GMTool/Anchor_Center/Event/BT_Tirgger"));
+			Assert.True(host.Player.RunUntil(() => Says(host, "成功触发事件") && host.Player.Find(GameHost.Map + "MapPanel/EventRoot/1") != null, 5));
 			Assert.True(host.Player.Type("UI_GMTool/Anchor_Center/Flag/IP_ChangeIndex", "3"));
 			Assert.True(host.Player.Type("UI_GMTool/Anchor_Center/Flag/IP_ChangeVal", "7"));
 			Assert.True(host.Player.Click("UI_GMTool/Anchor_Center/Flag/BT_Change"));
@@ -286,6 +299,10 @@ public class StoreTests
 			Assert.True(host.Player.Click("UI_GMTool/Anchor_Center/Waves/BT_Test"));
 			Assert.True(host.Player.RunUntil(() => Says(host, "OK"), 5));
 			Assert.Equal(3, PlayerData.Instance.DeadTideData.path.Count);
+
+			Assert.True(host.Player.Click("UI_GMTool/Anchor_Center/BT_Close"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Click(GameHost.Map + "MapPanel/EventRoot/1"), 5));
+			Assert.True(host.Player.RunUntil(() => host.Label("UI_Event/Anchor_Center/Desc/L") == "A truck lies on its side by the road. Its cab is shut, and nothing moves around it.", 5));
 		}
 	}
 }
