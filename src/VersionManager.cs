@@ -145,6 +145,7 @@ public class VersionManager : MonoBehaviour
                 Step5_1_IsMaintaning();                                 //该版本正在维护
                 yield break;
             }
+            IsMaintaining = false;
         }
         else
         {

@@ -1,4 +1,6 @@
 // Stand-in for one player account on the game's servers: who it is (platform, platform id, role id, player id) and its state.
+using System.Text.Json.Serialization;
+
 namespace GameServer
 {
 	/// <summary>Lock the account (lock (account)) while reading or changing its State.</summary>
@@ -12,6 +14,7 @@ namespace GameServer
 		public uint PlayerId { get; private set; }
 		public AccountState State { get; private set; }
 
+		[JsonConstructor]
 		internal Account(ushort platform, string platformId, ulong roleId, uint playerId, AccountState state)
 		{
 			Platform = platform;

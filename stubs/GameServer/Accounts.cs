@@ -1,4 +1,4 @@
-// Stand-in for the game servers' account store: in memory, keyed by platform and platform id, new accounts made from the new-account data file.
+// Stand-in for the game servers' account store: in memory, keyed by platform and platform id, new accounts made from the new-account data file, kept in an accounts file when one is named.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,11 @@ namespace GameServer
 		private readonly Dictionary<ulong, Account> byRole = new Dictionary<ulong, Account>();
 		private ulong nextRoleId = 10001;
 		private uint nextPlayerId = 100001;
+		private readonly object saving = new object();
+		private string saved;
+
+		/// <summary>The accounts file (Read names it): null keeps the accounts in memory alone.</summary>
+		public string DataFile { get; private set; }
 
 		/// <summary>The state a new account starts from (copied for each).</summary>
 		public AccountState NewAccount { get; private set; }
@@ -89,10 +94,14 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>From now on this platform and platform id also log in to the account.</summary>
-		public void Bind(ushort platform, string platformId, Account account)
+		/// <summary>From now on this platform and platform id also log in to the account, unless they log in to another already: the account they log in to.</summary>
+		public Account Bind(ushort platform, string platformId, Account account)
 		{
-			lock (byKey) byKey[Key(platform, platformId)] = account;
+			lock (byKey)
+			{
+				byKey.TryAdd(Key(platform, platformId), account);
+				return byKey[Key(platform, platformId)];
+			}
 		}
 
 		/// <summary>The account is gone: no platform id logs in to it any more (the next login makes a new one).</summary>
@@ -111,6 +120,56 @@ namespace GameServer
 		public List<Account> All()
 		{
 			lock (byKey) return new List<Account>(byRole.Values);
+		}
+
+		/// <summary>The accounts kept in the file, when it is there; from now on Save writes them to it.</summary>
+		public void Read(string file)
+		{
+			DataFile = file;
+			if (!File.Exists(file)) return;
+			Kept kept = JsonSerializer.Deserialize<Kept>(File.ReadAllText(file), Json);
+			lock (byKey)
+			{
+				foreach (Account account in kept.Accounts) byRole[account.RoleId] = account;
+				foreach (KeyValuePair<string, ulong> login in kept.Logins) byKey[login.Key] = byRole[login.Value];
+				nextRoleId = kept.NextRoleId;
+				nextPlayerId = kept.NextPlayerId;
+			}
+		}
+
+		/// <summary>Writes the accounts to the accounts file, if one is named and they changed since the last write.</summary>
+		public void Save()
+		{
+			if (DataFile == null) return;
+			lock (saving)
+			{
+				Kept kept = new Kept();
+				List<Account> all;
+				lock (byKey)
+				{
+					kept.NextRoleId = nextRoleId;
+					kept.NextPlayerId = nextPlayerId;
+					foreach (KeyValuePair<string, Account> entry in byKey) kept.Logins[entry.Key] = entry.Value.RoleId;
+					all = new List<Account>(byRole.Values);
+				}
+				foreach (Account a in all)
+				{
+					lock (a) kept.Accounts.Add(new Account(a.Platform, a.PlatformId, a.RoleId, a.PlayerId, Copy(a.State)));
+				}
+				string json = JsonSerializer.Serialize(kept, Json);
+				if (json == saved) return;
+				File.WriteAllText(DataFile, json);
+				saved = json;
+			}
+		}
+
+		/// <summary>The accounts file: the accounts, the role id each platform and platform id logs in to, the next ids handed out.</summary>
+		private sealed class Kept
+		{
+			public List<Account> Accounts { get; set; } = new List<Account>();
+			public Dictionary<string, ulong> Logins { get; set; } = new Dictionary<string, ulong>();
+			public ulong NextRoleId { get; set; }
+			public uint NextPlayerId { get; set; }
 		}
 
 		public static AccountState Copy(AccountState state)

@@ -190,14 +190,15 @@ namespace GameServer
 
 		/// <summary>
 		/// C2GS_BIND_ACCOUNT (136): u16 platform, char[64] platform id → that id now logs in to
-		/// this account; GS2C_BIND_ACCOUNT_RES, read by CMsgBindAccountRes: u8 result, 0 bound.
+		/// this account; GS2C_BIND_ACCOUNT_RES, read by CMsgBindAccountRes: u8 result, 0 bound, 1
+		/// when the id logs in to another account (which keeps it).
 		/// </summary>
 		private void OnBindAccount(Session session, WireReader request)
 		{
 			if (session.Account == null) return;
 			ushort platform = request.U16();
-			Accounts.Bind(platform, request.Fixed(64), session.Account);
-			session.Send(new WireWriter(MsgIds.BindAccountRes).U8(0));
+			Account bound = Accounts.Bind(platform, request.Fixed(64), session.Account);
+			session.Send(new WireWriter(MsgIds.BindAccountRes).U8((byte)(bound == session.Account ? 0 : 1)));
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public static class Program
 	{
-		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--gm-level N] [--guide-step N] [--seed N]";
+		public const string Usage = "usage: GameServer [--root DIR] [--http-port N] [--login-port N] [--game-port N] [--chat-port N] [--account FILE] [--accounts FILE] [--gm-level N] [--guide-step N] [--seed N]";
 
 		public static int Main(string[] args)
 		{
@@ -18,6 +18,7 @@ namespace GameServer
 			int gamePort = Servers.DefaultGamePort;
 			int chatPort = Servers.DefaultChatPort;
 			string accountFile = Accounts.DefaultFile;
+			string dataFile = null;
 			int gmLevel = -1;
 			int guideStep = -1;
 			int? seed = null;
@@ -36,6 +37,7 @@ namespace GameServer
 					case "--game-port": if (!ParseUShort(args[i + 1], "port", out gamePort)) return 2; break;
 					case "--chat-port": if (!ParseUShort(args[i + 1], "port", out chatPort)) return 2; break;
 					case "--account": accountFile = args[i + 1]; break;
+					case "--accounts": dataFile = args[i + 1]; break;
 					case "--gm-level":
 						if (!ParseUShort(args[i + 1], "GM level", out gmLevel)) return 2;
 						break;
@@ -57,13 +59,16 @@ namespace GameServer
 				}
 			}
 			Accounts accounts;
+			string reading = accountFile;
 			try
 			{
 				accounts = new Accounts(accountFile);
+				reading = dataFile;
+				if (dataFile != null) accounts.Read(dataFile);
 			}
 			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is JsonException || e is InvalidDataException)
 			{
-				Console.Error.WriteLine("GameServer: cannot read the new-account file " + accountFile + ": " + e.Message);
+				Console.Error.WriteLine("GameServer: cannot read " + reading + ": " + e.Message);
 				return 1;
 			}
 			// New accounts get this GM level instead of the file's (above 0 they reach the GM tools and the private store).
@@ -83,6 +88,7 @@ namespace GameServer
 					Console.WriteLine("game server on " + TcpService.Host + ":" + servers.Game.Port);
 					Console.WriteLine("chat server on " + TcpService.Host + ":" + servers.Chat.Port);
 					Console.WriteLine("new accounts from " + Path.GetFullPath(accountFile));
+					if (dataFile != null) Console.WriteLine("accounts kept in " + Path.GetFullPath(dataFile));
 					Thread.Sleep(Timeout.Infinite);
 				}
 			}

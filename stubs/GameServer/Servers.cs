@@ -31,6 +31,7 @@ namespace GameServer
 			Game = new GameWorldServer(accounts, gamePort);
 			Chat = new ChatServer(accounts, chatPort);
 			Login = new LoginServer(loginPort, Game, Chat);
+			Game.Handled = Chat.Handled = accounts.Save;
 		}
 
 		/// <summary>Starts all three, the login server first, so that a free port the game or chat server is given can't be the login port picked before.</summary>

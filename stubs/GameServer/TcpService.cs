@@ -31,6 +31,8 @@ namespace GameServer
 		public string Name { get; private set; }
 		public int Port { get; private set; }
 		public bool IsRunning { get { lock (gate) return listener != null; } }
+		/// <summary>Called after each request handled (the servers save the accounts there).</summary>
+		public Action Handled;
 
 		protected TcpService(string name, int port)
 		{
@@ -199,6 +201,7 @@ namespace GameServer
 			try
 			{
 				handler(session, request);
+				if (Handled != null) Handled();
 			}
 			catch (Exception e)
 			{

@@ -14,6 +14,8 @@ public sealed class GameHost : IDisposable
 	public int LoginPort { get { return Servers.Login.Port; } }
 	public ResourceServer Http;
 	public Servers Servers;
+	/// <summary>The file the servers keep the accounts in (their --accounts), read when they start; null: in memory alone.</summary>
+	public string AccountsFile;
 	public Player Player;
 
 	public GameHost(bool startServers = true)
@@ -34,7 +36,21 @@ public sealed class GameHost : IDisposable
 	/// <summary>The resource server and the stand-in servers; new accounts start from accountFile (NewAccount.json by default).</summary>
 	public void StartServers(string accountFile = null)
 	{
-		Servers = new Servers(0, 0, 0, accountFile);
+		StartServers(new Servers(0, 0, 0, accountFile));
+	}
+
+	/// <summary>The servers' process stopped and started again as a user would: on the same ports, with the accounts its file kept.</summary>
+	public void RestartServers()
+	{
+		Http.Dispose();
+		Servers.Dispose();
+		StartServers(new Servers(Servers.Login.Port, Servers.Game.Port, Servers.Chat.Port));
+	}
+
+	private void StartServers(Servers servers)
+	{
+		Servers = servers;
+		if (AccountsFile != null) Servers.Accounts.Read(AccountsFile);
 		Servers.Start();
 		Http = new ResourceServer(Www, HttpPort);
 		Http.LoginPort = LoginPort;

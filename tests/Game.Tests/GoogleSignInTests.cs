@@ -39,14 +39,24 @@ public class GoogleSignInTests
 	}
 
 	[Fact]
-	public void LinkThenSwitch_TheStartButtonTakesTheGooglePathToTheSameAccount()
+	public void LinkThenSwitch_AnIdOfAnotherAccountStaysThere_TheStartButtonTakesTheGooglePathToTheSameAccount()
 	{
 		using (GameHost host = new GameHost())
 		{
-			PlayGamesPlatform.DeviceAccountId = "g-2";
+			// Another account already signs in with g-1: linking it here is refused and this device keeps its own login.
+			GameServer.Account other = host.Servers.Accounts.Create((ushort)PlatformType.PLATFORMTYPE_GOOGLEPLAY, "g-1", 0);
+			PlayGamesPlatform.DeviceAccountId = "g-1";
 			host.LoginToMap();
 			ulong role = PlayerData.Instance.BasicData.ServerID;
 			Assert.True(host.Player.Click(GameHost.Map + "Right/BT_Setting"));
+			Assert.True(host.Player.Click(Setting + "BT_Link"));
+			Assert.True(host.Player.RunUntil(() => host.Label("UI_Message/Anchor_Top/FR_MessageLabel(Clone)/Label") == "Unlinked from Google Play.", 5));
+			Assert.NotNull(host.Player.Find(Setting + "BT_Link"));
+			Assert.Contains("\"LastLogin\": 0", File.ReadAllText(Path.Combine(host.Data, "Setting.txt")));
+			Assert.Same(other, host.Servers.Accounts.Find((ushort)PlatformType.PLATFORMTYPE_GOOGLEPLAY, "g-1"));
+
+			PlayGamesPlatform.DeviceAccountId = "g-2";
+			Assert.True(host.Player.RunUntil(() => host.Player.Find("UI_Message/Anchor_Top/FR_MessageLabel(Clone)") == null, 10));
 			Assert.True(host.Player.Click(Setting + "BT_Link"));
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(Setting + "BT_FBLinked") != null, 5));
 			Assert.Null(host.Player.Find(Setting + "BT_Link"));
@@ -61,7 +71,7 @@ public class GoogleSignInTests
 			Assert.True(host.Player.Click("UI_Start/Anchor_Center/Start/BT_Start"));
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(GameHost.Map + "GD/TA_Money/LB_Num") != null, 20));
 			Assert.Equal(role, PlayerData.Instance.BasicData.ServerID);
-			Assert.Equal(1, host.Servers.Accounts.Count);
+			Assert.Equal(2, host.Servers.Accounts.Count);
 		}
 	}
 }

@@ -50,20 +50,24 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void LostGameServer_ShowsReconnectAndOkLogsInAgain()
+	public void LostServers_ShowsReconnectAndOkLogsInAgainToTheAccountTheirFileKept()
 	{
-		using (GameHost host = new GameHost())
+		using (GameHost host = new GameHost(false))
 		{
+			host.AccountsFile = host.Data + "-accounts.json";
+			host.StartServers();
 			host.LoginToMap();
-			host.Servers.StopGame();
+			ulong role = PlayerData.Instance.BasicData.ServerID;
+			host.Servers.Stop();
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(Box + "Buttons/Button(Clone)") != null, 90));
 			Assert.Equal("The network connection is unstable. Tap Retry to try again.", host.Label(Box + "Label"));
 
-			host.Servers.StartGame();
-			int logins = host.Servers.Game.Logins;
+			host.RestartServers();
 			Assert.True(host.Player.Click(Box + "Buttons/Button(Clone)"));
-			Assert.True(host.Player.RunUntil(() => host.Servers.Game.Logins > logins && host.Player.Find("UI_WaiteLoading") == null, 20));
+			Assert.True(host.Player.RunUntil(() => host.Servers.Game.Logins > 0 && host.Player.Find("UI_WaiteLoading") == null, 20));
 			Assert.Null(host.Player.Find(Box + "Buttons/Button(Clone)"));
+			Assert.Equal(role, PlayerData.Instance.BasicData.ServerID);
+			Assert.Equal(1, host.Servers.Accounts.Count);
 		}
 	}
 

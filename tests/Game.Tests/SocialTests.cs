@@ -1,3 +1,4 @@
+using System.Buffers.Binary;
 using System.Diagnostics;
 using System.Text;
 using GameServer;
@@ -150,6 +151,62 @@ public class SocialTests
 			Assert.Equal(9, mine.State.ChatCount);
 			ChatLine line = other.State.Chats.Single();
 			Assert.Equal(("Message in a bottle", mine.PlayerId, false), (line.Text, line.Peer, line.Delivered));
+		}
+	}
+
+	/// <summary>
+	/// The local clock set to this minute of the day (to the minute: the seconds run on), as the
+	/// device's time zone would: a zone file (TZif, one offset) that the time zone setting names.
+	/// </summary>
+	private static void LocalTime(int minuteOfDay)
+	{
+		DateTime utc = DateTime.UtcNow;
+		int offset = ((minuteOfDay - utc.Hour * 60 - utc.Minute) % 1440 + 1440 + 720) % 1440 - 720;
+		byte[] zone = new byte[54];
+		Encoding.ASCII.GetBytes("TZif").CopyTo(zone, 0);
+		BinaryPrimitives.WriteInt32BigEndian(zone.AsSpan(36), 1);
+		BinaryPrimitives.WriteInt32BigEndian(zone.AsSpan(40), 4);
+		BinaryPrimitives.WriteInt32BigEndian(zone.AsSpan(44), offset * 60);
+		Encoding.ASCII.GetBytes("TST").CopyTo(zone, 50);
+		string file = Path.Combine(Path.GetTempPath(), "game-tests-zone-" + Path.GetRandomFileName());
+		File.WriteAllBytes(file, zone);
+		Environment.SetEnvironmentVariable("TZ", file);
+		TimeZoneInfo.ClearCachedData();
+	}
+
+	[Fact]
+	public void DailyRefresh_AtTheRefreshHourTheDaysCountIsBack()
+	{
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		using (GameHost host = new GameHost())
+		{
+			try
+			{
+				// The day's count used up two minutes ago, and the clock two minutes before the refresh hour.
+				int hour = (int)ConfigTables.Param(88);
+				host.Servers.Accounts.NewAccount.ChatCount = 0;
+				host.Servers.Accounts.NewAccount.ChatTimePre = Now() - 120;
+				host.Servers.Accounts.Create(4, "another-device", Now());
+				LocalTime(hour * 60 - 2);
+				host.LoginToMap();
+				OpenFriends(host.Player);
+				Assert.True(host.Player.Click(Write));
+				Assert.Equal("The message can't be sent.", host.Label(Tip));
+				Assert.Null(host.Player.Find("UI_Chat"));
+
+				// The clock past the hour: the client looks at it once a minute.
+				LocalTime(hour * 60);
+				host.Player.Run(61);
+				Assert.True(host.Player.Click(Write));
+				Assert.True(host.Player.Type(Chat + "FR_Up/Input", "A new day"));
+				Assert.True(host.Player.RunUntil(() => host.Label(Tip) == "Your message is on its way to another survivor.", 5));
+				Assert.Equal(9, PlayerData.Instance.TodayChatLimit);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", zone);
+				TimeZoneInfo.ClearCachedData();
+			}
 		}
 	}
 

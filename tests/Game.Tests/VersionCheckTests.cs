@@ -22,7 +22,7 @@ public class VersionCheckTests
 	}
 
 	[Fact]
-	public void Maintenance_ShowsTheNoticeAndStartChecksAgain()
+	public void Maintenance_ShowsTheNoticeAndStartChecksAgainUntilItIsLiftedAndThenLogsIn()
 	{
 		using (GameHost host = new GameHost())
 		{
@@ -35,6 +35,11 @@ public class VersionCheckTests
 			Assert.True(host.Player.Click("UI_Start/Anchor_Center/Start/BT_Start"));
 			Assert.True(host.Player.RunUntil(() => host.Player.Find(label + "[2]") != null, 10));
 			Assert.True(Globals.MVersionManager.IsMaintaining);
+
+			ServerList(host, "0,1,0,0");
+			Assert.True(host.Player.Click("UI_Start/Anchor_Center/Start/BT_Start"));
+			host.StartToLoginFrom(host.Player);
+			host.LoginToMap();
 		}
 	}
 

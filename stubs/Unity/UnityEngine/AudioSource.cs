@@ -1,5 +1,5 @@
-// Stand-in for Unity's AudioSource: state only, no sound output. A played clip counts as playing
-// while it loops, or until its length has passed on the (unscaled) clock.
+// Stand-in for Unity's AudioSource: state only, no sound output: a clip started is logged. A played
+// clip counts as playing while it loops, or until its length has passed on the (unscaled) clock.
 namespace UnityEngine
 {
 	public sealed class AudioSource : Behaviour
@@ -40,6 +40,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
+			Debug.Log("AudioSource.Play " + (clip == null ? "" : clip.name));
 			started = true;
 			startedAt = Time.unscaledTime;
 		}
