@@ -5,8 +5,7 @@ namespace GameServer
 {
 	/// <summary>
 	/// For the program and for tests that run the servers in-process. Port 0 takes a free port
-	/// at Start (read it back from Login.Port, Game.Port, Chat.Port). StopGame and StartGame drop
-	/// and bring back the game server alone, on the same port, keeping the accounts.
+	/// at Start (read it back from Login.Port, Game.Port, Chat.Port).
 	/// </summary>
 	public sealed class Servers : IDisposable
 	{
@@ -31,6 +30,7 @@ namespace GameServer
 			Game = new GameWorldServer(accounts, gamePort);
 			Chat = new ChatServer(accounts, chatPort);
 			Login = new LoginServer(loginPort, Game, Chat);
+			Game.Handled = Chat.Handled = accounts.Save;
 		}
 
 		/// <summary>Starts all three, the login server first, so that a free port the game or chat server is given can't be the login port picked before.</summary>
@@ -39,16 +39,6 @@ namespace GameServer
 			Login.Start();
 			Game.Start();
 			Chat.Start();
-		}
-
-		public void StopGame()
-		{
-			Game.Stop();
-		}
-
-		public void StartGame()
-		{
-			Game.Start();
 		}
 
 		public void Stop()
