@@ -187,10 +187,7 @@ public class Player
 		GameObject go = FindInScene(path);
 		Camera camera = Camera.main;
 		if (go == null || camera == null) return false;
-		Collider collider = go.GetComponentInChildren<Collider>();
-		Vector3 world = collider != null ? collider.bounds.center : go.transform.position;
-		Vector3 screen = camera.WorldToScreenPoint(world);
-		Input.Press(new Vector3(screen.x, screen.y, 0f));
+		Input.Press(ScreenPoint(camera, go));
 		Frame();
 		if (seconds > 0f) Run(seconds);
 		Input.Release();
@@ -228,9 +225,10 @@ public class Player
 		return true;
 	}
 
+	/// <summary>Where the camera sees the middle of the object's collider (or the object), without depth.</summary>
 	private static Vector3 ScreenPoint(Camera camera, GameObject go)
 	{
-		Collider collider = go.GetComponent<Collider>();
+		Collider collider = go.GetComponentInChildren<Collider>();
 		Vector3 screen = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : go.transform.position);
 		return new Vector3(screen.x, screen.y, 0f);
 	}
