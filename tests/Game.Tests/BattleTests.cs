@@ -26,11 +26,12 @@ public class BattleTests
 		return UnityEngine.Object.FindObjectsOfType<Monster>();
 	}
 
-	/// <summary>To the settlement, with no script thrown on the way (the frame loop logs it and that script stops).</summary>
+	/// <summary>To the settlement, with no script thrown on the way (the frame loop logs it and that script stops) and no sound the config lacks.</summary>
 	private static void RunToSettlement(GameHost host, float seconds)
 	{
 		Assert.True(host.Player.RunUntil(() => host.Player.Find(Settlement + "FR_Account/BT_OK") != null, seconds));
 		Assert.DoesNotContain("[Exception]", host.Errors.ToString());
+		Assert.DoesNotContain("did not find sound", host.Errors.ToString());
 	}
 
 	private static AccountState Account(GameHost host)
@@ -198,17 +199,22 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>At the point's fight, the signal flare fired once the supply plane offers it.</summary>
+	private static void FireTheFlare(GameHost host, int point)
+	{
+		host.LoginToMap();
+		OpenPoint(host, point);
+		StartFight(host);
+		Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "BT_SignalBomb") != null, 20));
+		Assert.True(host.Player.Click(Fight + "BT_SignalBomb"));
+	}
+
 	[Fact]
 	public void SignalFlare_TheParachuteTappedIsSentAtTheEndAndLandsInTheBag()
 	{
 		using (GameHost host = new GameHost())
 		{
-			host.LoginToMap();
-			OpenPoint(host, 3000003);
-			StartFight(host);
-
-			Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "BT_SignalBomb") != null, 20));
-			Assert.True(host.Player.Click(Fight + "BT_SignalBomb"));
+			FireTheFlare(host, 3000003);
 			Assert.True(host.Player.RunUntil(() => Player.FindInScene("parachute(Clone)") != null, 5));
 			host.Player.Run(1);
 			Assert.True(host.Player.Touch("parachute(Clone)", 0f));
@@ -219,6 +225,18 @@ public class BattleTests
 
 			Assert.Equal("2", host.Label(Settlement + "FR_Account/FR_Item/SV_Item/GD_Item/701/LB_Amount"));
 			Assert.True(host.Player.RunUntil(() => Account(host).Items.Exists(i => i.Id == 701 && i.Count == 2), 5));
+		}
+	}
+
+	[Fact]
+	public void SignalFlare_AtTheBombersPoint_BombsFallOnTheZombies()
+	{
+		using (GameHost host = new GameHost())
+		{
+			FireTheFlare(host, 3000012);
+			Assert.True(host.Player.RunUntil(() => Player.FindInScene("zhadan_dantou(Clone)") != null, 5));
+			Assert.True(host.Player.RunUntil(() => Player.FindInScene("beiji(Clone)") != null, 5));
+			RunToSettlement(host, 60);
 		}
 	}
 
