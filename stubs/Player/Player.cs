@@ -259,8 +259,12 @@ public class Player
 	{
 		GameObject go = Find(path);
 		UIPopupList list = go != null ? go.GetComponent<UIPopupList>() : null;
-		if (list != null && list.items.Contains(text)) list.value = text;
-		if (list != null) return list.items.Contains(text);
+		if (list != null)
+		{
+			bool listed = list.items.Contains(text);
+			if (listed) list.value = text;
+			return listed;
+		}
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 		if (input == null) return false;
 		UICamera.selectedObject = go;

@@ -30,8 +30,9 @@ public class BattleTests
 	private static void RunToSettlement(GameHost host, float seconds)
 	{
 		Assert.True(host.Player.RunUntil(() => host.Player.Find(Settlement + "FR_Account/BT_OK") != null, seconds));
-		Assert.DoesNotContain("[Exception]", host.Errors.ToString());
-		Assert.DoesNotContain("did not find sound", host.Errors.ToString());
+		string errors = host.Errors.ToString();
+		Assert.DoesNotContain("[Exception]", errors);
+		Assert.DoesNotContain("did not find sound", errors);
 	}
 
 	private static AccountState Account(GameHost host)
