@@ -72,7 +72,7 @@ public class AirplaneData
         {
             for (int i = 0; i < zombieCount; i++)
             {
-                zombieMarks.Add(i);
+                zombieMarks.Add(i + 1);
             }
         }
         else
