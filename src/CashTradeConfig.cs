@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security;
 
 /// <summary>
@@ -23,8 +24,8 @@ public class CashTradeConfig : ConfigBase
             {
                 CashTradeObject tmpObject = new CashTradeObject();
                 tmpObject.Day = int.Parse(node.Attribute("Day"));
-                // double.Parse is culture-dependent and throws on a missing or malformed rate.
-                tmpObject.TradeRate = double.Parse(node.Attribute("TradeRate"));
+                // double.Parse uses the invariant culture and throws on a missing or malformed rate.
+                tmpObject.TradeRate = double.Parse(node.Attribute("TradeRate"), CultureInfo.InvariantCulture);
                 // When days repeat, the last row for that day wins.
                 _dictCashTradeObject[tmpObject.Day] = tmpObject;
             }
