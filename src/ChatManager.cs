@@ -348,10 +348,10 @@ public class ChatManager
                 {
                     oStream.Write(item.FriendID);
                     oStream.Write(item.SendTime);
-                    var bytes = System.Text.Encoding.UTF8.GetBytes(item.FriendName);
+                    var bytes = System.Text.Encoding.UTF8.GetBytes(item.FriendName ?? string.Empty);
                     oStream.Write(bytes.Length);
                     oStream.Write(bytes);
-                    bytes = System.Text.Encoding.UTF8.GetBytes(item.Content);
+                    bytes = System.Text.Encoding.UTF8.GetBytes(item.Content ?? string.Empty);
                     oStream.Write(bytes.Length);
                     oStream.Write(bytes);
                 }
@@ -470,7 +470,7 @@ public class ChatManager
                             oStream.Write(bytes);
                         }
                     }
-                    bytes = System.Text.Encoding.UTF8.GetBytes(message.Content);
+                    bytes = System.Text.Encoding.UTF8.GetBytes(message.Content ?? string.Empty);
                     oStream.Write(bytes.Length);
                     oStream.Write(bytes);
                 }
