@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 public class DataTableManager : MonoBehaviour
@@ -137,7 +138,7 @@ public class DataTableManager : MonoBehaviour
         float value = 1;
         // If the stored string does not parse, TryParse sets value to 0, not 1. An unknown id
         // parses "0.01".
-        float.TryParse(configData.ValueData(id), out value);
+        float.TryParse(configData.ValueData(id), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         return value;
     }
     public int GetFuncParaInt(int id)
