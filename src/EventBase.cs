@@ -132,9 +132,8 @@ public abstract class EventBase<T> : EventBase
     /// </summary>
     new public void Clear()
     {
-        if (_actions == null)
-            return;
-        _actions.Clear();
+        if (_actions != null)
+            _actions.Clear();
         base.Clear();
     }
 }
