@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security;
 
 /// <summary>
@@ -9,7 +10,7 @@ public class EventLocationConfig : ConfigBase
     public Dictionary<int, EventLocationObject> _dictEventLocationObject = new Dictionary<int, EventLocationObject>();
 
     /// <summary>
-    /// Requires an "Items" root with children. X, Y and Radius are culture-dependent floats and
+    /// Requires an "Items" root with children. X, Y and Radius are invariant-culture floats and
     /// throw when missing.
     /// </summary>
     public override bool Load(SecurityElement element)
@@ -24,9 +25,9 @@ public class EventLocationConfig : ConfigBase
             {
                 EventLocationObject tmpObject = new EventLocationObject();
                 tmpObject.ID = int.Parse(node.Attribute("ID"));
-                tmpObject.X = float.Parse(node.Attribute("X"));
-                tmpObject.Y = float.Parse(node.Attribute("Y"));
-                tmpObject.Radius = float.Parse(node.Attribute("Radius"));
+                tmpObject.X = float.Parse(node.Attribute("X"), CultureInfo.InvariantCulture);
+                tmpObject.Y = float.Parse(node.Attribute("Y"), CultureInfo.InvariantCulture);
+                tmpObject.Radius = float.Parse(node.Attribute("Radius"), CultureInfo.InvariantCulture);
                 // When IDs repeat, the last row wins.
                 _dictEventLocationObject[tmpObject.ID] = tmpObject;
             }
