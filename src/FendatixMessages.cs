@@ -469,10 +469,24 @@ public class CMsgBuyCollectionRes : CGameMessage
         bytes = BitConverter.GetBytes(this.m_wMsgId);
         Buffer.BlockCopy(bytes, 0, msg, i, bytes.Length); i += 2;
 
-        isOk = (msg[i++] > 0 ? true : false);
+        msg[i++] = (byte)(isOk ? 1 : 0);
 
         bytes = BitConverter.GetBytes(i);
         Buffer.BlockCopy(bytes, 0, msg, GameMessageDefine.GameMessageHeadOffset, bytes.Length);
+
+        return i;
+    }
+
+    /// <summary>
+    /// The layout is the message id, then one result byte. Returns 3.
+    /// </summary>
+    public override int ParseBytes(byte[] msg, int offset = 0)
+    {
+        int i = 0;
+
+        m_wMsgId = BitConverter.ToUInt16(msg, i); i += 2;
+
+        isOk = (msg[i++] > 0 ? true : false);
 
         return i;
     }

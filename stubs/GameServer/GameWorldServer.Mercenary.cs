@@ -344,7 +344,7 @@ namespace GameServer
 		/// price the client worked out). The mercenary's keepsake goes to the player's collection;
 		/// the money and bullion go to the mercenary; the player gives the bullion and the money less
 		/// what the bullion covers (each at its CollectionConfig value). GS2C_BUY_COLLECTION_RES, read
-		/// by CMsgBuyCollectionRes: u8 done (the client reads nothing of it and applies the sale itself).
+		/// by CMsgBuyCollectionRes: u8 done (the client reads it as isOk and applies the sale itself).
 		/// </summary>
 		private void OnBuyCollection(Session session, WireReader request)
 		{
