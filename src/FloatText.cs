@@ -215,6 +215,7 @@ public class FloatText : MonoBehaviour
 			mUnusedSprite.Remove(item);
 			(item.widget as UISprite).spriteName = name;
 			item.startTime = RealTime.time;
+			item.right = right;
 			mSpirteList.Add(item);
 			mList.Add(item);
 			return;
