@@ -207,7 +207,7 @@ public class GSNetMgr : NetMgr
             CGameMessage msg = null;
 
             // Each id here must create the same type that the matching case in OnHandleMessage
-            // casts to. Otherwise the cast there throws and the message is lost silently.
+            // casts to. Otherwise the cast there throws and the message is lost.
             switch (wMsgId)
             {
                 case (ushort)GameMsgOfServer.G_SERVER_LIST:
@@ -647,8 +647,8 @@ public class GSNetMgr : NetMgr
     /// </summary>
     protected override void OnHandleMessage(CGameMessage msg)
     {
-        // Any exception is swallowed, including an InvalidCastException from a case whose type
-        // does not match OnRecvData. The message is dropped without a log.
+        // Any exception is caught, including an InvalidCastException from a case whose type
+        // does not match OnRecvData. The message is dropped and the exception is logged.
         try
         {
             // The first message handled after an automatic reconnect turns auto reconnect back on
@@ -1048,8 +1048,9 @@ public class GSNetMgr : NetMgr
                     break;
             }
         }
-        catch
+        catch (Exception e)
         {
+            Debug.LogException(e);
         }
     }
 }
