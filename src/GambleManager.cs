@@ -27,8 +27,8 @@ public class GambleManager : MonoBehaviour
 
 	public void DeleteAllReocrd()
 	{
-		if(FileSyn.FileExists(LocalGuessDataPath))
-			FileSyn.DeleteFile(LocalGuessDataPath);
+		if(FileSyn.FileExists(DeviceInfo.PersistentDataPath + LocalGuessDataPath))
+			FileSyn.DeleteFile(DeviceInfo.PersistentDataPath + LocalGuessDataPath);
 	}
 	/// <summary>
 	/// Tells whether side 1 won the current title. Titles 1 to 4 compare the counts; 5 to 12 test
