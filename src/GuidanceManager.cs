@@ -530,8 +530,7 @@ public partial class GuidanceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys the path objects in reverse order. The list itself is not cleared, so it keeps
-    /// references to destroyed objects until it is cleared elsewhere.
+    /// Destroys the path objects in reverse order, then clears the list.
     /// </summary>
     void DeletePathList()
     {
@@ -544,6 +543,7 @@ public partial class GuidanceManager : MonoBehaviour
             {
                 DestroyImmediate(pathList[i].gameObject);
             }
+            pathList.Clear();
             Globals.MUIManager.GetUI<UI_Main>().PathPoint.gameObject.SetActive(false);
         }
     }
