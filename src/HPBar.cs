@@ -80,7 +80,7 @@ public class HPBar : MonoBehaviour
                 // ratio is below 0.02, the scale becomes negative.
                 HpTransform.transform.localScale = new Vector3(hppppp - 0.02f, 1, 1);     
                 //y轴显示完整
-                UIHpNow -= 0.02f * HpCeiling;
+                UIHpNow = Mathf.Max(UIHpNow - 0.02f * HpCeiling, Hp);
                 if (UIHpNow <= 0)
                 {
                     ShowHp(false);
@@ -89,6 +89,7 @@ public class HPBar : MonoBehaviour
             else
             {
                 HpTransform.transform.localScale = new Vector3(hppppp - 0.02f, 1, 1);    //y轴显示完整
+                UIHpNow = Hp;
             }
 
             // The bar hides 5 seconds after the last Hp assignment, even while it is still
