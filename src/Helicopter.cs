@@ -370,9 +370,15 @@ public class Helicopter : MonoBehaviour
 				
 				if(firTime > firCount * atkSpace)
 				{
-					firCount = Mathf.CeilToInt(firTime/atkSpace);
-					eo++;
-					Fire(rx); 
+					if(PlayerData.Instance.BasicData.Bullets > AmmoConsume)
+					{
+						firCount = Mathf.CeilToInt(firTime/atkSpace);
+						eo++;
+						Fire(rx); 
+					}else
+					{
+						Globals.MUIManager.GetUI<UI_Fight>().PointOutBulletEmpty();
+					}
 				}
 				
 				GunRotation.Rotate(new Vector3(rot_x,0f,0f));
