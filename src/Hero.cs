@@ -350,9 +350,9 @@ public class Hero : MonoBehaviour,IHeroPosInfo
                 //普攻
                 if (current.name == AS_AttackB.name)
                 {
-                    // LoopSkill is true only while the normal attack B clip is being handled.
-                    // SkillLoop rolls for skills, and T_DOG_Skill can fire on hits, only while
-                    // this is set.
+                    // LoopSkill is set when a normal attack B clip is dequeued and cleared when any
+                    // other clip is. SkillLoop rolls for skills, and T_DOG_Skill can fire on hits,
+                    // only while it is set.
                     LoopSkill = true;
                     // If the shot clip is longer than the attack interval, it plays and fires at
                     // once and is cut off at the interval. Otherwise the loop waits out the gap
@@ -403,7 +403,7 @@ public class Hero : MonoBehaviour,IHeroPosInfo
                 }
 
                 //第一版OSCAR 使用_b
-                if (mercenaryData.ID == 1023 && current.name == AS_SkillB.name)
+                else if (mercenaryData.ID == 1023 && current.name == AS_SkillB.name)
                 {
                     LoopSkill = false;
                     anim.Play(current.name);
