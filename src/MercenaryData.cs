@@ -743,7 +743,7 @@ public class MercenaryData
     {
         // Unlike RealAttack, this factor is not floored at 1. Penetration 30 against shield 10
         // gives 1.2.
-        float posttivity = 100 - (weapon.Penetration - shield);
+        float posttivity = 100 + (weapon.Penetration - shield);
         float posttivityRate = posttivity / 100.0f;
         float realBouns = posttivityRate > 0.1f ? posttivityRate : 0.1f;
         // Returns certainty when one hit would already clear max HP. Otherwise the result is
