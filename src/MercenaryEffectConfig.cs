@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Visual and timing settings per mercenary read from an "Items" XML element, keyed by Id.
@@ -30,12 +31,12 @@ public class MercenaryEffectConfig : ConfigBase
                 // attribute text, null when absent.
                 o.ResName = node.Attribute("ResName");
                 o.Shape = int.Parse(node.Attribute("Shape"));
-                // The four delay values are parsed as floats with the current culture, so the
-                // decimal separator in the file must match the device locale.
-                o.Attack2Fire = float.Parse(node.Attribute("Attack2Fire"));
-                o.Melee2Fire = float.Parse(node.Attribute("Melee2Fire"));
-                o.SkillDelay = float.Parse(node.Attribute("SkillDelay"));
-                o.SkillEffectDelay = float.Parse(node.Attribute("SkillEffectDelay"));
+                // The four delay values are parsed as floats with the invariant culture, so the
+                // file uses a dot as decimal separator regardless of the device locale.
+                o.Attack2Fire = float.Parse(node.Attribute("Attack2Fire"), CultureInfo.InvariantCulture);
+                o.Melee2Fire = float.Parse(node.Attribute("Melee2Fire"), CultureInfo.InvariantCulture);
+                o.SkillDelay = float.Parse(node.Attribute("SkillDelay"), CultureInfo.InvariantCulture);
+                o.SkillEffectDelay = float.Parse(node.Attribute("SkillEffectDelay"), CultureInfo.InvariantCulture);
                 o.UniqueSkillEffect = node.Attribute("UniqueSkillEffect");
                 o.UniqueSkillEffectExtra = node.Attribute("UniqueSkillEffectExtra");
                 o.UniqueSkillIcon = node.Attribute("UniqueSkillIcon");
