@@ -150,6 +150,8 @@ public class Monster : MonoBehaviour
 
 	private float beTyresseHitTime;
 
+	private bool isTyreeseStun;
+
 	public bool isLightning;
 
 	private MiltonSkill miltonSkill;
@@ -242,6 +244,14 @@ public class Monster : MonoBehaviour
 	{
 		EDead = Edead;
 		FrowardZombieXpos = fZombieX;
+		beHit = false;
+		isSofiaBuring = false;
+		isBuringByCarol = false;
+		isLightning = false;
+		DarylBloodingTimes = 0f;
+		beTyresseHitTime = 0f;
+		isTyreeseStun = false;
+		dalesTag = 1f;
 		isUpSide = upSide;
 		intervalDis = 1.2f;
 		// Spacing is randomised per monster between 1.2 and 1.92 so a queue does not line up at
@@ -775,6 +785,10 @@ public class Monster : MonoBehaviour
 		PlayAnimtion(AS_Walk, 0.3f);
 		while (!beHit)
 		{
+			while (pause)
+			{
+				yield return new WaitForFixedUpdate();
+			}
 			if (CloseToForwardZombie())
 			{
 				// Queueing hands control to PlayDaze, which restarts walking itself, so this
@@ -1090,7 +1104,7 @@ public class Monster : MonoBehaviour
 
 	public void DarylDmg(int times, float intervalTime, int burnVal, IHeroPosInfo hero)
 	{
-		if (isSofiaBuring)
+		if (DarylBloodingTimes > 0f)
 		{
 			DarylBloodingTimes += times;
 		}
@@ -1203,7 +1217,11 @@ public class Monster : MonoBehaviour
 	private void StartTyreese()
 	{
 		AddEffect(Effect.TyreeseEffect, base.transform, Vector3.zero);
-		StartCoroutine(TyreeseHit());
+		if (!isTyreeseStun)
+		{
+			isTyreeseStun = true;
+			StartCoroutine(TyreeseHit());
+		}
 	}
 
 	private IEnumerator TyreeseHit()
@@ -1238,6 +1256,7 @@ public class Monster : MonoBehaviour
 		}
 		beTyresseHitTime = 0f;
 		RemoveEffect(Effect.TyreeseEffect);
+		isTyreeseStun = false;
 		beHit = false;
 		routinAniWalk = StartCoroutine(PlayWalkAni());
 	}
@@ -1255,6 +1274,10 @@ public class Monster : MonoBehaviour
 
 	public void ShowMiltonBuff()
 	{
+		if (monsterData == null || monsterData.HP <= 0)
+		{
+			return;
+		}
 		StartCoroutine(Lightning());
 	}
 
@@ -1315,7 +1338,7 @@ public class Monster : MonoBehaviour
 		{
 			// The isLightning check skips monsters already lit, which limits how far one chain can
 			// re-spread.
-			if ((array[i].transform.position - base.transform.position).sqrMagnitude < range * range && !array[i].isLightning)
+			if ((array[i].transform.position - base.transform.position).sqrMagnitude < range * range && !array[i].isLightning && UnityEngine.Random.Range(0f, 1f) < rate)
 			{
 				array[i].SetMiltonBuff(times, intervalTime, burnVal, rate, rateDecrease, range, hero);
 				array[i].ShowMiltonBuff();
