@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Security;
+using System.Globalization;
 
 /// <summary>
 /// Loads the monster table: one MonsterObject per child of an "Items" root, keyed by its ID
@@ -246,16 +247,16 @@ public class MonsterConfig : ConfigBase
                 mo.MonsterRes = int.Parse(e.Attribute("MonsterRes"));
                 mo.MonsterType = int.Parse(e.Attribute("MonsterType"));
                 mo.Attack = int.Parse(e.Attribute("Attack"));
-                // float.Parse uses the current culture, so on a machine whose decimal separator is
-                // a comma a value such as "1.5" can fail or read differently.
-                mo.AttackSpeed = float.Parse(e.Attribute("AttackSpeed"));
-                mo.AttackRange = float.Parse(e.Attribute("AttackRange"));
+                // float.Parse uses the invariant culture, so a value such as "1.5" reads the same
+                // on every machine regardless of its decimal separator.
+                mo.AttackSpeed = float.Parse(e.Attribute("AttackSpeed"), CultureInfo.InvariantCulture);
+                mo.AttackRange = float.Parse(e.Attribute("AttackRange"), CultureInfo.InvariantCulture);
                 mo.HP = int.Parse(e.Attribute("HP"));
                 mo.Shield = int.Parse(e.Attribute("Shield"));
                 mo.Dodge = int.Parse(e.Attribute("Dodge"));
-                mo.Recover = float.Parse(e.Attribute("Recover"));
-                mo.HeavyHit = float.Parse(e.Attribute("HeavyHit"));
-                mo.Speed = float.Parse(e.Attribute("Speed"));
+                mo.Recover = float.Parse(e.Attribute("Recover"), CultureInfo.InvariantCulture);
+                mo.HeavyHit = float.Parse(e.Attribute("HeavyHit"), CultureInfo.InvariantCulture);
+                mo.Speed = float.Parse(e.Attribute("Speed"), CultureInfo.InvariantCulture);
                 mo.EXP = int.Parse(e.Attribute("EXP"));
                 mo.Rage = int.Parse(e.Attribute("Rage"));
                 // Indexer assignment rather than Add, so duplicate IDs overwrite silently.
