@@ -148,7 +148,7 @@ public class MonsterGroupConfig : ConfigBase
                 // Each entry must be "id:weight"; a missing ':' makes temp[1] throw.
                 string[] temp = o.Split(':');
                 monster.MonsterID = int.Parse(temp[0]);
-                monster.MonsterWeight = float.Parse(temp[1]);
+                monster.MonsterWeight = float.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
                 spwan.MonsterList.Add(monster);
             }
             obj.SpawnList.Add(spwan);
