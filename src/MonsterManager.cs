@@ -1757,12 +1757,12 @@ public partial class MonsterManager : MonoBehaviour
 		GameObject obj = Globals.MResourceManager.CreatGameObjectAtWord(hero.heroFightData.SkillEffectExtra[0], Vector3.one * 100f, Vector3.zero);
 		SplitPhysicTailExplosion bomb = obj.AddComponent<SplitPhysicTailExplosion>();
 		List<Vector3> points = bomb.StartBomb(hero.GetFirePos(false), new Vector2(8f, 5.4f), targetPose.x, speed, hero.heroFightData.SkillEffectExtra[2], hero.heroFightData.SkillEffectExtra[1], hero.heroFightData.SkillEffectExtra[0]);
-        // Here the buff is applied and removed before AfterExplosion runs, so the callback damage
-        // is dealt at the unbuffed attack.
+        // The buff is applied and removed inside AfterExplosion, so the callback damage is dealt
+        // at the buffed attack.
         float dmgPorp = float.Parse(prams[1]);
-        hero.heroFightData.AttackBuff *= dmgPorp;
 		
 		bomb.AfterExplosion = delegate {
+			hero.heroFightData.AttackBuff *= dmgPorp;
 			foreach (Vector3 point in points)
 			{
 				List<Monster> tagets = GetMonsterByPoint(point, float.Parse(prams[3]));
@@ -1771,8 +1771,8 @@ public partial class MonsterManager : MonoBehaviour
 					AttackMethod(hero, monster, true);
 				}
 			}
+			hero.heroFightData.AttackBuff /= dmgPorp;
 		};
-        hero.heroFightData.AttackBuff /= dmgPorp;
 	}
 
 	void TyreeseSkill(IHeroPosInfo hero)
@@ -1855,6 +1855,8 @@ public partial class MonsterManager : MonoBehaviour
 		if ((Obj = ChongFengQiang3(NormalStageData.McyPos(hero.pos).x, hero.heroFightData.AttackRange)) == null)
 		{
 			// 往前找攻击范围内最近的一个
+			if (matiSillCount == 0)
+				hero.heroFightData.HitRateBuff /= float.Parse(prams[1]);
 			return;
 		}
 		//1.只有子弹
@@ -1884,6 +1886,8 @@ public partial class MonsterManager : MonoBehaviour
 		if ((Obj1 = ChongFengQiang3(NormalStageData.McyPos(hero.pos).x, hero.heroFightData.AttackRange)) == null)
 		{
 			// 往前找攻击范围内最近的一个
+			if (matiSillCount == 0)
+				hero.heroFightData.HitRateBuff /= float.Parse(prams[1]);
 			return;
 		}
 		//1.只有子弹
