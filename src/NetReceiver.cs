@@ -1195,7 +1195,7 @@ public class NetReceiver
     }
     public void OnOilWellFresh(CMsgOilWellFresh msg)
     {
-        PlayerData.Instance.OilWellData.TimeCost = msg.m_nDepth / 100 * Globals.MDataTableManager.GetFuncParaInt(62);
+        PlayerData.Instance.OilWellData.TimeCost = msg.m_nDepth / 100 * Globals.MDataTableManager.GetFuncParaInt(62) * 60;
         PlayerData.Instance.OilWellData.FoodCost = msg.m_nDepth / 100 * Globals.MDataTableManager.GetFuncParaInt(61);
         PlayerData.Instance.OilWellData.CurrentDepth = msg.m_nDepth;
         // The same 1..32767 range is used for a single fresh value. Anything outside it leaves oil
@@ -1449,6 +1449,10 @@ public class NetReceiver
             {
                 PlayerData.Instance.BasicData.Money += pair.Value;
             }
+            else if (temItemObject.Id == 2)
+            {
+                PlayerData.Instance.BasicData.Oil += pair.Value;
+            }
             else if (temItemObject.Id == 3)
             {
                 PlayerData.Instance.BasicData.Food += pair.Value;
@@ -1456,6 +1460,10 @@ public class NetReceiver
             else if (temItemObject.Id == 4)
             {
                 PlayerData.Instance.BasicData.Bullets += pair.Value;
+            }
+            else if (temItemObject.Id == 5)
+            {
+                PlayerData.Instance.BasicData.PlaneOil += pair.Value;
             }
             else if (temItemObject.Id == 9901)
             {
