@@ -248,7 +248,7 @@ public class NormalStageConfig : ConfigBase
             {
                 NormalStageObject mo = new NormalStageObject();
                 mo.ID = int.Parse(e.Attribute("Id"));
-                mo.FightAbilityFix = float.Parse(e.Attribute("FightAbilityFix"));
+                mo.FightAbilityFix = float.Parse(e.Attribute("FightAbilityFix"), System.Globalization.CultureInfo.InvariantCulture);
                 mo.SpawnInitial = e.Attribute("SpawnInitial");
                 mo.SpawnBattle = e.Attribute("SpawnBattle");
                 _dictMonsterObject[mo.ID] = mo;
