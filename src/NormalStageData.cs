@@ -97,9 +97,17 @@ public class NormalStageData
                 MonsterDropItem item = new MonsterDropItem();
                 item.count = dropItem.nItemNum;
                 item.id = dropItem.nItemType;
-                item.icon = _itemCfg.GetConfigElementByID(item.id).Icon;
-                item.functionType = _itemCfg.GetConfigElementByID(item.id).FuncType;
-                temp.Add(item);
+                itemObject = _itemCfg.GetConfigElementByID(item.id);
+                if (itemObject != null)
+                {
+                    item.icon = itemObject.Icon;
+                    item.functionType = itemObject.FuncType;
+                    temp.Add(item);
+                }
+                else
+                {
+                    Debug.LogError("did not found item " + item.id);
+                }
             }
             GlennSkillDrop.Add(temp);
         }
