@@ -34,6 +34,7 @@ public class PhysicTailExplosion : MonoBehaviour
     public void StartBomb(Vector3 fromPos, Vector2 speed, float zombiePosX, float zombieSpeed = 0, string expEffect = "Effects/T_baozha_liudan")
     {
         gameObject.SetActive(true);
+        enabled = true;
         explorEffect = expEffect;
         //爆炸到达时间
         float time = (zombiePosX - fromPos.x) / (speed.x + zombieSpeed);
