@@ -102,9 +102,9 @@ public class RandomHelper
             foreach (string str2 in strings)
             {
                 MonsterGoropItem item = new MonsterGoropItem();
-                // Splitting on "_" also splits a weight list with several "_"-joined options. Only
-                // sdf[1], the first option, reaches GetRandomItem.
-                string[] sdf=str2.Split('_');
+                // Split only at the first "_", so a weight list with several "_"-joined options
+                // stays whole in sdf[1] and reaches GetRandomItem.
+                string[] sdf=str2.Split(new char[] { '_' }, 2);
                 sdf[0] = sdf[0].Replace("(", string.Empty);
                 sdf[0] = sdf[0].Replace(")", string.Empty);
                 string[] sxx = sdf[0].Split(':');
