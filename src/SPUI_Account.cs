@@ -263,6 +263,7 @@ public class SPUI_Account : SPUI_Panel
         {
             BT_Item_Left.SetActive(false);
             BT_Item_Right.SetActive(false);
+            StartCoroutine(PlayExpAddingAnimaiton());
             return itemobj;
         }
         // Sorts the caller's list in place by rank, ascending.
