@@ -245,13 +245,13 @@ public class SPUI_Achievement : SPUI_Panel {
         foreach (Transform t in EftNode) {
             Object.DestroyImmediate(t.gameObject);
         }
-        currentLv = level;
         // Child index equals level because child 0 is the template.
-        var select = PFB_LevelItem.transform.parent.GetChild(level);
+        var select = level < PFB_LevelItem.transform.parent.childCount ? PFB_LevelItem.transform.parent.GetChild(level) : null;
         if (select == null) {
             level = 1;
             select = PFB_LevelItem.transform.parent.GetChild(level);
         }
+        currentLv = level;
         Selected.transform.parent = select;
         Selected.transform.localPosition = Vector3.zero;
         Selected.transform.localScale = Vector3.one;
@@ -261,6 +261,7 @@ public class SPUI_Achievement : SPUI_Panel {
         if (CurrentGoup.levels[level].extraMorale <= 0) {
             LB_D_Morale.gameObject.SetActive(false);
         } else {
+            LB_D_Morale.gameObject.SetActive(true);
             if (CurrentGoup.level < level) {
                 LB_D_Morale.color = new Color32(0, 0, 0, 72);
             } else {
@@ -439,7 +440,8 @@ public class SPUI_Achievement : SPUI_Panel {
     void SetLevelItemPos (int level) {
         // The result is clamped to 0..1 before the small offset is added. ResetPosition runs first
         // so the scrollbar value applies to a fresh layout.
-        float val = Mathf.Clamp01((float)(level - 1) / PFB_LevelItem.transform.parent.childCount - 3);
+        int span = PFB_LevelItem.transform.parent.childCount - 3;
+        float val = span > 0 ? Mathf.Clamp01((float)(level - 1) / span) : 0f;
             PFB_LevelItem.transform.parent.parent.GetComponent<UIScrollView>().ResetPosition();
             PFB_LevelItem.transform.parent.parent.GetComponent<UIScrollView>().verticalScrollBar.value = val + 0.02904506f;
     }
