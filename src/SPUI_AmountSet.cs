@@ -180,7 +180,7 @@ public class SPUI_AmountSet : SPUI_Panel
         else
         {
             // The cast truncates, e.g. a range of 10 at value 0.55 gives 5.
-            _currentAmount = (int)((float)(_maxNum - _minNum) * SL.value);
+            _currentAmount = _minNum + (int)((float)(_maxNum - _minNum) * SL.value);
         }
         RefreshUI();
 
@@ -194,9 +194,9 @@ public class SPUI_AmountSet : SPUI_Panel
             _currentAmount--;
         }
 
-        // The guard avoids dividing by zero when max is 0.
-        if (_maxNum > 0)
-            SL.value = (float)(_currentAmount) / (float)_maxNum;       
+        // The guard avoids dividing by zero when max equals min.
+        if (_maxNum > _minNum)
+            SL.value = (float)(_currentAmount - _minNum) / (float)(_maxNum - _minNum);       
        
     }
     void BTClickRight(GameObject go)
@@ -207,9 +207,9 @@ public class SPUI_AmountSet : SPUI_Panel
             _currentAmount++;
         }
 
-        // The guard avoids dividing by zero when max is 0.
-        if(_maxNum > 0)
-            SL.value = (float)(_currentAmount) / (float)_maxNum;
+        // The guard avoids dividing by zero when max equals min.
+        if(_maxNum > _minNum)
+            SL.value = (float)(_currentAmount - _minNum) / (float)(_maxNum - _minNum);
     }
 	void RefreshUI()
     {
