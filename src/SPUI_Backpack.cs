@@ -56,6 +56,7 @@ public class SPUI_Backpack : SPUI_Panel {
 
 	private long oldNum;
 	private long newNum;
+	private long step = 1;
 
     Dictionary<int, ItemInfo> infoItems = new Dictionary<int, ItemInfo>();
     List<GameObject> list = new List<GameObject>();
@@ -109,9 +110,10 @@ public class SPUI_Backpack : SPUI_Panel {
     }
 
 	/// <summary>
-	/// Counts from the number already on the label up to num, one per tick. The ticks are spaced so
-	/// the run lasts about time seconds, e.g. 100 to 300 over 2 s gives a tick every 0.01 s. The
-	/// label must hold a plain integer for int.Parse.
+	/// Counts from the number already on the label up to num in about time seconds. The ticks are
+	/// time / (num - old) apart but at least a frame, and each adds enough to keep to that time:
+	/// 100 to 300 over 2 s at 30 frames a second adds 4 a frame. The label must hold a plain
+	/// integer for int.Parse.
 	/// </summary>
 	private void SetLabel(UILabel lb,long num)
 	{      
@@ -119,7 +121,8 @@ public class SPUI_Backpack : SPUI_Panel {
         oldNum = int.Parse(lb.text);
         
         long sub = num - oldNum;
-        float q = time / sub;
+        float q = Mathf.Max(time / sub, Time.deltaTime);
+        step = (long)Math.Ceiling(sub * q / time);
         InvokeRepeating("AddNum", 0, q);
 	}
 
@@ -132,7 +135,7 @@ public class SPUI_Backpack : SPUI_Panel {
         
         if (oldNum < newNum)
         {
-            oldNum = oldNum + 1;
+            oldNum = Math.Min(oldNum + step, newNum);
             lb_money.text = oldNum.ToString();
         }
         else
