@@ -311,8 +311,8 @@ public class SPUI_Drama : SPUI_Panel
 	#endregion
 	#region 刷新
 	/// <summary>
-	/// Stops the scene sound and hides the picture, the text and the last frame. Option clones are
-	/// removed only when the options were the last frame.
+	/// Stops the scene sound and hides the picture, the text and the last frame. The options frame
+	/// is hidden and its clones removed when it was the last frame or is still shown.
 	/// </summary>
 	public void CloseFR()
 	{
@@ -329,8 +329,9 @@ public class SPUI_Drama : SPUI_Panel
 		{
 			TR_Text.gameObject.SetActive(false);
 		}
-		if (lastTR==TR_Options&&lastTR!=null)
+		if (TR_Options!=null&&(lastTR==TR_Options||TR_Options.gameObject.activeSelf))
 		{
+			TR_Options.gameObject.SetActive(false);
 			DeleteBrothers(BT_OptionsPFB.gameObject);
 		}
 
