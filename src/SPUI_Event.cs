@@ -236,9 +236,9 @@ public class SPUI_Event : SPUI_Panel
         allHight = allHight / 2;
         foreach(Transform button in OptionPfb.transform.parent)
         {
-            // The template named "0" stays out of the layout. Key 0 also gives the name "0", so a
-            // button with that key is never positioned or shown.
-            if(button.name != "0")
+            // The template named "0" stays out of the layout. A button with key 0 shares that name
+            // but is still positioned and shown.
+            if(button.gameObject != OptionPfb)
             {
                 var newY = allHight - button.GetComponent<UISprite>().height / 2;
                 button.localPosition = new Vector3(0, newY, 0);
