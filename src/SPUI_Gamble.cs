@@ -219,6 +219,7 @@ public class SPUI_Gamble : SPUI_Panel
         }
         else
         {
+            obj.transform.FindChild("LB_Level").gameObject.SetActive(true);
             obj.transform.FindChild("LB_Level").GetComponent<UILabel>().text = data.lv.ToString();
             heroHead.width = 80;
             heroHead.height = 79;
