@@ -60,8 +60,8 @@ public class SPUI_Guidance : SPUI_Panel
         // height to make up for it.
         if (pos.y > 170f)
         {
-            child.FindChild("Tip").localScale = new Vector3(1f, -1f, 1f);
-            this.LB_Tip.transform.localScale = new Vector3(1f, -1f, 1f);
+            child.FindChild("Tip").localScale = new Vector3(child.FindChild("Tip").localScale.x, -1f, 1f);
+            this.LB_Tip.transform.localScale = new Vector3(this.LB_Tip.transform.localScale.x, -1f, 1f);
             this.LB_Tip.transform.localPosition += new Vector3(0f, this.LB_Tip.localSize.y, 0f);
         }
         this.TR_Tip.FindChild("SP").gameObject.SetActive(showRadio);
