@@ -7,9 +7,13 @@ public class SPUI_MainRes : SPUI_Panel
 
     public SPUI_MainRes() { }
     /// <summary>
-    /// -1 until a unit is picked in either tab.
+    /// -1 until a unit is picked in the train tab.
     /// </summary>
     private int selectid = -1;
+    /// <summary>
+    /// -1 until a unit is picked in the recover tab.
+    /// </summary>
+    private int recoverSelectId = -1;
     public int minTrainTime;
     /// <summary>
     /// The current upper bound on hours. It is recomputed from the two limits below depending on
@@ -956,7 +960,7 @@ public class SPUI_MainRes : SPUI_Panel
         // The id comes back from the clone's name and must exist in merDic from the last
         // RefreshRecover.
         var data = merDic[int.Parse(sender.name)];
-        selectid = data.id;
+        recoverSelectId = data.id;
         LB_Recover_NeedTime.gameObject.SetActive(true); 
         if (GetbyPath("Start/Empty", FR_Recover).activeInHierarchy)
         {
@@ -985,7 +989,7 @@ public class SPUI_MainRes : SPUI_Panel
     /// </summary>
     public void GetRecoverInfo(ref int id)
     {
-        id = selectid;
+        id = recoverSelectId;
     }
 
     #endregion
