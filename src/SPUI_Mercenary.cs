@@ -853,6 +853,7 @@ public class SPUI_Mercenary : SPUI_Panel
 	
 	// rest time
 	int restEmotion;
+	int restMainEmotion;
 	public void SetEmotionEmpty()
 	{
 		CancelInvoke("DesEmotion");
@@ -871,7 +872,7 @@ public class SPUI_Mercenary : SPUI_Panel
 		SP_EMO_Icon.spriteName = icon;
 		LB_EMO_Name.text = name;
 		LB_EMO_Function.text = info;
-		// restEmotion is shared with RefreshMainEMO. Both invoke timers decrement the same field.
+		// restEmotion is used only by the emotion panel timer. The main mood timer uses restMainEmotion.
 		restEmotion = restTime;
 
 		CancelInvoke("DesEmotion");
@@ -1319,7 +1320,7 @@ public class SPUI_Mercenary : SPUI_Panel
 
 	public void RefreshMainEMO(string icon, int restTIme)
 	{
-		restEmotion = restTIme;
+		restMainEmotion = restTIme;
 		// The main mood icon shows only while rest time remains.
 		if(restTIme > 0)
 		{
@@ -1332,14 +1333,14 @@ public class SPUI_Mercenary : SPUI_Panel
 		}
 		
 		CancelInvoke("DesMainEmotion");
-		if(restEmotion > 0) InvokeRepeating("DesMainEmotion", 0, 1);
+		if(restMainEmotion > 0) InvokeRepeating("DesMainEmotion", 0, 1);
 	}
 	private void DesMainEmotion()
 	{
-		if(restEmotion >= 0)
+		if(restMainEmotion >= 0)
 		{
-			restEmotion--;
-			if(restEmotion < 0)
+			restMainEmotion--;
+			if(restMainEmotion < 0)
 			{
 				SP_Emo.gameObject.SetActive(false);
 				CancelInvoke("DesMainEmotion");
@@ -1499,7 +1500,7 @@ public class SPUI_Mercenary : SPUI_Panel
 			Phy_ItemPanel.GetComponent<SpringPanel>().target += new Vector3(75, 0, 0);
 			currentDrugId ++;
 			// Keeps the id cycling within a five-step window. Moving right from 405 gives 406,
-			// which becomes 401. Moving left from 400 gives 399, which becomes 404.
+			// which becomes 401. Moving left from 401 gives 400, which becomes 405.
 			if(currentDrugId > 405)
 				currentDrugId -= 5;
 		}
@@ -1508,7 +1509,7 @@ public class SPUI_Mercenary : SPUI_Panel
 		{
 			Phy_ItemPanel.GetComponent<SpringPanel>().target -= new Vector3(75, 0, 0);
 			currentDrugId --;
-			if(currentDrugId < 400 )
+			if(currentDrugId < 401 )
 				currentDrugId += 5;
 		}
 
