@@ -135,6 +135,11 @@ public class SPUI_MessageBox : SPUI_Panel
                 DestroyImmediate(buttonlist[i]);
             }
         }
+        //如果有之前存在的关闭按钮，删除之
+        if (tempClose != null)
+        {
+            DestroyImmediate(tempClose);
+        }
         //创建新的按钮
         GameObject go = Instantiate(BT_PFB) as GameObject;
         buttonlist.Add(go);
