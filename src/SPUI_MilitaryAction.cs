@@ -390,8 +390,9 @@ public class SPUI_MilitaryAction : SPUI_Panel
                 rewardItem.GetComponent<UISprite>().spriteName = Info[myRank][i].icon;
                 this.SetLabelText(this.GetbyPath("LB_Num", rewardItem), Info[myRank][i].Num);
                 rewardItem.name = Info[myRank][i].ID.ToString();
-                // Each call adds the press handler again, so showing rewards repeatedly on the
-                // same icons makes it fire more than once.
+                // The press handler is removed before being added, so showing rewards repeatedly on
+                // the same icons keeps a single handler.
+                UIEventListener.Get(rewardItem).onPress -= Globals.MUIManager.PressGameObj;
                 UIEventListener.Get(rewardItem).onPress += Globals.MUIManager.PressGameObj;
         }
     }
@@ -407,6 +408,7 @@ public class SPUI_MilitaryAction : SPUI_Panel
             rewardItem.GetComponent<UISprite>().spriteName = items[i].icon;
             SetLabelText(GetbyPath("LB_Num", rewardItem), items[i].Num);
             rewardItem.name = items[i].ID.ToString();
+            UIEventListener.Get(rewardItem).onPress -= Globals.MUIManager.PressGameObj;
             UIEventListener.Get(rewardItem).onPress += Globals.MUIManager.PressGameObj;
         }
     }
