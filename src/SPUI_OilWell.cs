@@ -102,6 +102,7 @@ public class SPUI_OilWell : SPUI_Panel
         SetBackGround();
     }
     static float startPassTime=0;
+    private Coroutine setValRoutine;
     /// <summary>
     /// Fills the summary labels. The allTime parameter shadows the static field; 7260 seconds shows
     /// as 2 hours and 1 minute.
@@ -134,9 +135,12 @@ public class SPUI_OilWell : SPUI_Panel
         }
         else
         {
-            // Each call starts a new coroutine and none is stopped, so repeated calls run
-            // countdowns side by side.
-            StartCoroutine(SetVal());
+            // Each call stops the previous countdown before starting a new one, so only one runs.
+            if (setValRoutine != null)
+            {
+                StopCoroutine(setValRoutine);
+            }
+            setValRoutine = StartCoroutine(SetVal());
         }
 
         GetbyPath("Anchor_Center/Start").gameObject.SetActive(!IsRuning);
