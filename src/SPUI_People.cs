@@ -57,7 +57,7 @@ public class SPUI_People : SPUI_Panel
         SL_Hungry.value = hungryDegree;
         // The slider is mapped onto a track from -135 to 135; with vl1 0.5 the marker sits at 0.
         GetbyPath("Anchor_Center/SL_Fall/Th1").transform.localPosition = new Vector3(-135 + 270 * vl1, -8.4f, 0);
-        // This moves the same Th1 marker again, so only vl2's position remains.
-        GetbyPath("Anchor_Center/SL_Fall/Th1").transform.localPosition = new Vector3(-135 + 270 * vl2, -8.4f, 0);
+        // This positions the second marker, Th2, from vl2.
+        GetbyPath("Anchor_Center/SL_Fall/Th2").transform.localPosition = new Vector3(-135 + 270 * vl2, -8.4f, 0);
     }
 }
