@@ -291,6 +291,7 @@ public class SPUI_Radio : SPUI_Panel
     void ShowMsgList(List<Msg> list)
     {
         currentList = list;
+        currentPage = 0;
         ShowPage(true);
 
         SetPointer(AllPage(), 1);
@@ -335,6 +336,7 @@ public class SPUI_Radio : SPUI_Panel
             }
         }
         currentList = all;
+        currentPage = 0;
         // isP2PMsgPage is false on message tabs, so labels show title plus time and item names
         // carry the message ID that ClickItem parses.
         ShowPage(isP2PMsgPage);
