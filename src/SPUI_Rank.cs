@@ -151,7 +151,7 @@ public class SPUI_Rank : SPUI_Panel
                             float gap = 0;
                             // Brings the player's row into view about five rows deep: rows near
                             // the top pin the bar to 0, and other rows use an offset of index
-                            // minus 3 over (rows - 6). With 6 rows that divisor is 0.
+                            // minus 3 over (rows - 6). With 6 rows or fewer the bar stays at 0.
                             if (curIndex < 5f / 2)
                             {
                                 gap = 0;
@@ -164,7 +164,7 @@ public class SPUI_Rank : SPUI_Panel
                             {
                                 gap = curIndex - 3;
                             }
-                            bar.verticalScrollBar.value = gap / (allRank - 1 - 5);
+                            bar.verticalScrollBar.value = (allRank - 1 - 5) > 0 ? gap / (allRank - 1 - 5) : 0;
                         }
                         break;
                     }
