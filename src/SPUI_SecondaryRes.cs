@@ -164,6 +164,10 @@ public class SPUI_SecondaryRes : SPUI_Panel
     /// <param name="merList">佣兵信息</param>
     public void RefreshStart(List<MerUIData> merList, int gatehrPeple, int passTime, int allTime, int gatherPassTime, int GatherAllTime, bool gatherStop = false, int dropType = 0, byte allResLv = 0)
     {
+        if (gatherStop)
+        {
+            choosedMer.Clear();
+        }
         SetPeopleLabel();
         LB_OKCostTime.text = HelpUtil.FormatTime(GatherAllTime, 1000466);
         allSearchTime = GatherAllTime;
@@ -497,6 +501,7 @@ public class SPUI_SecondaryRes : SPUI_Panel
         {
             return A.rank.CompareTo(B.rank);
         });
+        DeleteBrothers(pfb);
         foreach (var cell in items)
         {
             GameObject item = GameObject.Instantiate(pfb);
