@@ -308,8 +308,9 @@ public class SPUI_Unlimited : SPUI_Panel
         if (transform != null)
         {
             // Dropping a slot's hero onto the list clears the slot only if the hero's list entry
-            // is marked as selected. The slot's ID must parse and exist in buttons.
-            if (this.buttons[int.Parse(transform.FindChild("ID").GetComponent<UILabel>().text)].transform.FindChild("SP_Select").gameObject.activeInHierarchy)
+            // is marked as selected. An ID without a list entry, such as "0", leaves the slot as it is.
+            int key = int.Parse(transform.FindChild("ID").GetComponent<UILabel>().text);
+            if (this.buttons.ContainsKey(key) && this.buttons[key].transform.FindChild("SP_Select").gameObject.activeInHierarchy)
             {
                 transform.gameObject.SetActive(false);
                 this.buttons[int.Parse(transform.FindChild("ID").GetComponent<UILabel>().text)].transform.FindChild("SP_Select").gameObject.SetActive(false);
@@ -347,8 +348,11 @@ public class SPUI_Unlimited : SPUI_Panel
 
     private void StartDragHead(GameObject sender)
     {
-        this.isDraging = true;
-        base.StartCoroutine(this.PressItem(sender));
+        if (!this.isDraging)
+        {
+            this.isDraging = true;
+            base.StartCoroutine(this.PressItem(sender));
+        }
     }
 
     private void EndDragHead(GameObject sender)
@@ -379,6 +383,7 @@ public class SPUI_Unlimited : SPUI_Panel
         // of the list again.
         if (sender.transform.FindChild("SP_Select").gameObject.activeInHierarchy)
         {
+            this.isDraging = false;
             yield break;
         }
         yield return null;
@@ -389,6 +394,7 @@ public class SPUI_Unlimited : SPUI_Panel
         // which continues.
         if ((startPos2 - startPos).y / (startPos - startPos2).x < 0.2f)
         {
+            this.isDraging = false;
             yield break;
         }
         if (Input.GetMouseButton(0))
