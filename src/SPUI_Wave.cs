@@ -258,6 +258,7 @@ public class SPUI_Wave : SPUI_Panel
             obj.SetActive(true);
             obj.transform.parent = item.transform.parent;
             NormalizeTransform(obj);
+            listOBJ.Add(obj);
         }
         GameObject GO_Item_Parnet = GetbyPath("Anchor_Center/Over/SV_Item/GD_Item");
         GameObject SV_Item = GetbyPath("Anchor_Center/Over/SV_Item");
