@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Sound settings keyed by their Name attribute.
@@ -46,7 +47,7 @@ public class SoundConfig : ConfigBase
                 obj1.Name = item1.Attribute(@"Name");
                 // Loop is true exactly when the Loop attribute is absent or empty.
                 obj1.Loop = string.IsNullOrEmpty(item1.Attribute(@"Loop"));
-                obj1.Volume = float.Parse(item1.Attribute(@"Volume"));
+                obj1.Volume = float.Parse(item1.Attribute(@"Volume"), CultureInfo.InvariantCulture);
                 // A repeated Name overwrites the earlier entry. A missing Name attribute would
                 // make the key null and throw.
                 _dictSoundObject[obj1.Name] = obj1;
