@@ -115,8 +115,8 @@ public class SoundManager : MonoBehaviour
         if (!_hasInit)
             return;
         BGMAudio.clip = Globals.MResourceManager.Load("Sounds/" + soundConfig.GetConfigElementByName(name).Name) as AudioClip;
-        // playingMusicVal is shared by every play method. PlayBGM2 and PlayLoopSound therefore
-        // change the value that SetMusicVal and SetMusicMute later apply to the main track.
+        // playingMusicVal holds the main track's clip volume, which SetMusicVal and SetMusicMute
+        // later apply to the main track.
         playingMusicVal = soundConfig.GetConfigElementByName(name).Volume;
         if (musicMute)
         {
@@ -143,14 +143,14 @@ public class SoundManager : MonoBehaviour
             return;
         // BGM2 follows the effect volume and mute settings, not the music ones.
         BGMAudio2.clip = Globals.MResourceManager.Load("Sounds/" + soundConfig.GetConfigElementByName(name).Name) as AudioClip;
-        playingMusicVal = soundConfig.GetConfigElementByName(name).Volume;
+        float clipVal = soundConfig.GetConfigElementByName(name).Volume;
         if (soundMute)
         {
             BGMAudio2.volume = 0.0f;
         }
         else
         {
-            BGMAudio2.volume = playingMusicVal * soundVal;
+            BGMAudio2.volume = clipVal * soundVal;
         }
         BGMAudio2.loop = true; //循环播放
         BGMAudio2.Play();
@@ -169,18 +169,20 @@ public class SoundManager : MonoBehaviour
     {
         if (!_hasInit)
             return;
+        if (BG2Sound.ContainsKey(name))
+            GameObject.DestroyImmediate(BG2Sound[name]);
         GameObject go = new GameObject();
         go.name = name;
         AudioSource source = go.AddComponent<AudioSource>();
         source.clip = Globals.MResourceManager.Load("Sounds/" + soundConfig.GetConfigElementByName(name).Name) as AudioClip;
-        playingMusicVal = soundConfig.GetConfigElementByName(name).Volume;
+        float clipVal = soundConfig.GetConfigElementByName(name).Volume;
         if (soundMute)
         {
             source.volume = 0.0f;
         }
         else
         {
-            source.volume = playingMusicVal * soundVal;
+            source.volume = clipVal * soundVal;
         }
         source.loop = true; //循环播放
         source.Play();
@@ -255,6 +257,8 @@ public class SoundManager : MonoBehaviour
             // Taken out while playing, so overlapping calls for the same name get a different
             // source.
             allSoundObj[name].Remove(res);
+            res.soundObj.SetActive(true);
+            res.soundObj.GetComponent<AudioSource>().loop = false;
             res.soundObj.GetComponent<AudioSource>().volume = soundConfig.GetConfigElementByName(name).Volume * soundVal;
             res.soundObj.GetComponent<AudioSource>().Play();
             yield return new WaitForSeconds(res.length);
@@ -279,6 +283,7 @@ public class SoundManager : MonoBehaviour
                 {
                     if (Time.time - temp[i].startTime > 10.0f)
                     {
+                        Destroy(temp[i].soundObj);
                         ListFastRemoveAt(item.Value, i);
                     }
                     else
@@ -377,6 +382,7 @@ public class SoundManager : MonoBehaviour
         {
             SoundRes res = allSoundObj[name][0];
             allSoundObj[name].Remove(res);
+            res.soundObj.SetActive(true);
             AudioSource source = res.soundObj.GetComponent<AudioSource>();
             source.volume = soundConfig.GetConfigElementByName(name).Volume * soundVal;
             source.Play();
@@ -416,7 +422,7 @@ public class SoundManager : MonoBehaviour
                 name = item.Key;
                 go.name = name;
                 AudioSource source = go.AddComponent<AudioSource>();
-                ResourceRequest rrq = Resources.LoadAsync<AudioClip>("Sounds/" + soundConfig.GetConfigElementByName(name));
+                ResourceRequest rrq = Resources.LoadAsync<AudioClip>("Sounds/" + name);
                 if(null==rrq.asset)
                 {
                     continue;
