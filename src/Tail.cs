@@ -8,6 +8,8 @@ using System.Collections;
 /// </summary>
 public class Tail : MonoBehaviour, ITail
 {
+	// The material's alpha on first use, which a reused tracer is set back to before it fades.
+	float startAlpha = -1f;
 	void HideChild(bool hide)
 	{
 		transform.gameObject.SetActive(!hide);
@@ -52,6 +54,12 @@ public class Tail : MonoBehaviour, ITail
 
 			// The fade runs in two steps: to 0.5 alpha over 25–50% of the duration, then to 0 over
 			// 75–100%.
+			Material mat = transform.GetComponent<MeshRenderer>().material;
+			Color tint = mat.GetColor("_TintColor");
+			if (startAlpha < 0f)
+				startAlpha = tint.a;
+			tint.a = startAlpha;
+			mat.SetColor("_TintColor", tint);
 			Tweener t = transform.GetComponent<MeshRenderer>().material.DOFade(0.5f, "_TintColor", 0.25f * time);
 			Globals.MUIManager.AddTweener(t);
 			t.SetDelay(0.25f * time);
