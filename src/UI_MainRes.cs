@@ -435,9 +435,10 @@ public class UI_MainRes : UI_Logic
 			this.trainTimer.expNow = list[0].exp;
 			this.trainTimer.expNext = list[0].nextLvExp;
 			this.trainTimer.expStart = list[0].exp;
-			this.trainTimer.addEachHour = this.selceted.HPProduce;
+			this.trainTimer.addEachHour = this.selceted.EXPProduce * (this.selceted.isSpeedUp ? 2 : 1);
 			// The experience estimate is the mercenary's experience at refresh plus elapsed hours
-			// times the building's HPProduce. For example, 5400 s elapsed at 20 per hour adds 30.
+			// times the building's EXPProduce, doubled for a speed-up job as in the preview. For example,
+			// 5400 s elapsed at 20 per hour adds 30.
 			this.trainTimer.expNow = this.trainTimer.expStart + (int)(Globals.MTimeManager.PassTime(this.selceted.startTrainTime) / 3600f * this.trainTimer.addEachHour);
 			this.trainTimer.lv = Globals.MDataTableManager.GetConfig<LevelUpConfig>().GetLevelByExp(this.trainTimer.expNow);
 			this.trainTimer.expNext = Globals.MDataTableManager.GetConfig<LevelUpConfig>().GetExpByLevel(this.trainTimer.lv + 1);
