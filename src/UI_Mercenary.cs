@@ -379,7 +379,7 @@ public class UI_Mercenary : UI_Logic
         foreach (var m in PlayerData.Instance.MercenaryDic.Values)
         {
             state = State2Int(m.MercenaryStates);
-            spui.SetState(buttons[m.ID], state);
+            spui.SetState(headButtons[m.ID.ToString()].obj, state);
         }
     }
 
