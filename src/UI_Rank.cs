@@ -24,6 +24,8 @@ public class UI_Rank : UI_Logic
     private RankingConfig rankConfig;
     private List<RankingItem> rankItems = new List<RankingItem>();
     private Dictionary<int, SPUI_Rank.RankTypeDesItem> rankDesDic = new Dictionary<int, SPUI_Rank.RankTypeDesItem>();
+    //已发出但尚未返回的请求（排行榜类型，排行方式），按发送顺序
+    private Queue<KeyValuePair<int, int>> pendingRequests = new Queue<KeyValuePair<int, int>>();
 
     public override void InitializeUI()
     {
@@ -52,6 +54,7 @@ public class UI_Rank : UI_Logic
         else
         {
             // Both values are cut to a byte, so board and order ids must fit in 0 to 255.
+            pendingRequests.Enqueue(new KeyValuePair<int, int>(CurIndex, (int)arrType));
             NetSender.Instance.OnRankInfos((byte)CurIndex, (byte)arrType);
         }
     }
@@ -99,14 +102,24 @@ public class UI_Rank : UI_Logic
     /// </summary>
     private void SetRankItemsInfo(object[] agrs)
     {
-        // The reply is filed under the current board and order, so switching before it arrives
-        // files it under the wrong key.
+        // The reply is filed under the board and order of the oldest request still waiting.
         Dictionary<ulong, RankingItem> rankDataDic = ((Dictionary<ulong, RankingItem>)agrs[0]);
+        int boardIndex = CurIndex;
+        int order = (int)arrType;
+        if (pendingRequests.Count > 0)
+        {
+            KeyValuePair<int, int> req = pendingRequests.Dequeue();
+            boardIndex = req.Key;
+            order = req.Value;
+        }
 
         // Replaces the whole entry for this board, dropping any other order already cached for it.
-        AllRankingData[CurIndex] = new Dictionary<int, Dictionary<ulong, RankingItem>>();
-        AllRankingData[CurIndex][(int)arrType] = rankDataDic;
-        ShowRankingList(rankDataDic);
+        AllRankingData[boardIndex] = new Dictionary<int, Dictionary<ulong, RankingItem>>();
+        AllRankingData[boardIndex][order] = rankDataDic;
+        if (boardIndex == CurIndex && order == (int)arrType)
+        {
+            ShowRankingList(rankDataDic);
+        }
     }
 
     /// <summary>
