@@ -330,7 +330,8 @@ public class UI_SecondaryRes : UI_Logic
 				// When the safe time runs out the screen closes, unless ForceOpen is set.
 				if (timerFall.restTime < 0 && !ForceOpen)
 				{
-					Close();
+					CloseUI(null);
+					yield break;
 				}
 
 				timerSearch.passTime = Globals.MTimeManager.PassTime(timerSearch.startTime);
