@@ -306,7 +306,7 @@ public class VersionManager : MonoBehaviour
         if (GameDefine.Version[1] != int.Parse(defineVersion[1]))
         {
             GameDefine.Version[1] = int.Parse(defineVersion[1]);
-            if (FileSyn.FileExists(GameDefine.AssetbundlePath))
+            if (FileSyn.DirectoryExists(GameDefine.AssetbundlePath))
             {
                 FileSyn.DeleteDirectory(GameDefine.AssetbundlePath);
             }
@@ -417,12 +417,13 @@ public class VersionManager : MonoBehaviour
         while (!www.isDone)
         {
         }
-        string[] version = www.text.Split('.');
-        if (GameDefine.Version[1] != int.Parse(version[1]))
+        ServerList list = JsonUtility.FromJson<ServerList>(www.text);
+        int[] version = (GameDefine.Version[1] <= list.List[0].Version[1] ? list.List[0] : list.List[1]).Version;
+        if (GameDefine.Version[1] != version[1])
         {
             return true;
         }
-        TargetConfigVersion = int.Parse(version[2]);
+        TargetConfigVersion = version[2];
         if (GameDefine.Version[2] != TargetConfigVersion)
         {
             NeedUpdateResource = true;
