@@ -4,6 +4,9 @@ using UnityEngine;
 
 public class ArrowTail : MonoBehaviour, ITail
 {
+    // The material's alpha on first use, which a reused tail is set back to before it fades.
+    private float startAlpha = -1f;
+
     /// <summary>
     /// 隐藏尾巴
     /// </summary>
@@ -61,6 +64,12 @@ public class ArrowTail : MonoBehaviour, ITail
 
             // For a duration T, the fade to 0.5 alpha runs from 0.25T to 0.5T, and the fade to 0
             // from 0.75T to T. Both tweens are registered with Globals.MUIManager.
+            Material mat = transform.GetComponent<MeshRenderer>().material;
+            Color tint = mat.GetColor("_TintColor");
+            if (startAlpha < 0f)
+                startAlpha = tint.a;
+            tint.a = startAlpha;
+            mat.SetColor("_TintColor", tint);
             Tweener fadeIn = transform.GetComponent<MeshRenderer>().material.DOFade(0.5f, "_TintColor", 0.25f * wholePlayTime);
             Globals.MUIManager.AddTweener(fadeIn);
             fadeIn.SetDelay(0.25f * wholePlayTime).Play();
