@@ -137,7 +137,10 @@ public class CSNetMgr : NetMgr
                     break;
             }
         }
-        catch { }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
     }
 
 }
