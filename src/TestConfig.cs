@@ -61,7 +61,7 @@ public class TestConfig : MonoBehaviour
             foreach (string st in goups)
             {
                 MonsterGoropItem item = new MonsterGoropItem();
-                string[] temp = st.Split('_');
+                string[] temp = st.Split(new char[] { '_' }, 2);
                 //初始化表SpawnInitial第一位Wsfghw{位置：怪物组ID}
                 temp[0] = temp[0].Replace("(", string.Empty);
                 temp[0] = temp[0].Replace(")", string.Empty);
