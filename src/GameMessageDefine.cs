@@ -919,12 +919,21 @@ public class CMsgDeadTideSetRefugeRes : CGameMessage
         Buffer.BlockCopy(data, 0, msg, pos, data.Length);
         pos += 2;
 
-        willFall = msg[pos++] > 0;
+        msg[pos++] = (byte)(willFall ? 1 : 0);
 
         // 在包头的写入有效消息包长
         data = BitConverter.GetBytes(pos);
         Buffer.BlockCopy(data, 0, msg, 0, data.Length);
 
+        return pos;
+    }
+
+    public override int ParseBytes(byte[] msg, int offset = 0)
+    {
+        int pos = 0;
+        m_wMsgId = BitConverter.ToUInt16(msg, pos);
+        pos += 2;
+        willFall = msg[pos++] > 0;
         return pos;
     }
 }

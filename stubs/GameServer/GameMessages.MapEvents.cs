@@ -29,7 +29,7 @@ namespace GameServer
 			return w;
 		}
 
-		/// <summary>GS2C_DEADTIDE_SET_REFUGE_RES (CMsgDeadTideSetRefugeRes reads no field): u8 will fall, 0.</summary>
+		/// <summary>GS2C_DEADTIDE_SET_REFUGE_RES, read by CMsgDeadTideSetRefugeRes: u8 will fall, 0 (the refuge holds).</summary>
 		public static WireWriter DeadTideSetRefugeRes()
 		{
 			return new WireWriter(MsgIds.DeadTideSetRefugeRes).U8(0);
