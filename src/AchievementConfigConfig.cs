@@ -51,7 +51,7 @@ public class AchievementConfigConfig : ConfigBase
             var _achievementConfigObj = new AchievementConfigObject();
 
             _achievementConfigObj.ID = int.Parse(childEle.Attribute("ID"));
-          _achievementConfigObj.Critical = float.Parse(childEle.Attribute("Critical"));
+          _achievementConfigObj.Critical = float.Parse(childEle.Attribute("Critical"), System.Globalization.CultureInfo.InvariantCulture);
           _achievementConfigObj.Morale = int.Parse(childEle.Attribute("Morale"));
             _dictAchievementConfigObject[_achievementConfigObj.ID] = _achievementConfigObj;
         }

@@ -27,9 +27,9 @@ public class ArmedHelicopterConfig : ConfigBase
                 tmpObject.Atk = int.Parse(node.Attribute("Atk"));
                 tmpObject.MaxOil = int.Parse(node.Attribute("MaxOil"));
                 tmpObject.ReadyTime = int.Parse(node.Attribute("ReadyTime"));
-                // float.Parse follows the current culture's decimal separator, so "1.5" can fail
-                // where the separator is a comma.
-                tmpObject.MonsterPara = float.Parse(node.Attribute("MonsterPara"));
+                // float.Parse uses the invariant culture, so "1.5" reads the same where the
+                // separator is a comma.
+                tmpObject.MonsterPara = float.Parse(node.Attribute("MonsterPara"), System.Globalization.CultureInfo.InvariantCulture);
                 // When IDs repeat, the last row wins.
                 _dictArmedHelicopterObject[tmpObject.ID] = tmpObject;
             }

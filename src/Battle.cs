@@ -779,7 +779,7 @@ public class Battle : MonoBehaviour
         {
             zombieManager.oscar = mController;
             // SkillParm must parse as a float, or float.Parse throws and the spawn stops here.
-            zombieManager.oscarsLove = float.Parse(mController.heroFightData.SkillParm);//Oscar产生友情值
+            zombieManager.oscarsLove = float.Parse(mController.heroFightData.SkillParm, System.Globalization.CultureInfo.InvariantCulture);//Oscar产生友情值
         }
         return mController;
     }

@@ -26,7 +26,7 @@ public abstract class ConfigBase
     protected float floatParse(string str)
     {
         float ret = 0;
-        if (!float.TryParse(str, out ret))
+        if (!float.TryParse(str, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out ret))
         {
             Debug.LogWarning("int parse error");
         }

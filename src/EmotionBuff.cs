@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Applies hero stat buffs from config strings and timed per-hero skill buffs.
@@ -43,7 +44,7 @@ public class EmotionBuff : MonoBehaviour
             }
             string[] EFDetail = EF[i].Split(',');
             mGetStr += GetName(EFDetail[0]);
-            var va = float.Parse(EFDetail[1]);
+            var va = float.Parse(EFDetail[1], CultureInfo.InvariantCulture);
             if (va > 0)
             {
                 mGetStr += "+";
@@ -118,7 +119,7 @@ public class EmotionBuff : MonoBehaviour
     private static string GetName(string index, string val, HeroFightData data)
     {
 
-        var value = float.Parse(val) + 1;
+        var value = float.Parse(val, CultureInfo.InvariantCulture) + 1;
         switch (index)
         {
             case "1":
@@ -145,7 +146,7 @@ public class EmotionBuff : MonoBehaviour
     {
 
         // Must use the same value as the apply step; a value of -1 makes the divisor zero.
-        var value = float.Parse(val) + 1;
+        var value = float.Parse(val, CultureInfo.InvariantCulture) + 1;
         switch (index)
         {
             case "1":

@@ -30,8 +30,8 @@ public class EmotionConfig : ConfigBase
                 tmpObject.Type = int.Parse(node.Attribute("Type"));
                 tmpObject.Function = node.Attribute("Function");
                 tmpObject.Last = node.Attribute("Last");
-                // float.Parse uses the current culture's decimal separator.
-                tmpObject.P = float.Parse(node.Attribute("P"));
+                // float.Parse uses the invariant culture's decimal separator, a point.
+                tmpObject.P = float.Parse(node.Attribute("P"), System.Globalization.CultureInfo.InvariantCulture);
                 // When IDs repeat, the last row wins.
                 _dictEmotionObject[tmpObject.ID] = tmpObject;
             }

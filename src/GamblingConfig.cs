@@ -37,7 +37,7 @@ public class GamblingConfig : ConfigBase
                 // ID, not from the XML.
                 tmpObject.Content = Language.Instance.GetWord(this.GetType().ToString(), "Content", tmpObject.ID);
                 tmpObject.ResultContent = Language.Instance.GetWord(this.GetType().ToString(), "ResultContent", tmpObject.ID);
-                tmpObject.Para = float.Parse(node.Attribute("Para"));
+                tmpObject.Para = float.Parse(node.Attribute("Para"), System.Globalization.CultureInfo.InvariantCulture);
                 // When IDs repeat, the last row wins.
                 _dictConfigObject[tmpObject.ID] = tmpObject;
             }

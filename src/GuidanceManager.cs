@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public partial class GuidanceManager : MonoBehaviour
 {
@@ -320,7 +321,7 @@ public partial class GuidanceManager : MonoBehaviour
 
                     // For this step type, the Back field holds a float camera offset instead of a
                     // step id. A non-numeric value makes float.Parse throw.
-                    StartCoroutine(MoveCam(float.Parse(currentGuidanceData.Back)));
+                    StartCoroutine(MoveCam(float.Parse(currentGuidanceData.Back, CultureInfo.InvariantCulture)));
                     Globals.MUIManager.AddUI<UI_Guidance>((uipage) =>
                     {
                         uipage.ShowUITipWithHighLight(string.Empty, string.Empty, string.Empty);
@@ -461,7 +462,7 @@ public partial class GuidanceManager : MonoBehaviour
             string[] camePos = str.Split(',');
             // The string is parsed as "x,y". For example, "-1200,300" gives the position (-1200,
             // 300, 0).
-            Vector3 divePos = new Vector3(float.Parse(camePos[0]), float.Parse(camePos[1]), 0);
+            Vector3 divePos = new Vector3(float.Parse(camePos[0], CultureInfo.InvariantCulture), float.Parse(camePos[1], CultureInfo.InvariantCulture), 0);
             uiMian.SetCameraPos(divePos);
         }
         else

@@ -202,7 +202,7 @@ public class Hero : MonoBehaviour,IHeroPosInfo
         }
 
         //英雄技能几率
-        uniqueRate = float.Parse(mercenaryData.UniqueSkillPara.Split('|')[0]);
+        uniqueRate = float.Parse(mercenaryData.UniqueSkillPara.Split('|')[0], System.Globalization.CultureInfo.InvariantCulture);
         //设置武器模型
         weaponObj = Globals.MResourceManager.CreatGameObjectAtLocal("Weapon/" + mercenaryData.weapon.ResName,
                                     transform.Find("wu_qi"), Vector3.zero, Vector3.zero);

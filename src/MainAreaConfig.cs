@@ -30,9 +30,9 @@ public class MainAreaConfig : ConfigBase
                 o.Food = int.Parse(node.Attribute("Food"));
                 o.Exp = int.Parse(node.Attribute("Exp"));
                 o.HP = int.Parse(node.Attribute("HP"));
-                // Time uses float.Parse with the current culture, so the decimal separator depends
-                // on the device locale.
-                o.Time = float.Parse(node.Attribute("Time"));
+                // Time uses float.Parse with the invariant culture, so the decimal separator is a
+                // point whatever the device locale.
+                o.Time = float.Parse(node.Attribute("Time"), System.Globalization.CultureInfo.InvariantCulture);
                 // Key is ID * 1000 + Level, e.g. area 3 level 12 gives 3012; a Level of 1000 or
                 // more collides with the next area's keys.
                 _dictMainAreaObject[o.ID * 1000 + o.Level] = o;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Mercenary stat table read from an "Items" XML element, keyed by ID.
@@ -35,34 +36,34 @@ public class MercenaryConfig : ConfigBase
                 o.BodyType = int.Parse(node.Attribute("BodyType"));
                 o.HP = int.Parse(node.Attribute("HP"));
                 o.HPInc = int.Parse(node.Attribute("HPInc"));
-                // Float attributes use float.Parse with the current culture, so a file written
-                // with "." may fail or misread under a locale that uses ",".
-                o.HPFix = float.Parse(node.Attribute("HPFix"));
+                // Float attributes use float.Parse with the invariant culture, so a file written
+                // with "." reads the same under a locale that uses ",".
+                o.HPFix = float.Parse(node.Attribute("HPFix"), CultureInfo.InvariantCulture);
                 o.Dodge = int.Parse(node.Attribute("Dodge"));
                 o.DodgeInc = int.Parse(node.Attribute("DodgeInc"));
-                o.DodgeFix = float.Parse(node.Attribute("DodgeFix"));
+                o.DodgeFix = float.Parse(node.Attribute("DodgeFix"), CultureInfo.InvariantCulture);
                 o.BonusAttack = int.Parse(node.Attribute("BonusAttack"));
                 o.BonusAttackInc = int.Parse(node.Attribute("BonusAttackInc"));
                 o.BonusMelee = int.Parse(node.Attribute("BonusMelee"));
                 o.BonusMeleeInc = int.Parse(node.Attribute("BonusMeleeInc"));
                 // Attack, AttackInc and AttackSpd are floats while HP, Dodge and Hit are ints;
                 // changing a column's type in the data means changing the parse call here.
-                o.Attack = float.Parse(node.Attribute("Attack"));
-                o.AttackInc = float.Parse(node.Attribute("AttackInc"));
-                o.AttackSpd = float.Parse(node.Attribute("AttackSpd"));
+                o.Attack = float.Parse(node.Attribute("Attack"), CultureInfo.InvariantCulture);
+                o.AttackInc = float.Parse(node.Attribute("AttackInc"), CultureInfo.InvariantCulture);
+                o.AttackSpd = float.Parse(node.Attribute("AttackSpd"), CultureInfo.InvariantCulture);
                 o.MeleeAttackHit = int.Parse(node.Attribute("MeleeAttackHit"));
-                o.AttackSpdInc = float.Parse(node.Attribute("AttackSpdInc"));
+                o.AttackSpdInc = float.Parse(node.Attribute("AttackSpdInc"), CultureInfo.InvariantCulture);
                 // Every attribute listed here is required: a missing one makes Parse throw and
                 // leaves the table with only the rows read so far.
                 o.MultiAtkMode = int.Parse(node.Attribute("MultiAtkMode"));
-                o.Critical = float.Parse(node.Attribute("Critical"));
-                o.CriticalInc = float.Parse(node.Attribute("CriticalInc"));
+                o.Critical = float.Parse(node.Attribute("Critical"), CultureInfo.InvariantCulture);
+                o.CriticalInc = float.Parse(node.Attribute("CriticalInc"), CultureInfo.InvariantCulture);
                 o.Hit = int.Parse(node.Attribute("Hit"));
                 o.HitInc = int.Parse(node.Attribute("HitInc"));
                 o.HeadShot = int.Parse(node.Attribute("HeadShot"));
                 o.HeadShotInc = int.Parse(node.Attribute("HeadShotInc"));
                 o.SurvivalSkill = int.Parse(node.Attribute("SurvivalSkill"));
-                o.SurvivalSkillInc = float.Parse(node.Attribute("SurvivalSkillInc"));
+                o.SurvivalSkillInc = float.Parse(node.Attribute("SurvivalSkillInc"), CultureInfo.InvariantCulture);
                 o.Desc = Language.Instance.GetWord(GetType().ToString(), "Desc", o.ID);
                 o.Clue1 = Language.Instance.GetWord(GetType().ToString(), "Clue1", o.ID);
                 o.Clue2 = Language.Instance.GetWord(GetType().ToString(), "Clue2", o.ID);
@@ -74,11 +75,11 @@ public class MercenaryConfig : ConfigBase
                 // UniqueSkillPara and Emotion are kept as raw strings, null when absent.
                 o.UniqueSkillPara = node.Attribute("UniqueSkillPara");
                 o.MeleeAttackSpd = int.Parse(node.Attribute("MeleeAttackSpd"));
-                o.UniqueSkillValue = float.Parse(node.Attribute("UniqueSkillValue"));
-                o.AttackValue = float.Parse(node.Attribute("AttackValue"));
-                o.AttackRatio = float.Parse(node.Attribute("AttackRatio"));
-                o.AfterReload = float.Parse(node.Attribute("AfterReload"));
-                o.Reload = float.Parse(node.Attribute("Reload"));
+                o.UniqueSkillValue = float.Parse(node.Attribute("UniqueSkillValue"), CultureInfo.InvariantCulture);
+                o.AttackValue = float.Parse(node.Attribute("AttackValue"), CultureInfo.InvariantCulture);
+                o.AttackRatio = float.Parse(node.Attribute("AttackRatio"), CultureInfo.InvariantCulture);
+                o.AfterReload = float.Parse(node.Attribute("AfterReload"), CultureInfo.InvariantCulture);
+                o.Reload = float.Parse(node.Attribute("Reload"), CultureInfo.InvariantCulture);
                 o.Emotion = node.Attribute("Emotion");
                 // A duplicate ID overwrites the earlier mercenary.
                 _dictMercenaryObject[o.ID] = o;

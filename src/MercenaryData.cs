@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -91,7 +92,7 @@ public class MercenaryData
         string[] moodRateStr = mercenary.Emotion.Split(',');
         for (int i = 0; i < 5; i++)
         {
-            moodTrend[i + 1] = float.Parse(moodRateStr[i]);
+            moodTrend[i + 1] = float.Parse(moodRateStr[i], CultureInfo.InvariantCulture);
         }
         // MutipAttackTime stays null when MultiAtkPara is empty.
         if (!string.IsNullOrEmpty(mercenaryEffect.MultiAtkPara))
@@ -100,7 +101,7 @@ public class MercenaryData
             MutipAttackTime = new float[mutipAtkPara.Length];
             for (int z = 0; z < mutipAtkPara.Length; z++)
             {
-                MutipAttackTime[z] = float.Parse(mutipAtkPara[z]);
+                MutipAttackTime[z] = float.Parse(mutipAtkPara[z], CultureInfo.InvariantCulture);
             }
         }
 

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public partial class MonsterManager : MonoBehaviour
@@ -253,7 +254,7 @@ public partial class MonsterManager : MonoBehaviour
 			deadCount++;
 			if(deadCount >= Globals.MDataTableManager.GetFuncParaInt(1101))
 			{
-				float marginX = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(11));
+				float marginX = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(11), CultureInfo.InvariantCulture);
 				int roundNum = int.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(10));
 				float minX = Globals.MDataTableManager.GetConfig<PlaneConfig>().MinX;
 				float maxX = Globals.MDataTableManager.GetConfig<PlaneConfig>().MaxX;
@@ -1550,7 +1551,7 @@ public partial class MonsterManager : MonoBehaviour
 		
 		Vector3 randomPos = new Vector3();
 		
-		List<Monster> tagets = RandomOneMonster(NormalStageData.McyPos(hero.pos).x, float.Parse(parms[1]), out randomPos, NormalStageData.McyPos(hero.pos).x + hero.heroFightData.AttackRange);
+		List<Monster> tagets = RandomOneMonster(NormalStageData.McyPos(hero.pos).x, float.Parse(parms[1], CultureInfo.InvariantCulture), out randomPos, NormalStageData.McyPos(hero.pos).x + hero.heroFightData.AttackRange);
 		
 		if (tagets.Count < 1)
 		{
@@ -1559,7 +1560,7 @@ public partial class MonsterManager : MonoBehaviour
 
 		MGameObject line = Globals.MResourceManager.PoolCreateGameObject(hero.heroFightData.SkillEffectExtra[0]);
 		line.obj.transform.position = new Vector3(randomPos.x,-1.706f,4.485f);
-		float dmgPorp = float.Parse(parms[2]);
+		float dmgPorp = float.Parse(parms[2], CultureInfo.InvariantCulture);
 		// The multiplier must be removed after the loop with the same value, or the hero's attack
 		// stays scaled.
 		hero.heroFightData.AttackBuff *= dmgPorp;
@@ -1570,9 +1571,9 @@ public partial class MonsterManager : MonoBehaviour
 			{
 				AttackMethod(hero, monster, true);
 
-				int TrapDmg = (int)(hero.heroFightData.GetHitVal(monster.monsterData.Shield, true) * float.Parse(parms[5]));
+				int TrapDmg = (int)(hero.heroFightData.GetHitVal(monster.monsterData.Shield, true) * float.Parse(parms[5], CultureInfo.InvariantCulture));
 				
-				monster.DarylDmg(int.Parse(parms[5]),float.Parse(parms[4])/1000,TrapDmg, hero);
+				monster.DarylDmg(int.Parse(parms[5]),float.Parse(parms[4], CultureInfo.InvariantCulture)/1000,TrapDmg, hero);
 			}
 		}
 		hero.heroFightData.AttackBuff /= dmgPorp;
@@ -1631,7 +1632,7 @@ public partial class MonsterManager : MonoBehaviour
 		Vector3 targetPose = Vector3.zero;
 		float speed = 0;
 		List<Monster> tagets = RandomOneMonster(NormalStageData.McyPos(hero.pos).x + miniLine,
-			float.Parse(prams[1]), out targetPose, out speed,NormalStageData.McyPos(hero.pos).x + hero.heroFightData.AttackRange);
+			float.Parse(prams[1], CultureInfo.InvariantCulture), out targetPose, out speed,NormalStageData.McyPos(hero.pos).x + hero.heroFightData.AttackRange);
 		MGameObject obj = Globals.MResourceManager.PoolCreateGameObject(hero.heroFightData.SkillEffectExtra[1]);
 		// The scale is set on the pooled object each time, because pooled objects keep scale from
 		// earlier use.
@@ -1647,7 +1648,7 @@ public partial class MonsterManager : MonoBehaviour
 		{
 			// The damage multiplier is applied inside the explosion callback, because the throw
 			// and the hit happen at different times.
-			float dmgPorp = float.Parse(prams[2]);
+			float dmgPorp = float.Parse(prams[2], CultureInfo.InvariantCulture);
 			hero.heroFightData.AttackBuff *= dmgPorp;
 			foreach (Monster monster in tagets)
 			{
@@ -1655,9 +1656,9 @@ public partial class MonsterManager : MonoBehaviour
 				{
 					AttackMethod(hero, monster, true);
 
-					int burnDmg = (int)(hero.heroFightData.GetHitVal(monster.monsterData.Shield, true) * float.Parse(prams[5]));
+					int burnDmg = (int)(hero.heroFightData.GetHitVal(monster.monsterData.Shield, true) * float.Parse(prams[5], CultureInfo.InvariantCulture));
 					
-					monster.CarolBurn(float.Parse(prams[3])/1000,float.Parse(prams[4])/1000,burnDmg, hero);
+					monster.CarolBurn(float.Parse(prams[3], CultureInfo.InvariantCulture)/1000,float.Parse(prams[4], CultureInfo.InvariantCulture)/1000,burnDmg, hero);
 				}
 			}
 			hero.heroFightData.AttackBuff /= dmgPorp;
@@ -1669,12 +1670,12 @@ public partial class MonsterManager : MonoBehaviour
 			bomb1.startTime = Time.timeSinceLevelLoad;
 			// Skill parameters in the table are in milliseconds. They are divided by 1000 to get
 			// seconds.
-			bomb1.keepTime = float.Parse(prams[6]) / 1000;
+			bomb1.keepTime = float.Parse(prams[6], CultureInfo.InvariantCulture) / 1000;
 			
-			bomb1.radius = float.Parse(prams[1]);
-			bomb1.allTime = float.Parse(prams[3]) / 1000;
-			bomb1.intervalTime = float.Parse(prams[4]) / 1000;
-			bomb1.dmgmutp = float.Parse(prams[5]);
+			bomb1.radius = float.Parse(prams[1], CultureInfo.InvariantCulture);
+			bomb1.allTime = float.Parse(prams[3], CultureInfo.InvariantCulture) / 1000;
+			bomb1.intervalTime = float.Parse(prams[4], CultureInfo.InvariantCulture) / 1000;
+			bomb1.dmgmutp = float.Parse(prams[5], CultureInfo.InvariantCulture);
 
 			Globals.MSoundManager.PlaySound("SoundBurning",bomb1.keepTime);
 			
@@ -1708,7 +1709,7 @@ public partial class MonsterManager : MonoBehaviour
 		if (target != null)
 		{
 			//米顿，无论该怪物有没有被标记，都转换成那个标记
-			target.SetMiltonBuff(int.Parse(parms[2]), float.Parse(parms[1])/1000, 0, float.Parse(parms[3]), float.Parse(parms[4]), float.Parse(parms[6]), hero);
+			target.SetMiltonBuff(int.Parse(parms[2]), float.Parse(parms[1], CultureInfo.InvariantCulture)/1000, 0, float.Parse(parms[3], CultureInfo.InvariantCulture), float.Parse(parms[4], CultureInfo.InvariantCulture), float.Parse(parms[6], CultureInfo.InvariantCulture), hero);
 
 			Vector3 dmgPos = target.GetBloodPointWithTpye(3,false);
 			
@@ -1720,7 +1721,7 @@ public partial class MonsterManager : MonoBehaviour
 			Globals.MResourceManager.PoolDeleteGameObject(bullet, 2);
 			//先把攻击力提升
 			float dmgRecord = hero.heroFightData.AttackBuff;
-			hero.heroFightData.AttackBuff *= float.Parse(parms[5]);
+			hero.heroFightData.AttackBuff *= float.Parse(parms[5], CultureInfo.InvariantCulture);
 			AttackMethod(hero, target, true, null, Monster.EBeHitType.Lighting);
 			//再把攻击恢复
 			hero.heroFightData.AttackBuff = dmgRecord;
@@ -1731,7 +1732,7 @@ public partial class MonsterManager : MonoBehaviour
 	void AndreaSkill(IHeroPosInfo hero)
 	{
 		string[] parms = hero.heroFightData.SkillParm.Split('|');
-		float dmgP = float.Parse(parms[2]);
+		float dmgP = float.Parse(parms[2], CultureInfo.InvariantCulture);
 
 		List<Monster> ms = FindFistLine(NormalStageData.McyPos(hero.pos).x, hero.heroFightData.AttackRange);
 
@@ -1753,19 +1754,19 @@ public partial class MonsterManager : MonoBehaviour
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
 		Vector3 targetPose = Vector3.zero;
 		float speed = 0;
-		RandomOneMonster(float.Parse(prams[2]), out targetPose, out speed);
+		RandomOneMonster(float.Parse(prams[2], CultureInfo.InvariantCulture), out targetPose, out speed);
 		GameObject obj = Globals.MResourceManager.CreatGameObjectAtWord(hero.heroFightData.SkillEffectExtra[0], Vector3.one * 100f, Vector3.zero);
 		SplitPhysicTailExplosion bomb = obj.AddComponent<SplitPhysicTailExplosion>();
 		List<Vector3> points = bomb.StartBomb(hero.GetFirePos(false), new Vector2(8f, 5.4f), targetPose.x, speed, hero.heroFightData.SkillEffectExtra[2], hero.heroFightData.SkillEffectExtra[1], hero.heroFightData.SkillEffectExtra[0]);
         // The buff is applied and removed inside AfterExplosion, so the callback damage is dealt
         // at the buffed attack.
-        float dmgPorp = float.Parse(prams[1]);
+        float dmgPorp = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		
 		bomb.AfterExplosion = delegate {
 			hero.heroFightData.AttackBuff *= dmgPorp;
 			foreach (Vector3 point in points)
 			{
-				List<Monster> tagets = GetMonsterByPoint(point, float.Parse(prams[3]));
+				List<Monster> tagets = GetMonsterByPoint(point, float.Parse(prams[3], CultureInfo.InvariantCulture));
 				foreach (Monster monster in tagets)
 				{
 					AttackMethod(hero, monster, true);
@@ -1779,12 +1780,12 @@ public partial class MonsterManager : MonoBehaviour
 	{
 		
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		List<Monster> tagets = TyreeseAOE(NormalStageData.McyPos(hero.pos), float.Parse(prams[1]));
-		float dmgPorp = float.Parse(prams[3]);
+		List<Monster> tagets = TyreeseAOE(NormalStageData.McyPos(hero.pos), float.Parse(prams[1], CultureInfo.InvariantCulture));
+		float dmgPorp = float.Parse(prams[3], CultureInfo.InvariantCulture);
 		hero.heroFightData.AttackBuff *= dmgPorp;
 		foreach (Monster monster in tagets)
 		{
-			monster.BeTyreeseHit(float.Parse(prams[2])/1000, hero.heroFightData.SkillEffectExtra[0]);
+			monster.BeTyreeseHit(float.Parse(prams[2], CultureInfo.InvariantCulture)/1000, hero.heroFightData.SkillEffectExtra[0]);
 			AttackMethod(hero, monster, true, null, Monster.EBeHitType.Dizzy);
 		}
         hero.heroFightData.AttackBuff /= dmgPorp;
@@ -1794,7 +1795,7 @@ public partial class MonsterManager : MonoBehaviour
 	void DaleSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		TagMonster(int.Parse(prams[1]), float.Parse(prams[2]), hero);
+		TagMonster(int.Parse(prams[1]), float.Parse(prams[2], CultureInfo.InvariantCulture), hero);
 		Globals.MSoundManager.PlaySound("SoundDebuff");
 	}
 
@@ -1810,7 +1811,7 @@ public partial class MonsterManager : MonoBehaviour
 		Vector3 targetPose = Vector3.zero;
 		float speed = 0;
 		List<Monster> tagets = RandomOneMonster(NormalStageData.McyPos(hero.pos).x + miniLine,
-			float.Parse(prams[1]), out targetPose,out speed, NormalStageData.McyPos(hero.pos).x + hero.heroFightData.AttackRange);
+			float.Parse(prams[1], CultureInfo.InvariantCulture), out targetPose,out speed, NormalStageData.McyPos(hero.pos).x + hero.heroFightData.AttackRange);
 		MGameObject obj = Globals.MResourceManager.PoolCreateGameObject(hero.heroFightData.SkillEffectExtra[0]);
 		PhysicTailExplosion bomb = obj.obj.GetComponent<PhysicTailExplosion>();
 		if (bomb != null)
@@ -1818,15 +1819,15 @@ public partial class MonsterManager : MonoBehaviour
 		bomb = obj.obj.AddComponent<PhysicTailExplosion>();
 		bomb.AfterExplosion = delegate
 		{
-			float dmgPorp = float.Parse(prams[2]);
+			float dmgPorp = float.Parse(prams[2], CultureInfo.InvariantCulture);
 			hero.heroFightData.AttackBuff *= dmgPorp;
 			foreach (Monster monster in tagets)
 			{
 				if (monster != null && monster.monsterData != null)
 				{
 					AttackMethod(hero, monster, true);
-					int burnDmg = (int)(hero.heroFightData.GetHitVal(monster.monsterData.Shield, true) * float.Parse(prams[5]));
-					monster.SofiaBurn(float.Parse(prams[3])/1000,float.Parse(prams[4])/1000,burnDmg, hero);
+					int burnDmg = (int)(hero.heroFightData.GetHitVal(monster.monsterData.Shield, true) * float.Parse(prams[5], CultureInfo.InvariantCulture));
+					monster.SofiaBurn(float.Parse(prams[3], CultureInfo.InvariantCulture)/1000,float.Parse(prams[4], CultureInfo.InvariantCulture)/1000,burnDmg, hero);
 				}
 			}
 			hero.heroFightData.AttackBuff /= dmgPorp;
@@ -1846,7 +1847,7 @@ public partial class MonsterManager : MonoBehaviour
 		if (matiSillCount == 0)
 		{
 			matiSillCount = int.Parse(prams[2]);
-			hero.heroFightData.HitRateBuff *= float.Parse(prams[1]);
+			hero.heroFightData.HitRateBuff *= float.Parse(prams[1], CultureInfo.InvariantCulture);
 		}
 		string effect = PlayerData.Instance.MercenaryDic[(int)hero.heroFightData.Hero].weapon.TraceEffect;
 		matiSillCount--;
@@ -1856,7 +1857,7 @@ public partial class MonsterManager : MonoBehaviour
 		{
 			// 往前找攻击范围内最近的一个
 			if (matiSillCount == 0)
-				hero.heroFightData.HitRateBuff /= float.Parse(prams[1]);
+				hero.heroFightData.HitRateBuff /= float.Parse(prams[1], CultureInfo.InvariantCulture);
 			return;
 		}
 		//1.只有子弹
@@ -1887,7 +1888,7 @@ public partial class MonsterManager : MonoBehaviour
 		{
 			// 往前找攻击范围内最近的一个
 			if (matiSillCount == 0)
-				hero.heroFightData.HitRateBuff /= float.Parse(prams[1]);
+				hero.heroFightData.HitRateBuff /= float.Parse(prams[1], CultureInfo.InvariantCulture);
 			return;
 		}
 		//1.只有子弹
@@ -1913,7 +1914,7 @@ public partial class MonsterManager : MonoBehaviour
 		//效果结束时回归初始数值
 		if (matiSillCount == 0)
 		{
-			hero.heroFightData.HitRateBuff /= float.Parse(prams[1]);
+			hero.heroFightData.HitRateBuff /= float.Parse(prams[1], CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -1928,9 +1929,9 @@ public partial class MonsterManager : MonoBehaviour
 		// = minimum x.
 		string[] parms = hero.heroFightData.SkillParm.Split('|');//c1|c2|p1|p2|f
 		int count = int.Parse(parms[1]);
-		float dmgRdc = float.Parse(parms[2]);
-		float explotionRadius = float.Parse(parms[3]);
-		float minX = float.Parse(parms[4]);
+		float dmgRdc = float.Parse(parms[2], CultureInfo.InvariantCulture);
+		float explotionRadius = float.Parse(parms[3], CultureInfo.InvariantCulture);
+		float minX = float.Parse(parms[4], CultureInfo.InvariantCulture);
 		float nextTime = 0;
 		float _time = 0;
 		//控制龙啸逻辑的计数器
@@ -1994,16 +1995,16 @@ public partial class MonsterManager : MonoBehaviour
 	void T_DogSkill(IHeroPosInfo hero, float time)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float val1 = float.Parse(prams[2]);
-		float val2 = float.Parse(prams[3]);
+		float val1 = float.Parse(prams[2], CultureInfo.InvariantCulture);
+		float val2 = float.Parse(prams[3], CultureInfo.InvariantCulture);
 		buffManager.SetDogSkillBuff(hero.heroFightData, time, val1, val2);
 	}
 
 	void BethSkill(IHeroPosInfo hero, float time)
 	{
 		string[] parms = hero.heroFightData.SkillParm.Split('|');
-		float val1 = float.Parse(parms[2]);
-		float val2 = float.Parse(parms[3]);
+		float val1 = float.Parse(parms[2], CultureInfo.InvariantCulture);
+		float val2 = float.Parse(parms[3], CultureInfo.InvariantCulture);
 		
 		
 		GameObject[] heroObjList = GameObject.FindGameObjectsWithTag("Mercenary");
@@ -2026,8 +2027,8 @@ public partial class MonsterManager : MonoBehaviour
 	void HerschelSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float time = float.Parse(prams[1]);
-		float val2 = float.Parse(prams[2]);
+		float time = float.Parse(prams[1], CultureInfo.InvariantCulture);
+		float val2 = float.Parse(prams[2], CultureInfo.InvariantCulture);
 		val2 = val2 / 1000;
 
 		// Unlike Beth, this includes the caster.
@@ -2045,8 +2046,8 @@ public partial class MonsterManager : MonoBehaviour
 	void ShumpertSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float time = float.Parse(prams[1]);
-		float val2 = float.Parse(prams[2]);
+		float time = float.Parse(prams[1], CultureInfo.InvariantCulture);
+		float val2 = float.Parse(prams[2], CultureInfo.InvariantCulture);
 		val2 = val2 / 1000;
 
 		GameObject[] heroObj = GameObject.FindGameObjectsWithTag("Mercenary");
@@ -2063,9 +2064,9 @@ public partial class MonsterManager : MonoBehaviour
 	void MerolSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float range = float.Parse(prams[1]);
+		float range = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		
-		float time = float.Parse(prams[2]);
+		float time = float.Parse(prams[2], CultureInfo.InvariantCulture);
 		time = time / 1000;
 
 		buffManager.SetMerolSkillBuff(hero.heroFightData, time, range);
@@ -2075,8 +2076,8 @@ public partial class MonsterManager : MonoBehaviour
 	void SashaSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float val2 = float.Parse(prams[2]);
-		float time = float.Parse(prams[1]);
+		float val2 = float.Parse(prams[2], CultureInfo.InvariantCulture);
+		float time = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		time = time / 1000;
 
 		buffManager.SetSashaSkillBuff(hero.heroFightData, val2, time);
@@ -2086,10 +2087,10 @@ public partial class MonsterManager : MonoBehaviour
 	void MaggieSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float time = float.Parse(prams[1]);
+		float time = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		time = time / 1000;
-		float val2 = float.Parse(prams[2]);
-		float val3 = float.Parse(prams[3]);
+		float val2 = float.Parse(prams[2], CultureInfo.InvariantCulture);
+		float val3 = float.Parse(prams[3], CultureInfo.InvariantCulture);
 		buffManager.SetMaggieSkillBuff(hero.heroFightData, time, val2, val3);
 
 	}
@@ -2126,7 +2127,7 @@ public partial class MonsterManager : MonoBehaviour
 	void AxersSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float mitp = float.Parse(prams[1]);
+		float mitp = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		// Hit times in seconds, waited one after another: the three hits land about 0.21, 0.71 and
 		// 1.59 s after the cast.
 		float[] times = new float[] { 0.2133f, 0.5f, 0.875f};
@@ -2157,7 +2158,7 @@ public partial class MonsterManager : MonoBehaviour
 	void MichonneSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float mitp = float.Parse(prams[1]);
+		float mitp = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		float[] times = new float[] { 0.5f, 1.125f };
 
 		List<Monster> tagets = FindAllMonster(NormalStageData.McyPos(hero.pos).x, hero.heroFightData.AttackRange);
@@ -2180,7 +2181,7 @@ public partial class MonsterManager : MonoBehaviour
 		string effect = hero.heroFightData.SkillEffectExtra[1];
 		List<int> firstedLine = new List<int>();
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float dmgPorp = float.Parse(prams[1]);
+		float dmgPorp = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		hero.heroFightData.AttackBuff *= dmgPorp;
 		foreach (Monster m in ms)
 		{
@@ -2242,7 +2243,7 @@ public partial class MonsterManager : MonoBehaviour
 		if (m != null)
 		{
 			Vector3 posAttack;
-			float ranNumber = float.Parse(hero.heroFightData.SkillParm.Split('|')[1]);
+			float ranNumber = float.Parse(hero.heroFightData.SkillParm.Split('|')[1], CultureInfo.InvariantCulture);
 			// Either a guaranteed headshot or double normal damage.
 			if (Random.Range(0f, 1f) < ranNumber)
 			{
@@ -2272,10 +2273,10 @@ public partial class MonsterManager : MonoBehaviour
 	public IEnumerator StartPlane()
 	{
 		int bombCount = int.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(10));
-		float explotionRadius = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(11));
+		float explotionRadius = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(11), CultureInfo.InvariantCulture);
 		float minX = Globals.MDataTableManager.GetConfig<PlaneConfig>().MinX;
 		float maxX = Globals.MDataTableManager.GetConfig<PlaneConfig>().MaxX;
-		float dmgP = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(7));
+		float dmgP = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(7), CultureInfo.InvariantCulture);
 		
 		for (int i = 0; i < bombCount; i++)
 		{

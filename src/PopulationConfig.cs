@@ -80,7 +80,7 @@ public class PopulationConfig : ConfigBase
             {
                 PopulationObject po = new PopulationObject();
                 po.ID = int.Parse(e.Attribute("ID"));
-                po.Hunger = float.Parse(e.Attribute("Hunger"));
+                po.Hunger = float.Parse(e.Attribute("Hunger"), System.Globalization.CultureInfo.InvariantCulture);
                 MaxHunger = po.Hunger;
                 MaxLevel = po.ID;
                 _dictPopulationObject[po.ID] = po;

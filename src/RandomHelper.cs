@@ -109,7 +109,7 @@ public class RandomHelper
                 sdf[0] = sdf[0].Replace(")", string.Empty);
                 string[] sxx = sdf[0].Split(':');
 
-                item.x = float.Parse(sxx[0]);
+                item.x = float.Parse(sxx[0], System.Globalization.CultureInfo.InvariantCulture);
                 item.path = int.Parse(sxx[1]);
 
                 sdf[1] = sdf[1].Replace("(", string.Empty);

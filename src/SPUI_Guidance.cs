@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -103,7 +104,7 @@ public class SPUI_Guidance : SPUI_Panel
             for (int i = 0; i < strArray.Length; i++)
             {
                 string[] arr = strArray[i].Split(new char[] { ',' });
-                Rect rect_inner = new Rect(float.Parse(arr[0]), float.Parse(arr[1]), float.Parse(arr[2]), float.Parse(arr[3]));
+                Rect rect_inner = new Rect(float.Parse(arr[0], CultureInfo.InvariantCulture), float.Parse(arr[1], CultureInfo.InvariantCulture), float.Parse(arr[2], CultureInfo.InvariantCulture), float.Parse(arr[3], CultureInfo.InvariantCulture));
                 transform = (Transform)UnityEngine.Object.Instantiate(this.pfb);
                 this.hightList[i] = transform;
                 this.SetMeshVets(rect_inner, transform);

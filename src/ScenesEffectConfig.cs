@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Per-scene fog settings keyed by Id. SceneName and MatColor stay raw strings.
@@ -68,8 +69,8 @@ public class ScenesEffectConfig : ConfigBase
         	// HexNumber style rejects a prefix. For example, "FF8800" parses, but "#FF8800"
         	// throws.
         	obj1.FogColor = ulong.Parse(item1.Attribute(@"FogColor"),System.Globalization.NumberStyles.HexNumber);
-        	obj1.FogStartDis = float.Parse(item1.Attribute(@"FogStartDis"));
-        	obj1.FogEndDis = float.Parse(item1.Attribute(@"FogEndDis"));
+        	obj1.FogStartDis = float.Parse(item1.Attribute(@"FogStartDis"), CultureInfo.InvariantCulture);
+        	obj1.FogEndDis = float.Parse(item1.Attribute(@"FogEndDis"), CultureInfo.InvariantCulture);
         	obj1.MatColor = item1.Attribute(@"MatColor");
              // A repeated Id overwrites the earlier entry.
              _dictScenesEffectObject[obj1.Id] = obj1;}

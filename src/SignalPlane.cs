@@ -192,7 +192,7 @@ public class SignalPlane : MonoBehaviour
     {
         // Config entry 5 is parsed as the number of seconds the plane offer stays on screen. A
         // value that isn't a number throws.
-        float time = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(5));
+        float time = float.Parse(Globals.MDataTableManager.GetConfig<PlaneConfig>().GetConfigElementByID(5), System.Globalization.CultureInfo.InvariantCulture);
         
 
         showing = true;

@@ -66,7 +66,7 @@ public class TestConfig : MonoBehaviour
                 temp[0] = temp[0].Replace("(", string.Empty);
                 temp[0] = temp[0].Replace(")", string.Empty);
                 string[] temps = temp[0].Split(':');
-                item.x = float.Parse(temps[0]);
+                item.x = float.Parse(temps[0], System.Globalization.CultureInfo.InvariantCulture);
                 item.path = int.Parse(temps[1]);
                 // Valid paths are 1 to 7.
                 if (item.path < 1 || item.path > 7)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class UI_Guidance : UI_Logic
 {
@@ -86,7 +87,7 @@ public class UI_Guidance : UI_Logic
 			{
 				int.TryParse(arr[2], out type);
 			}
-			_pos = new Vector3 ( float.Parse(arr[0]), float.Parse(arr[1]), 0);
+			_pos = new Vector3 ( float.Parse(arr[0], CultureInfo.InvariantCulture), float.Parse(arr[1], CultureInfo.InvariantCulture), 0);
 			if( !string.IsNullOrEmpty(str))
 				spui.ShowTip ( str, _pos, false, type);
 		}
@@ -124,7 +125,7 @@ public class UI_Guidance : UI_Logic
 				int.TryParse(arr[2], out type);
 			}
 			// Here pos is an offset from the target rather than an absolute position.
-			_pos = new Vector3 ( float.Parse(arr[0]) + v.x, float.Parse(arr[1]) + v.y, 0);
+			_pos = new Vector3 ( float.Parse(arr[0], CultureInfo.InvariantCulture) + v.x, float.Parse(arr[1], CultureInfo.InvariantCulture) + v.y, 0);
 			if( !string.IsNullOrEmpty(str))
 				spui.ShowTip ( str, _pos, false, type);
 		}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Weapon stats keyed by Id. Name comes from the Language table.
@@ -174,19 +175,19 @@ public class WeaponConfig : ConfigBase
         	obj1.WeaponRes = int.Parse(item1.Attribute(@"WeaponRes"));
         	obj1.Attack = int.Parse(item1.Attribute(@"Attack"));
         	obj1.AttackInc = int.Parse(item1.Attribute(@"AttackInc"));
-        	obj1.AtkFix = float.Parse(item1.Attribute(@"AtkFix"));
+        	obj1.AtkFix = float.Parse(item1.Attribute(@"AtkFix"), CultureInfo.InvariantCulture);
         	obj1.AttackSpeed = int.Parse(item1.Attribute(@"AttackSpeed"));
         	obj1.AttackSpdInc = int.Parse(item1.Attribute(@"AttackSpdInc"));
         	obj1.Critical = int.Parse(item1.Attribute(@"Critical"));
         	obj1.CriticalInc = int.Parse(item1.Attribute(@"CriticalInc"));
-        	obj1.AttackRange = float.Parse(item1.Attribute(@"AttackRange"));
+        	obj1.AttackRange = float.Parse(item1.Attribute(@"AttackRange"), CultureInfo.InvariantCulture);
         	obj1.Cartridge = int.Parse(item1.Attribute(@"Cartridge"));
         	obj1.ReloadTime = int.Parse(item1.Attribute(@"ReloadTime"));
         	obj1.AmmoCost = int.Parse(item1.Attribute(@"AmmoCost"));
-        	obj1.AmmoFix = float.Parse(item1.Attribute(@"AmmoFix"));
+        	obj1.AmmoFix = float.Parse(item1.Attribute(@"AmmoFix"), CultureInfo.InvariantCulture);
         	obj1.ProityType = int.Parse(item1.Attribute(@"ProityType"));
-        	obj1.ExplotionRadius = float.Parse(item1.Attribute(@"ExplotionRadius"));
-        	obj1.AverageAmount = float.Parse(item1.Attribute(@"AverageAmount"));
+        	obj1.ExplotionRadius = float.Parse(item1.Attribute(@"ExplotionRadius"), CultureInfo.InvariantCulture);
+        	obj1.AverageAmount = float.Parse(item1.Attribute(@"AverageAmount"), CultureInfo.InvariantCulture);
         	obj1.Penetration = int.Parse(item1.Attribute(@"Penetration"));
         	obj1.NextWeapon = item1.Attribute(@"NextWeapon");
         	obj1.StrItem = int.Parse(item1.Attribute(@"StrItem"));
