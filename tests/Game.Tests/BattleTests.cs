@@ -185,6 +185,26 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void HelicopterAutoAttack_FiresOnlyTheBulletsHeld()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Servers.Accounts.NewAccount.Bullets = 20;
+			host.LoginToMap();
+			OpenPoint(host, 3000008);
+			StartFight(host);
+			Assert.True(host.Player.Click(Fight + "Helicopter/BT_Come"));
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "Helicopter/TG") != null, 6));
+			Assert.True(host.Player.Click(Fight + "Helicopter/TG"));
+			// The bullets run out: the trade is offered, declined, and the fight goes on.
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Fight + "MessageBox/BT_Cancel") != null, 10));
+			Assert.True(host.Player.Click(Fight + "MessageBox/BT_Cancel"));
+			host.Player.Run(3);
+			Assert.True(BattleManager.Instance.AmmoCostAll <= 20);
+		}
+	}
+
+	[Fact]
 	public void HelicopterOutsideTheWild_IsRefusedByTheClient()
 	{
 		using (GameHost host = new GameHost())

@@ -148,7 +148,7 @@ public class RefugeTests
 	}
 
 	[Fact]
-	public void UpgradeWithoutTheMaterialOrTrainingZeroHours_IsRefusedWithNothingSent()
+	public void UpgradeWithoutTheMaterialTrainingZeroHoursOrHealingNoneChosen_IsRefusedWithNothingSent()
 	{
 		using (GameHost host = new GameHost())
 		{
@@ -156,6 +156,7 @@ public class RefugeTests
 			int sent = 0;
 			host.Servers.Game.Register(MsgIds.RespointUpgradeReq, (session, request) => sent++);
 			host.Servers.Game.Register(MsgIds.RespointTrainReq, (session, request) => sent++);
+			host.Servers.Game.Register(MsgIds.RespointRecoverReq, (session, request) => sent++);
 			host.LoginToMap();
 			OpenFarm(host, "BT_LevelUp");
 			Assert.True(host.Player.Click(Res + "FR_LevelUp/NotMax/Start/BT_LevelUp"));
@@ -165,6 +166,11 @@ public class RefugeTests
 			Assert.True(host.Player.Click(Res + "FR_Train/Start/SV_Hero/GD/1003"));
 			Assert.True(host.Player.Click(Res + "FR_Train/Start/BT_Train"));
 			Assert.Contains("\"Choose how many hours to train.\"", host.Player.Show());
+
+			// The mercenary picked on the training tab is not the one to heal.
+			Assert.True(host.Player.Click(Res + "LeftBT/BT_Recover"));
+			Assert.True(host.Player.Click(Res + "FR_Recover/Start/BT_Recover"));
+			Assert.Contains("\"Choose a mercenary to heal.\"", host.Player.Show());
 			host.Player.Run(1);
 			Assert.Equal(0, sent);
 		}

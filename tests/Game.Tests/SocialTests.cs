@@ -64,6 +64,19 @@ public class SocialTests
 			Assert.True(host.Player.Click(Achievement + "FR_Detail/BT_Back"));
 			Assert.Equal("Morale 10", host.Label(Achievement + "FR_All/LB_Morale"));
 		}
+
+		// A group with every level claimed opens at its first level.
+		PlayerData.RestData();
+		using (GameHost host = new GameHost())
+		{
+			foreach (int id in new[] { 101, 102, 103 })
+				host.Servers.Accounts.NewAccount.Achievements.Add(new AchievementState { Id = id, Progress = 10, Claimed = true });
+			host.LoginToMap();
+			Assert.True(host.Player.Click(GameHost.Map + "ListBottom/BT_Achievement"));
+			Assert.True(host.Player.Click(Achievement + "FR_All/FR/GD/1"));
+			Assert.NotNull(host.Player.Find(Achievement + "FR_Detail/FR/GD/101/Check"));
+			Assert.DoesNotContain("[Exception]", host.Errors.ToString());
+		}
 	}
 
 	[Fact]

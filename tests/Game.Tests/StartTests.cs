@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 public class StartTests
@@ -29,6 +30,27 @@ public class StartTests
 			Assert.True(File.Exists(Path.Combine(host.Data, "ABs", "_FileSize.txt")));
 			Assert.Equal("127.0.0.1", GameDefine.Setting_LoginServerIp);
 			Assert.Equal(17, Globals.MDataTableManager.GetConfig<MapAreaConfig>()._dictMapAreaObject.Count);
+		}
+	}
+
+	[Fact]
+	public void Tables_OnADeviceWithADecimalComma_ReadTheirDecimalPointsAlike()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (GameHost host = new GameHost())
+			{
+				host.StartToLogin();
+				Assert.Equal(1.2f, Globals.MDataTableManager.GetFuncPara(125));
+				Assert.Equal(1.5, Globals.MDataTableManager.GetConfig<CashTradeConfig>().GetConfigElementByID(7).TradeRate);
+				Assert.Equal(1.5f, Globals.MDataTableManager.GetConfig<MonsterConfig>().GetConfigElementByID(1).Speed);
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 
