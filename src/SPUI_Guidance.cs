@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -60,8 +61,8 @@ public class SPUI_Guidance : SPUI_Panel
         // height to make up for it.
         if (pos.y > 170f)
         {
-            child.FindChild("Tip").localScale = new Vector3(1f, -1f, 1f);
-            this.LB_Tip.transform.localScale = new Vector3(1f, -1f, 1f);
+            child.FindChild("Tip").localScale = new Vector3(child.FindChild("Tip").localScale.x, -1f, 1f);
+            this.LB_Tip.transform.localScale = new Vector3(this.LB_Tip.transform.localScale.x, -1f, 1f);
             this.LB_Tip.transform.localPosition += new Vector3(0f, this.LB_Tip.localSize.y, 0f);
         }
         this.TR_Tip.FindChild("SP").gameObject.SetActive(showRadio);
@@ -103,7 +104,7 @@ public class SPUI_Guidance : SPUI_Panel
             for (int i = 0; i < strArray.Length; i++)
             {
                 string[] arr = strArray[i].Split(new char[] { ',' });
-                Rect rect_inner = new Rect(float.Parse(arr[0]), float.Parse(arr[1]), float.Parse(arr[2]), float.Parse(arr[3]));
+                Rect rect_inner = new Rect(float.Parse(arr[0], CultureInfo.InvariantCulture), float.Parse(arr[1], CultureInfo.InvariantCulture), float.Parse(arr[2], CultureInfo.InvariantCulture), float.Parse(arr[3], CultureInfo.InvariantCulture));
                 transform = (Transform)UnityEngine.Object.Instantiate(this.pfb);
                 this.hightList[i] = transform;
                 this.SetMeshVets(rect_inner, transform);

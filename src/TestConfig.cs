@@ -61,12 +61,12 @@ public class TestConfig : MonoBehaviour
             foreach (string st in goups)
             {
                 MonsterGoropItem item = new MonsterGoropItem();
-                string[] temp = st.Split('_');
+                string[] temp = st.Split(new char[] { '_' }, 2);
                 //初始化表SpawnInitial第一位Wsfghw{位置：怪物组ID}
                 temp[0] = temp[0].Replace("(", string.Empty);
                 temp[0] = temp[0].Replace(")", string.Empty);
                 string[] temps = temp[0].Split(':');
-                item.x = float.Parse(temps[0]);
+                item.x = float.Parse(temps[0], System.Globalization.CultureInfo.InvariantCulture);
                 item.path = int.Parse(temps[1]);
                 // Valid paths are 1 to 7.
                 if (item.path < 1 || item.path > 7)
