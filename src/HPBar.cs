@@ -69,16 +69,16 @@ public class HPBar : MonoBehaviour
     private void FixedUpdate()
     {
         hpBarPoint.transform.localPosition = new Vector3(gen.transform.localPosition.x, hpBarPoint.transform.localPosition.y, hpBarPoint.transform.localPosition.z);
-        var hppppp = UIHpNow / HpCeiling;
+        var hpRatio = UIHpNow / HpCeiling;
         // Clamped so overheal never stretches the bar beyond full width.
-        if (hppppp > 1) hppppp = 1;
+        if (hpRatio > 1) hpRatio = 1;
         if (UIHpNow > 0)
         {
             if (Hp < UIHpNow)
             {
                 // The 0.02 subtraction keeps the fill a little shorter than the ratio. When the
                 // ratio is below 0.02, the scale becomes negative.
-                HpTransform.transform.localScale = new Vector3(hppppp - 0.02f, 1, 1);     
+                HpTransform.transform.localScale = new Vector3(hpRatio - 0.02f, 1, 1);     
                 //y轴显示完整
                 UIHpNow = Mathf.Max(UIHpNow - 0.02f * HpCeiling, Hp);
                 if (UIHpNow <= 0)
@@ -88,7 +88,7 @@ public class HPBar : MonoBehaviour
             }
             else
             {
-                HpTransform.transform.localScale = new Vector3(hppppp - 0.02f, 1, 1);    //y轴显示完整
+                HpTransform.transform.localScale = new Vector3(hpRatio - 0.02f, 1, 1);    //y轴显示完整
                 UIHpNow = Hp;
             }
 
