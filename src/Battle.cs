@@ -1347,10 +1347,10 @@ public class Battle : MonoBehaviour
         return temp;
     }
 
-    void GetAllChildren(Transform tas, ref List<Transform> list)
+    void GetAllChildren(Transform root, ref List<Transform> list)
     {
-        list.Add(tas);
-        foreach (Transform tran in tas)
+        list.Add(root);
+        foreach (Transform tran in root)
         {
             GetAllChildren(tran, ref list);
         }

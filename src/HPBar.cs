@@ -226,10 +226,10 @@ public class HPBar : MonoBehaviour
     /// <summary>
     /// Depth-first traversal that includes the root itself.
     /// </summary>
-    private void GetAllChildren(Transform tas, ref List<Transform> list)
+    private void GetAllChildren(Transform root, ref List<Transform> list)
     {
-        list.Add(tas);
-        foreach (Transform child in tas)
+        list.Add(root);
+        foreach (Transform child in root)
         {
             GetAllChildren(child, ref list);
         }
