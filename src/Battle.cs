@@ -1391,8 +1391,8 @@ public class Battle : MonoBehaviour
             {
                 // Real time is used because taps are only read while paused, when timeScale is 0.
                 // A tap is a press and release under 0.2 s apart.
-                float aaaTime = Mathf.Abs(Time.realtimeSinceStartup - mouseDownTime);
-                if (aaaTime > 0 && aaaTime < 0.2f)
+                float pressDuration = Mathf.Abs(Time.realtimeSinceStartup - mouseDownTime);
+                if (pressDuration > 0 && pressDuration < 0.2f)
                 {
                     Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     RaycastHit hit;
