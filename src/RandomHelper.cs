@@ -103,18 +103,18 @@ public class RandomHelper
             {
                 MonsterGoropItem item = new MonsterGoropItem();
                 // Split only at the first "_", so a weight list with several "_"-joined options
-                // stays whole in sdf[1] and reaches GetRandomItem.
-                string[] sdf=str2.Split(new char[] { '_' }, 2);
-                sdf[0] = sdf[0].Replace("(", string.Empty);
-                sdf[0] = sdf[0].Replace(")", string.Empty);
-                string[] sxx = sdf[0].Split(':');
+                // stays whole in parts[1] and reaches GetRandomItem.
+                string[] parts=str2.Split(new char[] { '_' }, 2);
+                parts[0] = parts[0].Replace("(", string.Empty);
+                parts[0] = parts[0].Replace(")", string.Empty);
+                string[] xAndPath = parts[0].Split(':');
 
-                item.x = float.Parse(sxx[0], System.Globalization.CultureInfo.InvariantCulture);
-                item.path = int.Parse(sxx[1]);
+                item.x = float.Parse(xAndPath[0], System.Globalization.CultureInfo.InvariantCulture);
+                item.path = int.Parse(xAndPath[1]);
 
-                sdf[1] = sdf[1].Replace("(", string.Empty);
-                sdf[1] = sdf[1].Replace(")", string.Empty);
-                item.monterID = GetRandomItem(sdf[1]).id;
+                parts[1] = parts[1].Replace("(", string.Empty);
+                parts[1] = parts[1].Replace(")", string.Empty);
+                item.monterID = GetRandomItem(parts[1]).id;
                 monsters.Add(item);
             }
         }
@@ -133,16 +133,16 @@ public class RandomHelper
         for (int i = 0; i < group.GetLength(0); i++)
         {
             string drop = group[i];
-            string[] ds = drop.Split('_');
-            string dropList = ds[0];
-            int dropRate = int.Parse(ds[1]);
-            int dropNum = int.Parse(ds[2]);
+            string[] dropFields = drop.Split('_');
+            string dropList = dropFields[0];
+            int dropRate = int.Parse(dropFields[1]);
+            int dropNum = int.Parse(dropFields[2]);
             int maxDropRate = 0;
-            string[] dl = dropList.Split(';');
-            for (int j = 0; j < dl.GetLength(0); j++)
+            string[] dropEntries = dropList.Split(';');
+            for (int j = 0; j < dropEntries.GetLength(0); j++)
             {
                 // Total weight of the group. The roll below is drawn in 0..total-1.
-                maxDropRate += int.Parse(dl[j].Split(',')[2]);
+                maxDropRate += int.Parse(dropEntries[j].Split(',')[2]);
             }
             if (UnityEngine.Random.Range(0, 10000) < dropRate)
             {
@@ -151,9 +151,9 @@ public class RandomHelper
                     int randomValue = UnityEngine.Random.Range(0, maxDropRate);
                     int currentRate = 0;
                     int dropIndex = -1;
-                    for (int z = 0; z < dl.GetLength(0); z++)
+                    for (int z = 0; z < dropEntries.GetLength(0); z++)
                     {
-                        currentRate += int.Parse(dl[z].Split(',')[2]);
+                        currentRate += int.Parse(dropEntries[z].Split(',')[2]);
                         // Cumulative pick. With weights 3 and 7, rolls 0-2 pick the first entry
                         // and rolls 3-9 pick the second.
                         if (currentRate > randomValue)
@@ -162,8 +162,8 @@ public class RandomHelper
                             break;
                         }
                     }
-                    int newItemID = int.Parse(dl[dropIndex].Split(',')[0]);
-                    int newItemNum = int.Parse(dl[dropIndex].Split(',')[1]);
+                    int newItemID = int.Parse(dropEntries[dropIndex].Split(',')[0]);
+                    int newItemNum = int.Parse(dropEntries[dropIndex].Split(',')[1]);
                     if (dicItemNumber.ContainsKey(newItemID))
                     {
                         dicItemNumber[newItemID] += newItemNum;
@@ -189,21 +189,21 @@ public class RandomHelper
         List<RandomItem> items = new List<RandomItem>();
         foreach (string str2 in strings)
         {
-            string[] sds = str2.Split(':');
+            string[] idAndWeight = str2.Split(':');
             RandomItem it;
             it = new RandomItem();
-            it.id = sds[0];
-            it.wight = int.Parse(sds[1]);
+            it.id = idAndWeight[0];
+            it.wight = int.Parse(idAndWeight[1]);
             items.Add(it);
             maxWight += it.wight;
         }
         int currentWight = 0;
         int randomIndex = -1;
-        int iw = UnityEngine.Random.Range(0, maxWight);
+        int roll = UnityEngine.Random.Range(0, maxWight);
         for (int varI = 0; varI < items.Count; varI++)
         {
             currentWight += items[varI].wight;
-            if (iw < currentWight)
+            if (roll < currentWight)
             {
                 randomIndex = varI;
                 break;
@@ -222,20 +222,20 @@ public class RandomHelper
         List<RItem> items = new List<RItem>();
         foreach (string str2 in strings)
         {
-            string[] sds = str2.Split(',');
+            string[] idAndWeight = str2.Split(',');
             RItem it = new RItem();
-            it.id = int.Parse(sds[0]);
-            it.wight = int.Parse(sds[1]);
+            it.id = int.Parse(idAndWeight[0]);
+            it.wight = int.Parse(idAndWeight[1]);
             items.Add(it);
             maxWight += it.wight;
         }
         int currentWight = 0;
         int randomIndex = -1;
-        int iw = UnityEngine.Random.Range(0, maxWight);
+        int roll = UnityEngine.Random.Range(0, maxWight);
         for (int varI = 0; varI < items.Count; varI++)
         {
             currentWight += items[varI].wight;
-            if (iw < currentWight)
+            if (roll < currentWight)
             {
                 randomIndex = varI;
                 break;
