@@ -247,11 +247,11 @@ public class TestConfig : MonoBehaviour
     /// <summary>
     /// Group 31002 must exist or the indexer throws.
     /// </summary>
-    void TestGaa()
+    void LogGroup31002Monsters()
     {
-        List<RandomHelper.MonsterGoropItem> migi = RandomHelper.GetMonsterGroup(groupCfgDic[31002].Spwan);
+        List<RandomHelper.MonsterGoropItem> groupItems = RandomHelper.GetMonsterGroup(groupCfgDic[31002].Spwan);
 
-        foreach (RandomHelper.MonsterGoropItem item in migi)
+        foreach (RandomHelper.MonsterGoropItem item in groupItems)
         {
             Debug.Log(item.monterID);
         }
@@ -330,11 +330,11 @@ public class TestConfig : MonoBehaviour
                     int groupid = int.Parse(str2[0]);
                     if (groupCfgDic.ContainsKey(groupid))
                     {
-                        List<RandomHelper.MonsterGoropItem> migiid = RandomHelper.GetMonsterGroup(groupCfgDic[groupid].Spwan);
-                        foreach (RandomHelper.MonsterGoropItem mgi in migiid)
+                        List<RandomHelper.MonsterGoropItem> groupItems = RandomHelper.GetMonsterGroup(groupCfgDic[groupid].Spwan);
+                        foreach (RandomHelper.MonsterGoropItem groupItem in groupItems)
                         {
                             sLruSum++;
-                            if (CheckRage(mgi.monterID))
+                            if (CheckRage(groupItem.monterID))
                             {
                                 rlSum++;
                             }
@@ -363,7 +363,7 @@ public class TestConfig : MonoBehaviour
             }
         }
         // Dividing by sum gives NaN when no monsters were counted.
-        string reeee = string.Format("总共出现 {0} 只僵尸\n总共触发 {1} 次狂暴\n平均每只僵尸狂暴的概率是 {2} ;\n平均每个stage触发狂暴的次数为 {3};\n\n", sum, rageCount, (float)rageCount / (float)sum, (float)rageCount / (float)stageCfgDic.Count);
+        string report = string.Format("总共出现 {0} 只僵尸\n总共触发 {1} 次狂暴\n平均每只僵尸狂暴的概率是 {2} ;\n平均每个stage触发狂暴的次数为 {3};\n\n", sum, rageCount, (float)rageCount / (float)sum, (float)rageCount / (float)stageCfgDic.Count);
         List<MITEM> mitems = new List<MITEM>();
         foreach (KeyValuePair<int, int> item in randomDic)
         {
@@ -380,9 +380,9 @@ public class TestConfig : MonoBehaviour
         });
         foreach (MITEM item in mitems)
         {
-            reeee += string.Format("共有\t{0}个stage触发\t{1}次狂暴，所占比例为\t{2}\n", item.count, item.times, item.precent);
+            report += string.Format("共有\t{0}个stage触发\t{1}次狂暴，所占比例为\t{2}\n", item.count, item.times, item.precent);
         }
-        Debug.Log(reeee);
+        Debug.Log(report);
     }
     #endregion
     /// <summary>
