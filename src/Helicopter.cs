@@ -346,7 +346,7 @@ public class Helicopter : MonoBehaviour
 		{	
 			float firTime= 0f;//发射时间 。攻击速度。发射数量
 			int firCount = -1;//v*t=<n
-			int eo = 0;
+			int shotsFired = 0;
 			
 			ParticleSystem.EmissionModule emission= AmmoDrop.emission;
 			emission.enabled=true;
@@ -373,7 +373,7 @@ public class Helicopter : MonoBehaviour
 					if(PlayerData.Instance.BasicData.Bullets > AmmoConsume)
 					{
 						firCount = Mathf.CeilToInt(firTime/atkSpace);
-						eo++;
+						shotsFired++;
 						Fire(rx); 
 					}else
 					{
@@ -423,14 +423,14 @@ public class Helicopter : MonoBehaviour
 			ax=autoStartPosX;
 		}
 		
-		float azz= UnityEngine.Random.Range(NormalStageData.ZombieLine7.z, NormalStageData.ZombieLine1.z);
+		float targetZ= UnityEngine.Random.Range(NormalStageData.ZombieLine7.z, NormalStageData.ZombieLine1.z);
 		
-		float ayy= k * azz + b;
+		float targetY= k * targetZ + b;
 		float arx=ax;
-		Vector3 xxx=GunUD.TransformDirection(Vector2.right).normalized;
-		Vector3 yyy=new Vector2(arx,ayy)-(Vector2)gunOrigin;
-		Vector3 ya=yyy.normalized;//单位化向量;
-		float angle= Vector2.Angle(xxx,ya)*Mathf.Sign(ya.x-xxx.x);
+		Vector3 gunRight=GunUD.TransformDirection(Vector2.right).normalized;
+		Vector3 toTarget=new Vector2(arx,targetY)-(Vector2)gunOrigin;
+		Vector3 toTargetDir=toTarget.normalized;//单位化向量;
+		float angle= Vector2.Angle(gunRight,toTargetDir)*Mathf.Sign(toTargetDir.x-gunRight.x);
 		return angle;
 	}
 
@@ -878,8 +878,8 @@ public class Helicopter : MonoBehaviour
 		while(time<1f)
 		{
 			time+=Time.deltaTime;
-			Quaternion dd=Quaternion.Lerp(from,to,time);
-			GunUD.rotation=dd;
+			Quaternion rotation=Quaternion.Lerp(from,to,time);
+			GunUD.rotation=rotation;
 			yield return null;
 		}
 	}
