@@ -507,22 +507,22 @@ public class SPUI_Mercenary : SPUI_Panel
 
 	void DragLeftButtonFinshed()
 	{
-		int bin = 90;
+		int rowHeight = 90;
 		// Snaps the scroll to the nearest multiple of 90. For y = 130: 130 / 90 = 1 with a
 		// remainder of 40, which is below 45, so the target is 90. For y = 140 the remainder is
 		// 50, so the target is 180.
-		int suo = (int)FR_Left.transform.parent.localPosition.y / bin;
-		int yu = (int)FR_Left.transform.parent.localPosition.y % bin;
+		int rows = (int)FR_Left.transform.parent.localPosition.y / rowHeight;
+		int remainder = (int)FR_Left.transform.parent.localPosition.y % rowHeight;
 
 		int dis = 0;
 		// 向下移动,回到下边的位置
-		if(yu < bin/2)
+		if(remainder < rowHeight/2)
 		{
-			dis = suo * bin;
+			dis = rows * rowHeight;
 		}
 		else
 		{
-			dis = (suo + 1) * bin;
+			dis = (rows + 1) * rowHeight;
 		}
 
 		FR_Left.transform.parent.GetComponent<SpringPanel>().target = new Vector3(-412.1329f, dis, 0);
@@ -638,10 +638,10 @@ public class SPUI_Mercenary : SPUI_Panel
 		CreateMode(moduleParent , name , weaponName);
 		model.transform.FindChild("wu_qi").gameObject.SetActive(false);
 
-		Transform wqq = model.transform.FindChild("wu_qi1");
+		Transform secondWeaponMount = model.transform.FindChild("wu_qi1");
 
-		if(wqq != null)
-			wqq.gameObject.SetActive(false);
+		if(secondWeaponMount != null)
+			secondWeaponMount.gameObject.SetActive(false);
 
 		Animation anim = model.GetComponent<Animation>();
 		anim.Play("Die");
@@ -755,9 +755,9 @@ public class SPUI_Mercenary : SPUI_Panel
 		Animation anim = model.GetComponent<Animation>();
 		model.transform.FindChild("wu_qi").gameObject.SetActive(true);
 
-		Transform wqq = model.transform.FindChild("wu_qi1");
-		if(wqq != null)
-			wqq.gameObject.SetActive(true);
+		Transform secondWeaponMount = model.transform.FindChild("wu_qi1");
+		if(secondWeaponMount != null)
+			secondWeaponMount.gameObject.SetActive(true);
 		
 		model.transform.parent.transform.localPosition = new Vector3(43, -94.8f, -30f);
 		
@@ -909,8 +909,8 @@ public class SPUI_Mercenary : SPUI_Panel
 			NormalizeTransform(e);
 			e.SetActive(true);
 			
-			UISprite usc = GetbyPath("Pfb_Icon", e).GetComponent<UISprite>();
-			usc.spriteName = ei.icon;
+			UISprite icon = GetbyPath("Pfb_Icon", e).GetComponent<UISprite>();
+			icon.spriteName = ei.icon;
 			
 			UIEventListener.Get(e).onPress += ClickEmotionIcon;
 			
@@ -1475,10 +1475,10 @@ public class SPUI_Mercenary : SPUI_Panel
 		GetbyPath("NextData/NextHit", FR_FightLv).GetComponent<UILabel>().text = nextHit.ToString();
 	}
 	
-	public void RefreshExploration(int lv, int survivalValue, int nextVsal)
+	public void RefreshExploration(int lv, int survivalValue, int nextValue)
 	{
 		// A negative next value marks the maximum level.
-		bool isMax = nextVsal < 0;
+		bool isMax = nextValue < 0;
 		
 		GetbyPath("LB_Lv", FR_Exploration).GetComponent<UILabel>().text = lv.ToString();
 		GetbyPath("Data/Val1", FR_Exploration).GetComponent<UILabel>().text = survivalValue.ToString();
@@ -1486,7 +1486,7 @@ public class SPUI_Mercenary : SPUI_Panel
 		GetbyPath("Data/Max", FR_Exploration).SetActive(isMax);
 		GetbyPath("Data/NotMax", FR_Exploration).SetActive(!isMax);
 		
-		GetbyPath("Data/NotMax/Val2", FR_Exploration).GetComponent<UILabel>().text = nextVsal.ToString();
+		GetbyPath("Data/NotMax/Val2", FR_Exploration).GetComponent<UILabel>().text = nextValue.ToString();
 	}
 
 	private int _phy_needitemID;
@@ -1936,34 +1936,34 @@ public class SPUI_Mercenary : SPUI_Panel
 	private void SetReformWeaponAtr(Transform pfb , Attribute atr , int name, string format = null)
 	{
 		GameObject go = Instantiate(pfb.gameObject) as GameObject;
-		float ccc = atr.next - atr.now;
+		float delta = atr.next - atr.now;
 		GetbyPath("Name" , go).GetComponent<UILabel>().text = Language.Instance.GetWord(name);
 		
 		// The arrow shows the direction of next minus now. It is hidden when there is no change.
-		if(ccc == 0)
+		if(delta == 0)
 		{
 			GetbyPath("Flag" , go).SetActive(false);
-		}else if(ccc > 0)
+		}else if(delta > 0)
 		{
 			GetbyPath("Flag" , go).GetComponent<UISprite>().spriteName = "ar_up";
 		}
-		else if(ccc < 0)
+		else if(delta < 0)
 		{
 			GetbyPath("Flag" , go).GetComponent<UISprite>().spriteName = "ar_down";
 		}
 
 		if(format == null)
 		{
-			if(ccc==0)
+			if(delta==0)
 			{GetbyPath("Add" , go).GetComponent<UILabel>().text = string.Empty;}
 			else
-			{GetbyPath("Add" , go).GetComponent<UILabel>().text = Mathf.Abs(ccc).ToString();}
+			{GetbyPath("Add" , go).GetComponent<UILabel>().text = Mathf.Abs(delta).ToString();}
 			GetbyPath("Val" , go).GetComponent<UILabel>().text = atr.next.ToString();
 		}
 		else
 		{
-			if(ccc!=0)
-			{GetbyPath("Add" , go).GetComponent<UILabel>().text = Mathf.Abs(ccc).ToString();}
+			if(delta!=0)
+			{GetbyPath("Add" , go).GetComponent<UILabel>().text = Mathf.Abs(delta).ToString();}
 			else
 			{GetbyPath("Add" , go).GetComponent<UILabel>().text = string.Empty;}
 			if(atr.next!=0)
@@ -2116,11 +2116,11 @@ public class SPUI_Mercenary : SPUI_Panel
 			GetbyPath("Data/Val2", FR_HS_Start).GetComponent<UILabel>().text = hs.next.ToString();
 			
 			// Splits the seconds into hours, minutes and seconds. 3725 gives 1, 2 and 5.
-			int hou = allTime / 3600;
-			int fen = (allTime % 3600) / 60;
-			int miao = (allTime % 3600) % 60;
+			int hours = allTime / 3600;
+			int minutes = (allTime % 3600) / 60;
+			int seconds = (allTime % 3600) % 60;
 			
-			LB_HS_Info.text = string.Format(Language.Instance.GetWord(1000304) , hou , fen , miao);
+			LB_HS_Info.text = string.Format(Language.Instance.GetWord(1000304) , hours , minutes , seconds);
 			SP_HS_ItemIcon.spriteName = icon;
 			// A shortfall is shown in red.
 			if(itemCount >= needCount) 
@@ -2143,12 +2143,12 @@ public class SPUI_Mercenary : SPUI_Panel
 		SL_HS_Time.value = (float)trainHeadShotTimePass / (float)trainHeadShotTime;
 	}
 	
-	public void RefreshHeadShotOil(int mun)
+	public void RefreshHeadShotOil(int oilCost)
 	{
 		// Pre-decrements the elapsed count so that the first RefreshHeadShotTime tick, which runs
 		// at once with zero delay, shows exactly passTime. The timer then adds one second per
 		// call.
-		LB_HS_NeedOil.text = mun.ToString();
+		LB_HS_NeedOil.text = oilCost.ToString();
 	}
 	
 	// 线索界面
