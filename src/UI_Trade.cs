@@ -199,7 +199,7 @@ public class UI_Trade : UI_Logic
 
             {
 
-                double aa = 1;
+                double tradeRate = 1;
 
 
 
@@ -220,14 +220,14 @@ public class UI_Trade : UI_Logic
 
 
 
-                    aa = data.TradeRate;
+                    tradeRate = data.TradeRate;
 
                 }
 
 
 
                 // Rounded up, e.g. parm 10 and rate 1.25 give 13 per oil.
-                partites = Mathf.CeilToInt((float)(parm * aa));
+                partites = Mathf.CeilToInt((float)(parm * tradeRate));
 
             }
 
