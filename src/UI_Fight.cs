@@ -172,11 +172,11 @@ public class UI_Fight : UI_Logic
         {
             type = 4;
         }
-        var ttt = type;
+        var tradeType = type;
         Globals.MUIManager.AddUI<UI_Trade>((uipage) =>
         {
             uipage.flag = 1;
-            uipage.FreshUI(ttt);
+            uipage.FreshUI(tradeType);
         });
     }
 
@@ -242,7 +242,7 @@ public class UI_Fight : UI_Logic
 
     public Dictionary<int, GameObject> SetHeroList(List<int> inFormation,int current)
     {
-        List<UIHeroHead> uihh = new List<UIHeroHead>();
+        List<UIHeroHead> heroHeads = new List<UIHeroHead>();
         foreach (MercenaryData data in AllMercenaries.Values)
         {
             if (data.MercenaryStates != EMercenaryStates.ACTIVE)
@@ -275,9 +275,9 @@ public class UI_Fight : UI_Logic
             	}
             }
              
-            uihh.Add(t1);
+            heroHeads.Add(t1);
         }
-        return spui.SetHeroList(uihh);
+        return spui.SetHeroList(heroHeads);
     }
 
     public bool ShowPanel {get;private set;}
