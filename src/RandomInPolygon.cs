@@ -23,7 +23,7 @@ public class RandomInPolygon
     /// Recursion guard for Triangulation, reset per polygon; stops after 100 calls even if the
     /// polygon is not finished.
     /// </summary>
-    private static int dsd=0;
+    private static int triangulationCalls=0;
 
     /// <summary>
 	/// 在三角形上随机生成一个点
@@ -170,9 +170,9 @@ public class RandomInPolygon
         {
             List<Vector3> vc = new List<Vector3>();
 
-            foreach (Vector2 posvc in item)
+            foreach (Vector2 point in item)
             {
-                vc.Add(posvc);
+                vc.Add(point);
             }
 
             STriangulation3(vc);
@@ -193,14 +193,14 @@ public class RandomInPolygon
         // Drops the repeated closing point so each vertex appears once while clipping.
         temp.RemoveAt(temp.Count - 1);
 
-        dsd = 0;
+        triangulationCalls = 0;
         Triangulation(ref temp, ref triangles);
     }
     // 获得一个合适的三角形
     static void Triangulation(ref List<Vector3> points, ref List<Trinagle> triangles)
     {
-        dsd++;
-        if (dsd > 100)
+        triangulationCalls++;
+        if (triangulationCalls > 100)
         {
             return ;
         }
@@ -222,10 +222,10 @@ public class RandomInPolygon
             // 判断是否为逆时针
             if (!CheckIsAntiClockwise(vtemp))
             {
-                Vector3 vcpd = new Vector3();
-                vcpd = points[0];
+                Vector3 firstPoint = new Vector3();
+                firstPoint = points[0];
                 
-                points.Add(vcpd);
+                points.Add(firstPoint);
                 points.RemoveAt(0);
             }
             else //判断另外的点是否在三角形内
@@ -258,9 +258,9 @@ public class RandomInPolygon
                 }
                 else
                 {
-                    Vector3 vcpd = new Vector3();
-                    vcpd = points[0];
-                    points.Add(vcpd);
+                    Vector3 firstPoint = new Vector3();
+                    firstPoint = points[0];
+                    points.Add(firstPoint);
                     points.RemoveAt(0);
                 }
 
