@@ -130,15 +130,15 @@ public class ResourcePoint
 			if (sobj != null)
 				k = sobj.FightAbilityFix;
 			byte diff = 0;
-			float coy = FCfacor / PlayerData.Instance.FCfactor () / k;
+			float powerRatio = FCfacor / PlayerData.Instance.FCfactor () / k;
 
 			float RandowRate  = Globals.MDataTableManager.GetFuncPara(58);
 
-			if (coy < Globals.MDataTableManager.GetFuncPara(55) + RandowRate) 
+			if (powerRatio < Globals.MDataTableManager.GetFuncPara(55) + RandowRate) 
 			{
 				diff = 1;
 			}
-			else if (coy < Globals.MDataTableManager.GetFuncPara(56) + RandowRate)
+			else if (powerRatio < Globals.MDataTableManager.GetFuncPara(56) + RandowRate)
 			{
 				diff = 2;
 			}
