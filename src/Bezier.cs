@@ -91,24 +91,24 @@ public class Bezier
         //计算曲线点
         private float beze_x(float t)
         {
-            float cerf = 1.0f - t;
-            return cerf * cerf * cerf * P0.x + 3.0f * cerf * cerf * t * P1.x + 3.0f * cerf * t * t * P2.x + t * t * t * P3.x;
+            float oneMinusT = 1.0f - t;
+            return oneMinusT * oneMinusT * oneMinusT * P0.x + 3.0f * oneMinusT * oneMinusT * t * P1.x + 3.0f * oneMinusT * t * t * P2.x + t * t * t * P3.x;
         }
         private float beze_y(float t)
         {
-            float cerf = 1.0f - t;
-            return cerf * cerf * cerf * P0.y + 3.0f * cerf * cerf * t * P1.y + 3.0f * cerf * t * t * P2.y + t * t * t * P3.y;
+            float oneMinusT = 1.0f - t;
+            return oneMinusT * oneMinusT * oneMinusT * P0.y + 3.0f * oneMinusT * oneMinusT * t * P1.y + 3.0f * oneMinusT * t * t * P2.y + t * t * t * P3.y;
         }
         private float beze_speed_x(float t)
         {
-            float cerf = 1.0f - t;
+            float oneMinusT = 1.0f - t;
             // Derivative of the cubic in x, i.e. speed along x at t.
-            return (-3.0f * P0.x) * cerf * cerf + 3.0f * P1.x * cerf * cerf - 6.0f * P1.x * cerf * t + 6.0f * P2.x * cerf * t - 3.0f * P2.x * t * t + 3.0f * P3.x * t * t;
+            return (-3.0f * P0.x) * oneMinusT * oneMinusT + 3.0f * P1.x * oneMinusT * oneMinusT - 6.0f * P1.x * oneMinusT * t + 6.0f * P2.x * oneMinusT * t - 3.0f * P2.x * t * t + 3.0f * P3.x * t * t;
         }
         private float beze_speed_y(float t)
         {
-            float cerf = 1.0f - t;
-            return (-3.0f * P0.y) * cerf * cerf + 3.0f * P1.y * cerf * cerf - 6.0f * P1.y * cerf * t + 6.0f * P2.y * cerf * t - 3.0f * P2.y * t * t + 3.0f * P3.y * t * t;
+            float oneMinusT = 1.0f - t;
+            return (-3.0f * P0.y) * oneMinusT * oneMinusT + 3.0f * P1.y * oneMinusT * oneMinusT - 6.0f * P1.y * oneMinusT * t + 6.0f * P2.y * oneMinusT * t - 3.0f * P2.y * t * t + 3.0f * P3.y * t * t;
         }
         private float beze_speed(float t)
         {
