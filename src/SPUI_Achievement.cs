@@ -571,32 +571,32 @@ public class SPUI_Achievement : SPUI_Panel {
     /// within that, complete before incomplete. Swaps happen only on a strict mismatch, so equal
     /// items keep their relative order.
     /// </summary>
-    public void SortItems (ref List<Item> headss) {
-        Item pr;
-        for (int i = headss.Count; i > 0; i--) {
+    public void SortItems (ref List<Item> items) {
+        Item swap;
+        for (int i = items.Count; i > 0; i--) {
             for (int j = 0; j < i - 1; j++) {
-                if (headss[j].compeleteNum != headss[j].allNum && headss[j + 1].compeleteNum == headss[j + 1].allNum) {
-                    pr = headss[j];
-                    headss[j] = headss[j + 1];
-                    headss[j + 1] = pr;
+                if (items[j].compeleteNum != items[j].allNum && items[j + 1].compeleteNum == items[j + 1].allNum) {
+                    swap = items[j];
+                    items[j] = items[j + 1];
+                    items[j + 1] = swap;
                 }
             }
         }
-        for (int i = headss.Count; i > 0; i--) {
+        for (int i = items.Count; i > 0; i--) {
             for (int j = 0; j < i - 1; j++) {
-                if (!headss[j].isOpen && headss[j + 1].isOpen) {
-                    pr = headss[j];
-                    headss[j] = headss[j + 1];
-                    headss[j + 1] = pr;
+                if (!items[j].isOpen && items[j + 1].isOpen) {
+                    swap = items[j];
+                    items[j] = items[j + 1];
+                    items[j + 1] = swap;
                 }
             }
         }
-        for (int i = headss.Count; i > 0; i--) {
+        for (int i = items.Count; i > 0; i--) {
             for (int j = 0; j < i - 1; j++) {
-                if (headss[j].hasGet && !headss[j + 1].hasGet) {
-                    pr = headss[j];
-                    headss[j] = headss[j + 1];
-                    headss[j + 1] = pr;
+                if (items[j].hasGet && !items[j + 1].hasGet) {
+                    swap = items[j];
+                    items[j] = items[j + 1];
+                    items[j + 1] = swap;
                 }
             }
         }
