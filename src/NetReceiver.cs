@@ -1399,28 +1399,28 @@ public class NetReceiver
     /// Event map positions are clamped to x in [-2356, 450] and y in [-805, 207]. For example,
     /// (600, -900) becomes (450, -805).
     /// </summary>
-    private Vector2 CheckLocation(Vector2 dada)
+    private Vector2 CheckLocation(Vector2 position)
     {
        
-        if (dada.x < -2356)
+        if (position.x < -2356)
         {
-            dada.x = -2356;
+            position.x = -2356;
         }
-        else if (dada.x > 450)
+        else if (position.x > 450)
         {
-            dada.x = 450;
-        }
-
-        if (dada.y > 207)
-        {
-            dada.y = 207;
-        }
-        else if (dada.y < -805)
-        {
-            dada.y = -805;
+            position.x = 450;
         }
 
-        return  dada;
+        if (position.y > 207)
+        {
+            position.y = 207;
+        }
+        else if (position.y < -805)
+        {
+            position.y = -805;
+        }
+
+        return  position;
     }
     public void OnHandleRandomEventRes(CMsgHandleRandomEventRes msg)
     {
