@@ -289,10 +289,10 @@ public class SPUI_SecondaryRes : SPUI_Panel
         int bai = (int)(ds % 1000 / 100);
         //千
         int qian = (int)(ds / 1000);
-        return dd(qian) + "\n" + dd(bai) + "\n" + dd(shi) + "\n" + dd(ge);
+        return Stars(qian) + "\n" + Stars(bai) + "\n" + Stars(shi) + "\n" + Stars(ge);
     }
 
-    string dd(int n)
+    string Stars(int n)
     {
         return HelpUtil.GetAmounts(n);
     }

@@ -709,7 +709,7 @@ public class SPUI_Unlimited : SPUI_Panel
         // The text may contain a literal backslash-n, which is turned into a real line break.
         text = text.Replace("\\n", "\n");
         base.GetbyPath("Anchor_Center/Normal/ResourseAmount/LB_Name").GetComponent<UILabel>().text = text;
-        base.GetbyPath("Anchor_Center/Normal/ResourseAmount/LB_Va_T").GetComponent<UILabel>().text = this.dd(totVal);
+        base.GetbyPath("Anchor_Center/Normal/ResourseAmount/LB_Va_T").GetComponent<UILabel>().text = this.Stars(totVal);
         // Stars 1 to dif are active. For example, dif 2 shows stars 1 and 2; dif 0 or less shows
         // none.
         for (int i = 1; i <= 3; i++)
@@ -731,10 +731,10 @@ public class SPUI_Unlimited : SPUI_Panel
         int n2 = ds % 100 / 10;
         int n3 = ds % 1000 / 100;
         int n4 = ds / 1000;
-        return this.dd(n4) + "\n" + this.dd(n3) + "\n" + this.dd(n2) + "\n" + this.dd(n);
+        return this.Stars(n4) + "\n" + this.Stars(n3) + "\n" + this.Stars(n2) + "\n" + this.Stars(n);
     }
 
-    private string dd(int n)
+    private string Stars(int n)
     {
         return HelpUtil.GetAmounts(n);
     }
