@@ -279,16 +279,16 @@ public class SPUI_SecondaryRes : SPUI_Panel
         spring.enabled = true;
     }
 
-    string NumStr(int ds)
+    string NumStr(int amount)
     {
         //个
-        int ge = (int)(ds % 10);
+        int ge = (int)(amount % 10);
         //十
-        int shi = (int)(ds % 100 / 10);
+        int shi = (int)(amount % 100 / 10);
         //百
-        int bai = (int)(ds % 1000 / 100);
+        int bai = (int)(amount % 1000 / 100);
         //千
-        int qian = (int)(ds / 1000);
+        int qian = (int)(amount / 1000);
         return Stars(qian) + "\n" + Stars(bai) + "\n" + Stars(shi) + "\n" + Stars(ge);
     }
 

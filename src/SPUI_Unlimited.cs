@@ -723,14 +723,14 @@ public class SPUI_Unlimited : SPUI_Panel
         this.LB_Difficulty.enabled = true;
     }
 
-    private string NumStr(int ds)
+    private string NumStr(int amount)
     {
         // Splits the amount into four lines: thousands, hundreds, tens and ones. The first part is
         // not capped, so 12345 gives 12, 3, 4, 5.
-        int n = ds % 10;
-        int n2 = ds % 100 / 10;
-        int n3 = ds % 1000 / 100;
-        int n4 = ds / 1000;
+        int n = amount % 10;
+        int n2 = amount % 100 / 10;
+        int n3 = amount % 1000 / 100;
+        int n4 = amount / 1000;
         return this.Stars(n4) + "\n" + this.Stars(n3) + "\n" + this.Stars(n2) + "\n" + this.Stars(n);
     }
 
