@@ -180,15 +180,15 @@ public class ScenesManager : MonoBehaviour
     /// Reads the low 32 bits as 0xRRGGBBAA. For example, 0xFF800040 gives red 255, green 128, blue
     /// 0, alpha 64.
     /// </summary>
-    private Color32 FomateColor(ulong dd)
+    private Color32 FomateColor(ulong rgba)
     {
-        byte alpha = (byte)(dd & 0xff);
-        dd >>= 8;
-        byte blue = (byte)(dd & 0xff);
-        dd >>= 8;
-        byte green = (byte)(dd & 0xff);
-        dd >>= 8;
-        byte red = (byte)(dd & 0xff);
+        byte alpha = (byte)(rgba & 0xff);
+        rgba >>= 8;
+        byte blue = (byte)(rgba & 0xff);
+        rgba >>= 8;
+        byte green = (byte)(rgba & 0xff);
+        rgba >>= 8;
+        byte red = (byte)(rgba & 0xff);
         return new Color32(red, green, blue, alpha);
     }
 
