@@ -1013,20 +1013,20 @@ public class UI_Main : UI_Logic
             FindFallPoint2(currentPos);
         }
 
-        var tst = string.Empty;
+        var joined = string.Empty;
         var needcount = PlayerData.Instance.DeadTideData.fallRespint.Count;
         int i = 0;
         foreach (var item in PlayerData.Instance.DeadTideData.fallRespint)
         {
             i++;
             if (i != needcount)
-                tst += item + ",";
+                joined += item + ",";
             else
-                tst += item;
+                joined += item;
         }
 
-        Debug.Log(tst);
-        return tst;
+        Debug.Log(joined);
+        return joined;
     }
 
 
