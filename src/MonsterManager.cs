@@ -28,7 +28,7 @@ public partial class MonsterManager : MonoBehaviour
 		public float     radius;
 		public float     intervalTime;
 		public float     allTime;
-		public float     dmgmutp;
+		public float     damageMultiplier;
 		public IHeroPosInfo   hero;
 		public MGameObject   effect;
 	}
@@ -1615,7 +1615,7 @@ public partial class MonsterManager : MonoBehaviour
 						{
 							if (zombieList[i] != null)
 							{
-								int dmg = (int)(carolBombList[j].hero.heroFightData.GetHitVal(zombieList[i].monsterData.Shield, true) * carolBombList[j].dmgmutp);
+								int dmg = (int)(carolBombList[j].hero.heroFightData.GetHitVal(zombieList[i].monsterData.Shield, true) * carolBombList[j].damageMultiplier);
 								zombieList[i].CarolBurn(carolBombList[j].allTime, carolBombList[j].intervalTime,dmg, hero);
 							}
 						}
@@ -1675,7 +1675,7 @@ public partial class MonsterManager : MonoBehaviour
 			bomb1.radius = float.Parse(prams[1], CultureInfo.InvariantCulture);
 			bomb1.allTime = float.Parse(prams[3], CultureInfo.InvariantCulture) / 1000;
 			bomb1.intervalTime = float.Parse(prams[4], CultureInfo.InvariantCulture) / 1000;
-			bomb1.dmgmutp = float.Parse(prams[5], CultureInfo.InvariantCulture);
+			bomb1.damageMultiplier = float.Parse(prams[5], CultureInfo.InvariantCulture);
 
 			Globals.MSoundManager.PlaySound("SoundBurning",bomb1.keepTime);
 			
@@ -2127,19 +2127,19 @@ public partial class MonsterManager : MonoBehaviour
 	void AxersSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float mitp = float.Parse(prams[1], CultureInfo.InvariantCulture);
+		float attackMultiplier = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		// Hit times in seconds, waited one after another: the three hits land about 0.21, 0.71 and
 		// 1.59 s after the cast.
 		float[] times = new float[] { 0.2133f, 0.5f, 0.875f};
 		
-		StartCoroutine(IAxersSkill(hero, times, mitp));
+		StartCoroutine(IAxersSkill(hero, times, attackMultiplier));
 	}
 
-	System.Collections.IEnumerator IAxersSkill(IHeroPosInfo hero, float[] times, float mitp)
+	System.Collections.IEnumerator IAxersSkill(IHeroPosInfo hero, float[] times, float attackMultiplier)
 	{
 		// The buff stays on through all the waits below. Other attacks by this hero in that window
 		// are boosted too.
-		hero.heroFightData.AttackBuff *= mitp;
+		hero.heroFightData.AttackBuff *= attackMultiplier;
 
 		for (int i = 0; i < times.Length; i++)
 		{
@@ -2152,24 +2152,24 @@ public partial class MonsterManager : MonoBehaviour
 		}
 		
 		//技能结束之后回归初始数值
-		hero.heroFightData.AttackBuff /= mitp;
+		hero.heroFightData.AttackBuff /= attackMultiplier;
 	}
 
 	void MichonneSkill(IHeroPosInfo hero)
 	{
 		string[] prams = hero.heroFightData.SkillParm.Split('|');
-		float mitp = float.Parse(prams[1], CultureInfo.InvariantCulture);
+		float attackMultiplier = float.Parse(prams[1], CultureInfo.InvariantCulture);
 		float[] times = new float[] { 0.5f, 1.125f };
 
 		List<Monster> tagets = FindAllMonster(NormalStageData.McyPos(hero.pos).x, hero.heroFightData.AttackRange);
 
-		hero.heroFightData.AttackBuff *= mitp;
+		hero.heroFightData.AttackBuff *= attackMultiplier;
 
 		foreach (Monster monster in tagets)
 		{
 			AttackMethod(hero, monster, true, times, Monster.EBeHitType.BeBroke);
 		}
-		hero.heroFightData.AttackBuff /= mitp;
+		hero.heroFightData.AttackBuff /= attackMultiplier;
 	}
 	
 	void ShaneSkill(IHeroPosInfo hero )
