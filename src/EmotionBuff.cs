@@ -206,21 +206,21 @@ public class EmotionBuff : MonoBehaviour
     /// 设置贝丝的表情
     /// </summary>
     /// <param name="datas"></param>
-    public void SetBethSkillBuff(List<HeroFightData> datas, float time, float cirRate, float ackMup)
+    public void SetBethSkillBuff(List<HeroFightData> datas, float time, float cirRate, float attackMultiplier)
     {
         if (startTimeBethSkill == 0)
-            StartCoroutine(BethSkillBuff(datas, time, cirRate, ackMup));
+            StartCoroutine(BethSkillBuff(datas, time, cirRate, attackMultiplier));
         else
         {
             startTimeBethSkill = Time.realtimeSinceStartup;
         }
     }
-    IEnumerator BethSkillBuff(List<HeroFightData> datas, float time, float hitVal, float ackMup)
+    IEnumerator BethSkillBuff(List<HeroFightData> datas, float time, float hitVal, float attackMultiplier)
     {
         foreach (var data in datas)
         {
             data.CriticalBuff *= hitVal;
-            data.AttackBuff *= ackMup;
+            data.AttackBuff *= attackMultiplier;
         }
         startTimeBethSkill = Time.realtimeSinceStartup;
         // The loop rereads the start time each frame, so a restart in SetBethSkillBuff extends the
@@ -233,7 +233,7 @@ public class EmotionBuff : MonoBehaviour
         foreach (var data in datas)
         {
             data.CriticalBuff /= hitVal;
-            data.AttackBuff /= ackMup;
+            data.AttackBuff /= attackMultiplier;
         }
     }
 
