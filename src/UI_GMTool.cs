@@ -104,8 +104,8 @@ public class UI_GMTool : UI_Logic
     {
         float[] pram = new float[3];
 
-        float teg = -1;
-        float.TryParse(spui.IP_Battle_Stage.value, out teg);
+        float stage = -1;
+        float.TryParse(spui.IP_Battle_Stage.value, out stage);
         float num = -1;
         float.TryParse(spui.IP_Battle_Pram.value, out num);
         Debug.Log(spui.List_Battle_Res.value + "error");
@@ -119,13 +119,13 @@ public class UI_GMTool : UI_Logic
         }
 
         // Rejected only when both stage and count are 0 or less; one valid value is enough.
-        if (teg <= 0 && num <= 0)
+        if (stage <= 0 && num <= 0)
         {
             Globals.MUIManager.CreatMessageLabel("Stage Error OR Prams Error");
             return;
         }
         // Wire order is [resource id, count, stage], which differs from the input order.
-        pram[2] = teg;
+        pram[2] = stage;
         pram[1] = num;
         SendCMD(ENUM_GM_CMD.GM_CMD_BATTLE_START, pram);
     }
