@@ -48,9 +48,9 @@ public class SPUI_Sign : SPUI_Panel
 
 	private Vector3 Pleft = new Vector3(-142f, 0, 0);
 	private Vector3 Pright = new Vector3(020f, 0, 0);
-	private EventDelegate EDtwennShowTip;
-	private EventDelegate EDtwennABack;
-	private EventDelegate EDtwennBack;
+	private EventDelegate onSignShown;
+	private EventDelegate onSignHidden;
+	private EventDelegate onBookBack;
 
 	private List<DiaryItem> Diary = new List<DiaryItem>();
 	private List<SignItem> AllSingItem;
@@ -182,22 +182,22 @@ public class SPUI_Sign : SPUI_Panel
 		book.from = Pright;
 		book.delay = 0;
 		FR_Sign.gameObject.SetActive (true);
-		TweenAlpha singtw = TweenAlpha.Begin (FR_Sign.gameObject, singTime, Abig);
-		singtw.from = Asmall;
-		singtw.delay = bookTime;
-		TweenScale stw = TweenScale.Begin (FR_Sign.gameObject, singTime, Sbig);
-		stw.from = Ssmall;
-		stw.delay = bookTime;
+		TweenAlpha signFadeIn = TweenAlpha.Begin (FR_Sign.gameObject, singTime, Abig);
+		signFadeIn.from = Asmall;
+		signFadeIn.delay = bookTime;
+		TweenScale signGrow = TweenScale.Begin (FR_Sign.gameObject, singTime, Sbig);
+		signGrow.from = Ssmall;
+		signGrow.delay = bookTime;
 		// A new delegate is stored so that ShowTip can remove exactly this one; otherwise it would
 		// run again on later scale tweens of the same object.
-		EDtwennShowTip = new EventDelegate (ShowTip);
-		stw.AddOnFinished(EDtwennShowTip);
+		onSignShown = new EventDelegate (ShowTip);
+		signGrow.AddOnFinished(onSignShown);
 	}
 
 	private void ShowTip ()
 	{	
 		TweenScale tw = FR_Sign.GetComponent<TweenScale> ();
-		tw.RemoveOnFinished (EDtwennShowTip);
+		tw.RemoveOnFinished (onSignShown);
 		FR_Diary.gameObject.SetActive (false);
 		FR_Tips.gameObject.SetActive (true);
 		FR_Sign.GetChild (0).gameObject.SetActive (true);
@@ -211,25 +211,25 @@ public class SPUI_Sign : SPUI_Panel
 	{
 		BT_Back.GetComponent<BoxCollider> ().enabled = false;
 		FR_Sign.GetChild (0).gameObject.SetActive (false);
-		TweenAlpha tj = TweenAlpha.Begin (FR_Sign.gameObject, singTime, Asmall);
-		tj.from = Abig;
-		tj.delay = 0;
-		TweenScale sj = TweenScale.Begin (FR_Sign.gameObject, singTime, Ssmall);
-		sj.from = Sbig;
-		sj.delay = 0;
-		EDtwennABack = new EventDelegate (TweenABack);
-		sj.AddOnFinished (EDtwennABack);
+		TweenAlpha signFadeOut = TweenAlpha.Begin (FR_Sign.gameObject, singTime, Asmall);
+		signFadeOut.from = Abig;
+		signFadeOut.delay = 0;
+		TweenScale signShrink = TweenScale.Begin (FR_Sign.gameObject, singTime, Ssmall);
+		signShrink.from = Sbig;
+		signShrink.delay = 0;
+		onSignHidden = new EventDelegate (TweenABack);
+		signShrink.AddOnFinished (onSignHidden);
 		TweenPosition book = TweenPosition.Begin (FR_Book.gameObject, bookTime, Pright);
 		book.from = Pleft;
 		book.delay = singTime;
-		EDtwennBack = new EventDelegate (TweenBack);
-		book.AddOnFinished (EDtwennBack);
+		onBookBack = new EventDelegate (TweenBack);
+		book.AddOnFinished (onBookBack);
 	}
 
 	private void TweenABack ()
 	{
-		TweenScale tj = FR_Sign.GetComponent<TweenScale> ();
-		tj.RemoveOnFinished (EDtwennABack);
+		TweenScale scaleTween = FR_Sign.GetComponent<TweenScale> ();
+		scaleTween.RemoveOnFinished (onSignHidden);
 		FR_Sign.gameObject.SetActive (false);
 		FR_Sign.GetChild (0).gameObject.SetActive (false);
 	}
@@ -237,7 +237,7 @@ public class SPUI_Sign : SPUI_Panel
 	private void TweenBack ()
 	{
 		TweenPosition book = FR_Book.GetComponent<TweenPosition> ();
-		book.RemoveOnFinished (EDtwennBack);
+		book.RemoveOnFinished (onBookBack);
 		FR_Diary.GetComponent<BoxCollider> ().enabled = true;
 		BT_Back.GetComponent<BoxCollider> ().enabled = true;
 		FR_Diary.gameObject.SetActive (true);
@@ -390,13 +390,13 @@ public class SPUI_Sign : SPUI_Panel
 	{
 		UILabel LB_Time = TIME.Find ("LB_Time").GetComponent<UILabel> ();
 		StringBuilder sb = new StringBuilder ();
-		WaitForSeconds wit = new WaitForSeconds (1f);
+		WaitForSeconds oneSecond = new WaitForSeconds (1f);
 		// Ticks about once a second, including the final 0. The value is shown modulo 86400, so
 		// 90061 seconds displays as 3661, one hour one minute one second.
 		while (restTime >= 0) {
 			HelpUtil.FormatTime (restTime % 86400, ref sb);
 			LB_Time.text = sb.ToString ();
-			yield return wit;
+			yield return oneSecond;
 			restTime--;
 		}
 	}
