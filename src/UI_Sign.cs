@@ -87,14 +87,14 @@ public class UI_Sign : UI_Logic
 		// Param 2501 is a comma list of make-up prices; entries that fail to parse become 0, and a
 		// miss count past the end uses the last price.
 		string[] missList = Globals.MDataTableManager.GetFuncParaString(2501).Split(',');
-		int[] misss = new int[missList.Length];
+		int[] missPrices = new int[missList.Length];
 		for (int j = 0; j < missList.Length; j++)
 		{
-			int.TryParse(missList[j], out misss[j]);
+			int.TryParse(missList[j], out missPrices[j]);
 		}
-		if (missCount >= misss.Length)
-			missCount = misss.Length-1;
-		currentMissPirce = misss[missCount];
+		if (missCount >= missPrices.Length)
+			missCount = missPrices.Length-1;
+		currentMissPirce = missPrices[missCount];
 		spui.SetOilSignPrice(currentMissPirce);
 	}
 
@@ -130,8 +130,8 @@ public class UI_Sign : UI_Logic
 	void SetDiary()
 	{
 		List<SPUI_Sign.DiaryItem> items = new List<SPUI_Sign.DiaryItem>();
-		var alldi = Globals.MDataTableManager.GetConfig<DiaryConfig>()._dictDiaryObject;
-		foreach (var di in alldi.Values)
+		var diaries = Globals.MDataTableManager.GetConfig<DiaryConfig>()._dictDiaryObject;
+		foreach (var di in diaries.Values)
 		{
 			SPUI_Sign.DiaryItem item = new SPUI_Sign.DiaryItem();
 			item.date = di.Date;
