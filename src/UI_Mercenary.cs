@@ -695,7 +695,7 @@ public class UI_Mercenary : UI_Logic
         int dodge = mercen.mercenary.Dodge; //回避值
         int critical = mercen.mercenary.CritlcalValue;
         int headShot = mercen.mercenary.HeadShotValue;
-        string clan = string.Format("{0}{1}{2}", Language.Instance.GetWord(1000120), ":", mercen.mercenary.USKName);
+        string skillNameText = string.Format("{0}{1}{2}", Language.Instance.GetWord(1000120), ":", mercen.mercenary.USKName);
         // This is the exp bar fill within the current level. Exp 150, level start 100 and next 300
         // give 50 / 200 = 0.25.
         float exper = ((float)(mercen.mercenary.Exp - mercen.mercenary.ThisLevelExp) / (float)(mercen.mercenary.NextLevelExp - mercen.mercenary.ThisLevelExp));
@@ -708,7 +708,7 @@ public class UI_Mercenary : UI_Logic
         string words = config.Words;
         string[] wordLs = words.Split('|');
 
-        spui.RefreshMain(mercen.mercenary.ResName, mercen.mercenary.weapon.ResName, lv, exp, fc, hp, attack, attackSpeed, accuracy, dodge, critical, headShot, clan, mercen.mercenary.ResName,
+        spui.RefreshMain(mercen.mercenary.ResName, mercen.mercenary.weapon.ResName, lv, exp, fc, hp, attack, attackSpeed, accuracy, dodge, critical, headShot, skillNameText, mercen.mercenary.ResName,
             mercen.mercenary.USKDesc, exper, hpfill, maxLv, wordLs);
 
         //------------情绪--------------
@@ -717,9 +717,9 @@ public class UI_Mercenary : UI_Logic
         int emo = selected.mercenary.CurrentEmotion;
         if (emo > 0)
         {
-            var rerulst = EmotionCfg.GetConfigElementByID(emo);
+            var emotion = EmotionCfg.GetConfigElementByID(emo);
             rest = selected.mercenary.CurrentEmotionContinueTime - Globals.MTimeManager.PassTime(selected.mercenary.CurrentEmotionStartTime);
-            emoIcon = rerulst.Icon;
+            emoIcon = emotion.Icon;
         }
         spui.RefreshMainEMO(emoIcon, rest);
 
@@ -1008,19 +1008,19 @@ public class UI_Mercenary : UI_Logic
     private void RefreshSumarryUI(MercenaryOverview mercen)
     {
         if (summarryParms == null) IntSummarryParms();
-        float[] parmls = new float[8];
+        float[] radarValues = new float[8];
         // Each radar value is the stat divided by its configured scale. The scale indices do not
         // follow the order of the radar slots.
-        parmls[0] = mercen.mercenary.HitValue / summarryParms[2];
-        parmls[1] = mercen.mercenary.AttackSpeedPercent / summarryParms[1];
-        parmls[2] = mercen.mercenary.WeaponAttackPercent / summarryParms[0];
-        parmls[3] = (float)mercen.mercenary.survivalValue / summarryParms[5];
-        parmls[4] = (float)mercen.mercenary.HPCeiling / summarryParms[7];
-        parmls[5] = (float)mercen.mercenary.Dodge / summarryParms[6];
-        parmls[6] = (float)mercen.mercenary.HeadShotValue / summarryParms[4];
-        parmls[7] = (float)mercen.mercenary.CritlcalValuePercent / summarryParms[3];
+        radarValues[0] = mercen.mercenary.HitValue / summarryParms[2];
+        radarValues[1] = mercen.mercenary.AttackSpeedPercent / summarryParms[1];
+        radarValues[2] = mercen.mercenary.WeaponAttackPercent / summarryParms[0];
+        radarValues[3] = (float)mercen.mercenary.survivalValue / summarryParms[5];
+        radarValues[4] = (float)mercen.mercenary.HPCeiling / summarryParms[7];
+        radarValues[5] = (float)mercen.mercenary.Dodge / summarryParms[6];
+        radarValues[6] = (float)mercen.mercenary.HeadShotValue / summarryParms[4];
+        radarValues[7] = (float)mercen.mercenary.CritlcalValuePercent / summarryParms[3];
         //准备Radar 数值
-        spui.RefreshSummary(mercen.mercenary.Name, mercen.mercenary.Desc, parmls);
+        spui.RefreshSummary(mercen.mercenary.Name, mercen.mercenary.Desc, radarValues);
     }
 
     private void RefreshStatisticsUI(MercenaryOverview mercen)
@@ -1874,12 +1874,12 @@ public class UI_Mercenary : UI_Logic
     {
 
         int emo = selected.mercenary.CurrentEmotion;
-        var rerulst = Globals.MDataTableManager.GetConfig<EmotionConfig>().GetConfigElementByID(emo);
+        var emotion = Globals.MDataTableManager.GetConfig<EmotionConfig>().GetConfigElementByID(emo);
         int rest = selected.mercenary.CurrentEmotionContinueTime - Globals.MTimeManager.PassTime(selected.mercenary.CurrentEmotionStartTime);
         // An emotion is shown only if one is set and its time has not run out.
         if (emo > 0 && rest > 0)
         {
-            spui.SetEmotion(rerulst.Icon, rerulst.Name, rerulst.Function, rest);
+            spui.SetEmotion(emotion.Icon, emotion.Name, emotion.Function, rest);
         }
         else
         {
