@@ -52,11 +52,11 @@ public class SPUI_Trade : SPUI_Panel
 	public void SetDefult(string str){
 		// Each comma-separated entry becomes a quick-add button named by its amount. For example,
 		// "10,50" creates "X10" and "X50". An entry that is not an integer makes OnClickPFB throw.
-		string[] strts = str.Split (new char[]{ ',' });
-		for (int i = 0; i < strts.Length; i++) {
+		string[] amounts = str.Split (new char[]{ ',' });
+		for (int i = 0; i < amounts.Length; i++) {
 			GameObject go = GameObject.Instantiate<GameObject> (Pfb);
-			go.transform.FindChild("Label").GetComponent<UILabel>().text = "X"+ strts [i];
-			go.name = strts [i];
+			go.transform.FindChild("Label").GetComponent<UILabel>().text = "X"+ amounts [i];
+			go.name = amounts [i];
 			go.transform.parent = Pfb.transform.parent;
 			go.transform.localScale = Pfb.transform.localScale;
 			go.SetActive (true);
