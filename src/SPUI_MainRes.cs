@@ -403,8 +403,8 @@ public class SPUI_MainRes : SPUI_Panel
 
                 GetbyPath("NotMax/Start", FR_LevelUp).SetActive(true);
                 GetbyPath("NotMax/Runing", FR_LevelUp).SetActive(false);
-                string mystr = string.Format(Language.Instance.GetWord(1000409), allTime);
-                SetLabelText(GetbyPath("NotMax/Start/LB_Time", FR_LevelUp), mystr);
+                string timeText = string.Format(Language.Instance.GetWord(1000409), allTime);
+                SetLabelText(GetbyPath("NotMax/Start/LB_Time", FR_LevelUp), timeText);
                 // Shown as owned/needed, for example "3/5".
                 string str = nowC + "/" + needC;
                 SetLabelText(GetbyPath("NotMax/Start/Item/Count", FR_LevelUp), str);
