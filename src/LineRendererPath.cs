@@ -119,20 +119,20 @@ public class LineRendererPath : PathBase
 
         float test = 0;
         float fixedlength = 0;
-        List<Vector2> ber = new List<Vector2>();
+        List<Vector2> points = new List<Vector2>();
         while (test < bezier.finalList.Count)
         {
             currentTime += Time.fixedDeltaTime;
 
             fixedlength = test - (int)test;
 
-            ber.Add(bezier.finalList[(int)test].GetCurrentPoint(fixedlength));
+            points.Add(bezier.finalList[(int)test].GetCurrentPoint(fixedlength));
 
             // Step per sample is fixedDeltaTime*100 divided by the segment's total_length, so each
             // segment gets samples in proportion to its length; with fixedDeltaTime 0.02 and
             // length 4 the cursor advances 0.5, giving two samples.
             test += Time.fixedDeltaTime * totalTime / bezier.finalList[(int)test].total_length;
         }
-        return ber;
+        return points;
     }
 }
