@@ -282,15 +282,15 @@ public class SignalPlane : MonoBehaviour
                             // Counts the duplicates within one crate, so an id listed twice adds a
                             // count of 2.
                             Dictionary<int, int> tmp = new Dictionary<int, int>();
-                            foreach (int dru in par.dropID)
+                            foreach (int dropId in par.dropID)
                             {
-                                if (tmp.ContainsKey(dru))
+                                if (tmp.ContainsKey(dropId))
                                 {
-                                    tmp[dru]++;
+                                    tmp[dropId]++;
                                 }
                                 else
                                 {
-                                    tmp[dru] = 1;
+                                    tmp[dropId] = 1;
                                 }
                             }
 
