@@ -90,18 +90,18 @@ public class LevelUpConfig : ConfigBase
         }
 
         // Below level 1 the current threshold is taken as zero.
-        int ecurr = 0;
+        int levelExp = 0;
         if (ret != 0)
         {
-            ecurr = GetExpByLevel(ret);
+            levelExp = GetExpByLevel(ret);
         }
-        int enext = GetExpByLevel(ret + 1);
+        int nextLevelExp = GetExpByLevel(ret + 1);
         // Equal thresholds would divide by zero, so the next whole level is returned instead.
-        if (enext - ecurr == 0)
+        if (nextLevelExp - levelExp == 0)
         {
             return ret + 1;
         }
-        return (float)(exp - ecurr) / (enext - ecurr) + ret;
+        return (float)(exp - levelExp) / (nextLevelExp - levelExp) + ret;
     }
 
     public int MaxLevel { get; private set; }
