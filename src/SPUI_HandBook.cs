@@ -11,7 +11,7 @@ public class SPUI_HandBook : SPUI_Panel
 {
     private GameObject HPObj;
     private GameObject ATKObj;
-    private GameObject HJObj;
+    private GameObject ArmorObj;
     private GameObject DodgeObj;
     private GameObject RecoveryObj;
     private GameObject MoveSpeedObj;
@@ -37,7 +37,7 @@ public class SPUI_HandBook : SPUI_Panel
         this.BT_Close = GetbyPath("FR/BT_Close");
         this.HPObj = GetbyPath("LB_HP/Point", AttributeInfo);
         this.ATKObj = GetbyPath("LB_ATK/Point", AttributeInfo);
-        this.HJObj = GetbyPath("LB_HJ/Point", AttributeInfo);
+        this.ArmorObj = GetbyPath("LB_HJ/Point", AttributeInfo);
         this.DodgeObj = GetbyPath("LB_Dodge/Point", AttributeInfo);
         this.RecoveryObj = GetbyPath("LB_Recovery/Point", AttributeInfo);
         this.MoveSpeedObj = GetbyPath("LB_MoveSpeed/Point", AttributeInfo);
@@ -67,7 +67,7 @@ public class SPUI_HandBook : SPUI_Panel
             this.AttributeBg.enabled = true;
             SetLevel(this.HPObj, currentZombie.HP);
             SetLevel(this.ATKObj, currentZombie.Attack);
-            SetLevel(this.HJObj, currentZombie.Armor);
+            SetLevel(this.ArmorObj, currentZombie.Armor);
             SetLevel(this.DodgeObj, currentZombie.Dodge);
             SetLevel(this.RecoveryObj, currentZombie.Recover);
             SetLevel(this.MoveSpeedObj, currentZombie.Speed);
