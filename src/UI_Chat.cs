@@ -44,7 +44,7 @@ public class UI_Chat : UI_Logic
     /// Only a gain of focus is recorded. Losing focus leaves FocusInput set until RemoveFocus
     /// clears it.
     /// </summary>
-    private void Seletct(GameObject gop, bool state)
+    private void Seletct(GameObject go, bool state)
     {
         if (state)
         {
