@@ -98,7 +98,7 @@ public class CMsgSaleItemReq : CGameMessage
 
     // The first 4 bytes are kept for the total length, which is written last. Here that is 4+2+4+2
     // = 12, and msg must hold at least 12 bytes.
-    nIndex = 4;
+    nIndex = CGameMessage.MSG_HEAD_SIZE;
 
     data = BitConverter.GetBytes(m_wMsgId);
     Buffer.BlockCopy(data, 0, msg, nIndex, data.Length);
@@ -214,7 +214,7 @@ public class CMsgStrengthenWeaponReq : CGameMessage
     int nIndex = 0;
     byte[] data = null;
 
-    nIndex = 4;
+    nIndex = CGameMessage.MSG_HEAD_SIZE;
 
     data = BitConverter.GetBytes(m_wMsgId);
     Buffer.BlockCopy(data, 0, msg, nIndex, data.Length);
@@ -289,7 +289,7 @@ public class CMsgReformWeaponReq : CGameMessage
     int nIndex = 0;
     byte[] data = null;
 
-    nIndex = 4;
+    nIndex = CGameMessage.MSG_HEAD_SIZE;
 
     data = BitConverter.GetBytes(m_wMsgId);
     Buffer.BlockCopy(data, 0, msg, nIndex, data.Length);

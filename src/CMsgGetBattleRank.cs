@@ -22,7 +22,7 @@ public class CMsgGetBattleRankMyReq : CGameMessage
         Int32 nOffset = 0;
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);
@@ -59,7 +59,7 @@ public class CMsgGetBattleRankTopReq : CGameMessage
         Int32 nOffset = 0;
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);

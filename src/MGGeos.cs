@@ -679,7 +679,7 @@ public class CMsgUnlockZombieManual : CGameMessage
         int nIndex;
         byte[] arr;
 
-        nIndex = 4;
+        nIndex = CGameMessage.MSG_HEAD_SIZE;
 
         arr = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arr, 0, msg, nIndex, arr.Length);
@@ -895,7 +895,7 @@ public class CLoginChatReq : CGameMessage
     {
         int index;
         byte[] arr;
-        index = 4;
+        index = CGameMessage.MSG_HEAD_SIZE;
         arr = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arr, 0, msg, index, arr.Length);
         index += 2;
@@ -947,7 +947,7 @@ public class CFastLoginChatReq : CGameMessage
     {
         int index;
         byte[] arr;
-        index = 4;
+        index = CGameMessage.MSG_HEAD_SIZE;
         arr = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arr, 0, msg, index, arr.Length);
         index += 2;

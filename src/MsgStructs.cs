@@ -145,7 +145,7 @@ public class CServerListReq : CGameMessage
 
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);
@@ -334,7 +334,7 @@ public class CLoginReq : CGameMessage
 
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);
@@ -423,7 +423,7 @@ public class CFastLoginReq : CGameMessage
 
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);
@@ -483,7 +483,7 @@ public class CLoginRes : CGameMessage
 
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);
@@ -553,7 +553,7 @@ public class CCreateRoleReq : CGameMessage
 
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);
@@ -636,7 +636,7 @@ public class CCreateRoleRes : CGameMessage
 
         byte[] arrData = null;
 
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, nOffset, arrData.Length);
@@ -894,7 +894,7 @@ public class CMsgItem : CGameMessage
 
         byte[] data = null;
         //复制MessageID
-        nOffset = 4;
+        nOffset = CGameMessage.MSG_HEAD_SIZE;
 
         data = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(data, 0, msg, nOffset, data.Length);

@@ -74,7 +74,7 @@ public class CMsgResPointGatherCompleteReq : CGameMessage
 
 		// Send layout: bytes 0-3 hold the total packet length, the message id comes at byte 4, and
 		// the body follows. The offset parameter is ignored, so writing always starts at msg[0].
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -187,7 +187,7 @@ public class CMsgDrivePeople : CGameMessage
 		int nIndex = 0;
 		byte[] byBytes = null;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -229,7 +229,7 @@ public class CMsgSetHungryVal : CGameMessage
 		int nIndex = 0;
 		byte[] byBytes = null;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -274,7 +274,7 @@ public class CMsgSetName : CGameMessage
 		byte[] 			byBytes = null;
 		ushort 			wLen = 0;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -349,7 +349,7 @@ public class CMsgUseItemReq : CGameMessage
 		int nIndex = 0;
 		byte[] byBytes = null;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -431,7 +431,7 @@ public class CMsgBuyItemReq : CGameMessage
 		int nIndex = 0;
 		byte[] byBytes = null;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -648,7 +648,7 @@ public class CMsgSetFormation : CGameMessage
 		int nIndex = 0;
 		byte[] byBytes = null;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -691,7 +691,7 @@ public class CMsgBattleStart : CGameMessage
 		int nIndex = 0;
 		byte[] byBytes = null;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;
@@ -844,7 +844,7 @@ public class CMsgBattleResultReq : CGameMessage
 		int nIndex = 0;
 		byte[] byBytes = null;
 
-		nIndex = 4;
+		nIndex = CGameMessage.MSG_HEAD_SIZE;
 		byBytes = BitConverter.GetBytes(m_wMsgId);
 		System.Buffer.BlockCopy(byBytes, 0, msg, nIndex, byBytes.Length);
 		nIndex += 2;

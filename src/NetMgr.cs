@@ -167,15 +167,15 @@ public abstract class NetMgr : MonoBehaviour
             // The first 4 bytes of the packet are left out before encryption. A new 4-byte length,
             // covering the whole result including itself, is written in front of the ciphertext.
             // This assumes nLen is at least 4.
-            byte[] bytes = new byte[nLen - 4];
+            byte[] bytes = new byte[nLen - CGameMessage.MSG_HEAD_SIZE];
             //GameMessage need encrypt
-            Buffer.BlockCopy(szSendBuf, 4, bytes, 0, bytes.Length);
+            Buffer.BlockCopy(szSendBuf, CGameMessage.MSG_HEAD_SIZE, bytes, 0, bytes.Length);
 
             byte[] btEncryptArray = UEncrypt.AESEncrypt(bytes);
-            byte[] btSendData = new byte[btEncryptArray.Length + 4];
+            byte[] btSendData = new byte[btEncryptArray.Length + CGameMessage.MSG_HEAD_SIZE];
             byte[] tmpLen = BitConverter.GetBytes(btSendData.Length);
             Buffer.BlockCopy(tmpLen, 0, btSendData, 0, tmpLen.Length);
-            Buffer.BlockCopy(btEncryptArray, 0, btSendData, 4, btEncryptArray.Length);
+            Buffer.BlockCopy(btEncryptArray, 0, btSendData, CGameMessage.MSG_HEAD_SIZE, btEncryptArray.Length);
 
             MNet.SendMsg(btSendData, btSendData.Length, flush);
         }
