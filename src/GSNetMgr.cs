@@ -133,7 +133,7 @@ public class GSNetMgr : NetMgr
         sendList.Add(msg);
         // Messages with id 133 are sent but never tracked as pending, so they are never resent
         // from here.
-        if (msg.needResponse && msg.m_wMsgId != 133)
+        if (msg.needResponse && msg.m_wMsgId != (ushort)MSGID_ENUM_TYPE.C2GS_CONNECT_REQ)
         {
             tempNeedResponseMsg = msg;
         }
@@ -178,7 +178,7 @@ public class GSNetMgr : NetMgr
         foreach (CGameMessage msg in sendListTemp)
         {
             // Messages with id 133 are not moved, and the Clear below drops them.
-            if (msg.m_wMsgId != 133)
+            if (msg.m_wMsgId != (ushort)MSGID_ENUM_TYPE.C2GS_CONNECT_REQ)
             {
                 sendList.Insert(0, msg);
             }

@@ -881,7 +881,7 @@ public class CLoginChatReq : CGameMessage
     public byte[] m_szPlatformUId;  // char[64]
     public CLoginChatReq()
     {
-        m_wMsgId = 54273;
+        m_wMsgId = (ushort)MSGID_ENUM_TYPE.C2CS_LOGIN_REQ;
         m_wPlatform = 0;
         m_wServerId = 0;
         needResponse = false;
@@ -936,7 +936,7 @@ public class CFastLoginChatReq : CGameMessage
     public UInt64 m_ddRoleId;
     public CFastLoginChatReq()
     {
-        m_wMsgId = 54274;
+        m_wMsgId = (ushort)MSGID_ENUM_TYPE.C2CS_FAST_LOGIN_REQ;
         m_ddRoleId = 0;
         needResponse = false;
     }

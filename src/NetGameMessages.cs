@@ -18,7 +18,7 @@ public class CMsgResPointGatherRes : CGameMessage
 
 	public CMsgResPointGatherRes()
 	{
-		m_wMsgId			= 16412;
+		m_wMsgId			= (ushort)MSGID_ENUM_TYPE.GS2C_RESPOINT_GATHER_RES;
 		m_nResult			= 0;
 		m_nResPointId		= 0;
 		m_nMercId1			= 0;
@@ -63,7 +63,7 @@ public class CMsgResPointGatherCompleteReq : CGameMessage
 
 	public CMsgResPointGatherCompleteReq()
 	{
-		m_wMsgId		= 22;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.C2GS_RESPOINT_GATHER_COMPLETE_REQ;
 		m_nResPointId	= 0;
 	}
 	
@@ -114,7 +114,7 @@ public class CMsgResPointGatherCompleteRes : CGameMessage
 
 	public CMsgResPointGatherCompleteRes()
 	{
-		m_wMsgId			= 16413;
+		m_wMsgId			= (ushort)MSGID_ENUM_TYPE.GS2C_RESPOINT_GATHER_COMPLETE_RES;
 		m_nResult			= 0;
 		m_nResPointId		= 0;
 		m_listHero			= new List<GatheredHero>();
@@ -178,7 +178,7 @@ public class CMsgDrivePeople : CGameMessage
 
 	public CMsgDrivePeople()
 	{
-		m_wMsgId		= 23;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.C2GS_DRIVE_PEOPLE_REQ;
 		m_nPeopleCount	= 0;
 	}
 
@@ -220,7 +220,7 @@ public class CMsgSetHungryVal : CGameMessage
 
 	public CMsgSetHungryVal()
 	{
-		m_wMsgId		= 16414;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_SET_HUNGRY_VAL;
 		m_nHungryVal	= 0;
 	}
 	
@@ -264,7 +264,7 @@ public class CMsgSetName : CGameMessage
 
 	public CMsgSetName()
 	{
-		m_wMsgId	= 25;
+		m_wMsgId	= (ushort)MSGID_ENUM_TYPE.C2GS_SET_NAME_REQ;
 		m_sName     = string.Empty;
 	}
 	
@@ -308,7 +308,7 @@ public class CMsgSetNameRes : CGameMessage
 
 	public CMsgSetNameRes()
 	{
-		m_wMsgId		= 16417;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_SET_NAME_RES;
 		m_nResult		= 0;
 		m_sName			= string.Empty;
 	}
@@ -339,7 +339,7 @@ public class CMsgUseItemReq : CGameMessage
 
 	public CMsgUseItemReq()
 	{
-		m_wMsgId		= 26;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.C2GS_USE_ITEMS_REQ;
 		m_nID			= 0;
 		m_wCount		= 0;
 	}
@@ -382,7 +382,7 @@ public class CMsgUseItemRes : CGameMessage
 
 	public CMsgUseItemRes()
 	{
-		m_wMsgId		= 16418;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_USE_ITEMS_RES;
 		m_nResult		= 0;
 		m_nItemType		= 0;
 		m_wItemCount	= 0;
@@ -421,7 +421,7 @@ public class CMsgBuyItemReq : CGameMessage
 
 	public CMsgBuyItemReq()
 	{
-		m_wMsgId		= 27;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.C2GS_BUY_ITEMS_REQ;
 		m_nID			= 0;
 		m_wCount		= 0;
 	}
@@ -460,7 +460,7 @@ public class CMsgBuyItemRes : CGameMessage
 
 	public CMsgBuyItemRes()
 	{
-		m_wMsgId		= 16419;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_BUY_ITEMS_RES;
 		m_nResult		= 0;
 		m_nID			= 0;
 		m_wCount		= 0;
@@ -491,7 +491,7 @@ public class CMsgClientResponseData : CGameMessage
 		// Clearing confirmRev in the constructor changes how the base class treats receipt of this
 		// reply.
 		confirmRev		= false;
-		m_wMsgId		= 16420;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_ROLE_INFO_RES;
 		m_wLen			= 0;
 		m_szData		= null;
 	}
@@ -522,7 +522,7 @@ public class CMsgDeleteMercenary : CGameMessage
 
     public CMsgDeleteMercenary()
     {
-        m_wMsgId		= 16421;
+        m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_DELETE_MERCENARY;
         m_nMercenaryId	= 0;
     }
 
@@ -544,7 +544,7 @@ public class CMsgMercenaryInfo : CGameMessage
 
     public CMsgMercenaryInfo()
     {
-        m_wMsgId		= 16423;
+        m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_MERCENARY_INFO;
 		m_Mercenary		= new TableMercenary();
     }
 
@@ -613,7 +613,7 @@ public class CMsgMercenaryClueInfo : CGameMessage
 
     public CMsgMercenaryClueInfo()
     {
-        m_wMsgId		= 16425;
+        m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_MERCENARY_CLUE_INFO;
     }
 
     public override int ParseBytes(byte[] msg, int offset = 0)
@@ -639,7 +639,7 @@ public class CMsgSetFormation : CGameMessage
 		// Setting needResponse to false tells the base class that no reply is expected for this
 		// message.
 		needResponse	= false;
-		m_wMsgId		= 28;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.C2GS_SET_FORMATION;
 		m_Formation		= new int[5];
 	}
 	
@@ -680,7 +680,7 @@ public class CMsgBattleStart : CGameMessage
 
 	public CMsgBattleStart()
 	{
-		m_wMsgId		= 29;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.C2GS_BATTLE_START_REQ;
 		// A new battle request has type 1 unless the caller changes it. The type takes a single
 		// byte on the wire.
 		byType			= (byte)1;
@@ -718,7 +718,7 @@ public class CMsgBattleStartRes : CGameMessage
 		// Clearing confirmRev in the constructor changes how the base class treats receipt of this
 		// reply.
 		confirmRev = false;
-		m_wMsgId		= 16426;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_BATTLE_START_RES;
 	}
 	
 	public override int ParseBytes(byte[] msg, int offset = 0)
@@ -743,7 +743,7 @@ public class CMsgBattleMonsterInfo : CGameMessage
 
 	public CMsgBattleMonsterInfo()
 	{
-		m_wMsgId		= 16437;
+		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.GS2C_BATTLE_MONSTER_INFO;
 		m_wGroupCount	= 0;
 		wDropCount		= 0;
 
@@ -829,7 +829,7 @@ public class CMsgBattleResultReq : CGameMessage
 
 	public CMsgBattleResultReq()
 	{
-		m_wMsgId				= 24;
+		m_wMsgId				= (ushort)MSGID_ENUM_TYPE.C2GS_BATTLE_RESULT_REQ;
 		m_byWin					= 0;
 		m_Bullets				= 0;
 		wDropCount				= 0;

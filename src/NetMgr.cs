@@ -144,7 +144,7 @@ public abstract class NetMgr : MonoBehaviour
 
         bool flush = true;
         // This message id is sent without flushing.
-        if (msg.m_wMsgId == 61442)
+        if (msg.m_wMsgId == (ushort)MSGID_ENUM_TYPE.MSGID_HEART_BEAT)
             flush = false;
 
         int nLen = msg.GetPacketBytes(szSendBuf, 0);
