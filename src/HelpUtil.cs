@@ -55,8 +55,8 @@ public class HelpUtil
 		{
 			sec = 0;
 		}
-		int day = sec / 86400;
-		int hour = sec % 86400 / 3600;
+		int day = sec / GameDefine.Day2Second;
+		int hour = sec % GameDefine.Day2Second / 3600;
 		int min = sec % 3600 / 60;
 		int second = sec % 60;
 		if (day > 0)

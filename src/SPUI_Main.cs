@@ -1481,8 +1481,8 @@ public class SPUI_Main : SPUI_Panel
     {
         // 86400 seconds per day. The date label holds whole days and is refreshed only here, never
         // by SetTimeLB.
-        LB_Time.text = HelpUtil.FormatTime(passTime%86400);
-        LB_Date.text = (passTime/86400).ToString();
+        LB_Time.text = HelpUtil.FormatTime(passTime%GameDefine.Day2Second);
+        LB_Date.text = (passTime/GameDefine.Day2Second).ToString();
 
         // Offset between game seconds and real seconds. For example, passTime 90000 at realtime
         // 50.7 gives 90000 - 50 = 89950. At realtime 52 the clock then reads 90002 % 86400 = 3602
@@ -1508,7 +1508,7 @@ public class SPUI_Main : SPUI_Panel
             if (Time.realtimeSinceStartup - DataLastTime > 1)
             {
                 int now = DataStartTime + (int) Time.realtimeSinceStartup;
-                HelpUtil.FormatTime(now%86400, ref sb);
+                HelpUtil.FormatTime(now%GameDefine.Day2Second, ref sb);
                 LB_Time.text = sb.ToString();
 
                 DataLastTime = Time.realtimeSinceStartup;
@@ -1539,14 +1539,14 @@ public class SPUI_Main : SPUI_Panel
         float startRestTime = resTime;
         while (resTime >= 0)
         {
-            HelpUtil.FormatTime(resTime%86400, ref sb);
+            HelpUtil.FormatTime(resTime%GameDefine.Day2Second, ref sb);
             LB_WaveTime.text = sb.ToString();
-            if (lastDay != resTime/86400)
+            if (lastDay != resTime/GameDefine.Day2Second)
             {
-                lastDay = resTime/86400;
+                lastDay = resTime/GameDefine.Day2Second;
                 // The day sprite name is "s_" plus whole days left. For example, 90061 seconds
                 // gives "s_1" and a time part of 3661 seconds.
-                LB_WaveDate.spriteName = "s_" + resTime/86400;
+                LB_WaveDate.spriteName = "s_" + resTime/GameDefine.Day2Second;
             }
             // Recomputed from real time instead of decremented, so WaitForSeconds drift does not
             // build up. The loop ends once the value drops below 0, leaving the last text in

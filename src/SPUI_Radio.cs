@@ -399,8 +399,8 @@ public class SPUI_Radio : SPUI_Panel
         // Seconds since the game's start date, e.g. 90061 gives Day1 01:01:01. The cast to int
         // limits the span to about 68 years.
         int digit = (int)(time - PlayerData.Instance.BasicData.StartGameDate);
-        int day = digit / 86400;
-        int hour = digit % 86400 / 3600;
+        int day = digit / GameDefine.Day2Second;
+        int hour = digit % GameDefine.Day2Second / 3600;
         int min = digit % 3600 / 60;
         int sec = digit % 3600 % 60;
         string hour_str = hour < 10 ? "0" + hour : hour.ToString();

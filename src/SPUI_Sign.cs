@@ -394,7 +394,7 @@ public class SPUI_Sign : SPUI_Panel
 		// Ticks about once a second, including the final 0. The value is shown modulo 86400, so
 		// 90061 seconds displays as 3661, one hour one minute one second.
 		while (restTime >= 0) {
-			HelpUtil.FormatTime (restTime % 86400, ref sb);
+			HelpUtil.FormatTime (restTime % GameDefine.Day2Second, ref sb);
 			LB_Time.text = sb.ToString ();
 			yield return oneSecond;
 			restTime--;

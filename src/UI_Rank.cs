@@ -80,8 +80,8 @@ public class UI_Rank : UI_Logic
                 if (CurIndex == 1)
                 {
                     ri.res = string.Format(rankConfig.GetConfigElementByID(CurIndex).Unit,
-                       item.count / 86400,
-                       (item.count % 86400) / 3600,
+                       item.count / GameDefine.Day2Second,
+                       (item.count % GameDefine.Day2Second) / 3600,
                        (item.count % 3600) / 60);
                 }
                 else

@@ -49,8 +49,8 @@ public class UI_Sign : UI_Logic
 		int passTime = Globals.MTimeManager.PassTime(PlayerData.Instance.BasicData.StartGameDate);
 		// The day cycles 1..7 from the game start; for example a passTime of 90000 gives day 2
 		// with 82800 seconds left.
-		d.currentDay = (int)((((passTime / 86400)) % 7) + 1);
-		d.restTime = 86400 - (passTime % 86400);
+		d.currentDay = (((passTime / GameDefine.Day2Second)) % 7) + 1;
+		d.restTime = GameDefine.Day2Second - (passTime % GameDefine.Day2Second);
 		var allDay = Globals.MDataTableManager.GetConfig<SignUpConfig>()._dictSignUpObject;
 		List<SPUI_Sign.SignItem> items = new List<SPUI_Sign.SignItem>();
 		int i = 0;

@@ -221,7 +221,7 @@ public class UI_Main : UI_Logic
                 var passtime = Globals.MTimeManager.PassTime(PlayerData.Instance.BasicData.StartGameDate);
                 // Gives a day from 1 to 7 in the weekly sign cycle. After 200,000 s, 2 full days
                 // have passed, so the day is 3 and Signed[2] is checked.
-                signData.currentDay = (passtime / 86400) % 7 + 1;
+                signData.currentDay = (passtime / GameDefine.Day2Second) % 7 + 1;
                 bool hasNew = signData.Signed[signData.currentDay - 1] == 0;
                 spui.SignNew(hasNew);
                 spui.BT_Diary.SetActive(true);

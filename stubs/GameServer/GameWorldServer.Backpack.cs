@@ -150,7 +150,7 @@ namespace GameServer
 			lock (account)
 			{
 				AccountState s = account.State;
-				long day = Math.Max(0, Clock() - s.EnterGameTime) / 86400;
+				long day = Math.Max(0, Clock() - s.EnterGameTime) / SecondsADay;
 				long rate = TradeRate(kind, day);
 				ulong given = 0;
 				if (oil > 0 && oil <= s.Oil && rate > 0)

@@ -234,8 +234,8 @@ namespace GameServer
 		public MilitaryPhase Military(long now)
 		{
 			if (militaryEpoch == 0) militaryEpoch = now;
-			long sign = (long)ConfigTables.Param(1903) * 86400;
-			long length = sign + (long)ConfigTables.Param(1904) * 86400;
+			long sign = (long)ConfigTables.Param(1903) * SecondsADay;
+			long length = sign + (long)ConfigTables.Param(1904) * SecondsADay;
 			long elapsed = Math.Max(0, now - militaryEpoch);
 			if (length <= 0) return new MilitaryPhase { Cycle = 0, Status = MilitarySigning, Remain = int.MaxValue };
 			long at = elapsed % length;
