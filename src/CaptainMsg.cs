@@ -485,8 +485,8 @@ public class MsgGiftPkgInfoRes : CGameMessage {
             Offset += 4;
 
             //礼包名称
-            bag.szName = Encoding.UTF8.GetString(msg, Offset, Math.Min(MsgTools.GetStringLength(msg, Offset), 64));
-            Offset += 64;
+            bag.szName = Encoding.UTF8.GetString(msg, Offset, Math.Min(MsgTools.GetStringLength(msg, Offset), LengthDefine.GiftPkgName));
+            Offset += LengthDefine.GiftPkgName;
 
             //剩余次数
             bag.nRemainTime = BitConverter.ToInt32(msg, Offset);
