@@ -1747,7 +1747,7 @@ public class SPUI_Mercenary : SPUI_Panel
 				
 				// Reforming is offered only at strengthen level 5 with at least one part.
 				// Strengthening is offered otherwise.
-				if (strengthenLevel == 5 && reformCount >= 1)
+				if (strengthenLevel == PlayerData.Instance.DataReadOnly.MaxWeaponLv && reformCount >= 1)
 				{
 					ButtonEnable(BTREn, false);
 					ButtonEnable(BT_WP_Reform, true);
@@ -1781,7 +1781,7 @@ public class SPUI_Mercenary : SPUI_Panel
 		// 等级
 		SL_WP_Level.Level = strengthenLevel;
 
-		if(strengthenLevel < 5)
+		if(strengthenLevel < PlayerData.Instance.DataReadOnly.MaxWeaponLv)
 		{
 			BT_WP_Strengthen.SetActive(true);
 		}
@@ -1790,7 +1790,7 @@ public class SPUI_Mercenary : SPUI_Panel
 			BT_WP_Strengthen.SetActive(false);
 		}
 		// 当前等级强化未完成
-		if(strengthenLevel < 5)
+		if(strengthenLevel < PlayerData.Instance.DataReadOnly.MaxWeaponLv)
 		{
 			BT_WP_Strengthen.SetActive(true);
 			LB_WP_Tip.enabled = true;
@@ -2081,12 +2081,12 @@ public class SPUI_Mercenary : SPUI_Panel
 		
 		// Levels above 10 change nothing on screen, though the timer fields above are already
 		// reset.
-		if(level > 10) return;
+		if(level > PlayerData.Instance.DataReadOnly.MaxHeadShotLevel) return;
 		
 		SL_HS_Level.Level = level;
 		
 		// Level 10 is the cap.
-		if(level == 10)
+		if(level == PlayerData.Instance.DataReadOnly.MaxHeadShotLevel)
 		{
 			GetbyPath("Val", FR_HS_Max).GetComponent<UILabel>().text = hs.now.ToString();
 			FR_HS_Max.SetActive(true);

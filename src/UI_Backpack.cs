@@ -350,7 +350,7 @@ public class UI_Backpack : UI_Logic
                     // Type 7 needs a living mercenary whose weapon of the configured type is at
                     // level 5 with no used weapons. Type 18 below is the same check with exactly
                     // one used weapon.
-                    if (mercenaryData.HP > 0 && (int)mercenaryData.weapon.WeaponType == weaponApexType && mercenaryData.weapon.Level == 5 && mercenaryData.UsedWeapon.Count == 0)
+                    if (mercenaryData.HP > 0 && (int)mercenaryData.weapon.WeaponType == weaponApexType && mercenaryData.weapon.Level == PlayerData.Instance.DataReadOnly.MaxWeaponLv && mercenaryData.UsedWeapon.Count == 0)
                     {
                         merId = mercenaryData.ID;
                         return true;
@@ -361,7 +361,7 @@ public class UI_Backpack : UI_Logic
                 int weaponType = int.Parse(function);
                 foreach (MercenaryData mercenaryData in PlayerData.Instance.MercenaryDic.Values)
                 {
-                    if (mercenaryData.HP > 0 && (int)mercenaryData.weapon.WeaponType == weaponType && mercenaryData.weapon.Level==5 && mercenaryData.UsedWeapon.Count == 1)
+                    if (mercenaryData.HP > 0 && (int)mercenaryData.weapon.WeaponType == weaponType && mercenaryData.weapon.Level==PlayerData.Instance.DataReadOnly.MaxWeaponLv && mercenaryData.UsedWeapon.Count == 1)
                     {
                         merId = mercenaryData.ID;
                         return true;

@@ -1629,7 +1629,7 @@ public class UI_Mercenary : UI_Logic
         int itemCount = 0;
         string itemIcon = string.Empty;
         // Headshot training costs and time exist only below level 10.
-        if (wpLevel < 10)
+        if (wpLevel < PlayerData.Instance.DataReadOnly.MaxHeadShotLevel)
         {
             var config = Globals.MDataTableManager.GetConfig<HeadShotTrainingConfig>().GetConfigElementByID(wpLevel + 1);
             costItemid = config.ItemID;
@@ -1679,7 +1679,7 @@ public class UI_Mercenary : UI_Logic
         var weaponTrainConfig = Globals.MDataTableManager.GetConfig<HeadShotTrainingConfig>().GetConfigElementByID(selected.mercenary.HeadShotLv + 1);
         int itemCount = weaponTrainConfig.Amount;
         int hasItemCount = PlayerData.Instance.GetItemNum(weaponTrainConfig.ItemID);
-        if (selected.mercenary.HeadShotLv >= 10)
+        if (selected.mercenary.HeadShotLv >= PlayerData.Instance.DataReadOnly.MaxHeadShotLevel)
         {
             Globals.MUIManager.CreatMessageLabel(1000322);
         }

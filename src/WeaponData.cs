@@ -41,8 +41,8 @@ public class WeaponData
     public WeaponData(int _id, int level = 0)
     {
         ID = _id;
-        if (level > 5)
-            level = 5;
+        if (level > PlayerData.Instance.DataReadOnly.MaxWeaponLv)
+            level = PlayerData.Instance.DataReadOnly.MaxWeaponLv;
         Level = level;
         WeaponConfig cfg = Globals.MDataTableManager.GetConfig<WeaponConfig>();
         weapon = cfg.GetConfigElementByID(_id);
