@@ -127,7 +127,7 @@ public class Bezier
             if (step % 2 == 1) { step++; }
             // t near 0 yields zero steps, and the length is then 0.
             if (step == 0) { return 0f; }
-            int max = (int)(step / 2);
+            int max = step / 2;
             float last_value = 0, value = 0;
             float size = t / step;
             for (int i = 0; i < max; i++)

@@ -121,11 +121,11 @@ public class HelpUtil
 		{
 			if (result.ContainsKey(item.nItemType))
 			{
-				result[item.nItemType] += (int)item.nItemNum;
+				result[item.nItemType] += item.nItemNum;
 			}
 			else
 			{
-				result[item.nItemType] = (int)item.nItemNum;
+				result[item.nItemType] = item.nItemNum;
 			}
 		}
 		return result;

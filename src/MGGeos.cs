@@ -757,7 +757,7 @@ public class CMsgUpgradePlanRes : CGameMessage
         int nIndex;
         nIndex = 0;
 
-        m_wMsgId = (ushort)BitConverter.ToUInt16(msg, nIndex);
+        m_wMsgId = BitConverter.ToUInt16(msg, nIndex);
         nIndex += 2;
 
         wResult = BitConverter.ToUInt16(msg, nIndex);

@@ -2303,7 +2303,7 @@ public partial class MonsterManager : MonoBehaviour
 					Vector3 dmgPos = monster.GetBloodPointWithTpye(1,false);
 					// Plane damage scales with the zombie's own ZombieParm, not with any hero
 					// stat.
-					int dmg = (int) ((float) monster.ZombieParm * dmgP);
+					int dmg = (int) (monster.ZombieParm * dmgP);
 					HeroHitMonster(monster, null, EAttackType.Normal, dmg, "Effects/beiji", dmgPos, times, Monster.EBeHitType.Default);
 				}
 			}

@@ -251,7 +251,7 @@ public class CMsgSetHungryVal : CGameMessage
 		int nIndex = 0;
 		
 		m_wMsgId		= BitConverter.ToUInt16(msg, nIndex);					nIndex += 2;
-		m_nHungryVal	= (float)BitConverter.ToSingle(msg, nIndex);			nIndex += 4;
+		m_nHungryVal	= BitConverter.ToSingle(msg, nIndex);			nIndex += 4;
 		
 		return nIndex;
 	}

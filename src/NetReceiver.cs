@@ -466,7 +466,7 @@ public class NetReceiver
         // Experience is capped at LevelUpConfig.MaxExp.
         if(PlayerData.Instance.MercenaryDic[temid].Exp > Globals.MDataTableManager.GetConfig<LevelUpConfig>().MaxExp)
         {
-            PlayerData.Instance.MercenaryDic[temid].Exp = (int)Globals.MDataTableManager.GetConfig<LevelUpConfig>().MaxExp;
+            PlayerData.Instance.MercenaryDic[temid].Exp = Globals.MDataTableManager.GetConfig<LevelUpConfig>().MaxExp;
         }
             
 
@@ -612,7 +612,7 @@ public class NetReceiver
         }
         Dictionary<int, int> temf = AddItem(rec.m_listItem);
         // The elapsed time is measured from the gather start time in the message.
-        int tem = (int)Globals.MTimeManager.PassTime(rec.m_lStartGatherTime);
+        int tem = Globals.MTimeManager.PassTime(rec.m_lStartGatherTime);
         EventManager.Notify(EventNames.ResPoint.CompeleteGather, new object[] {temf,tem });
        
 
@@ -1309,7 +1309,7 @@ public class NetReceiver
         {
             if (item.nItemNum == 0) continue;
             DeadTide.DopItems items = new DeadTide.DopItems();
-            items.count = (int)item.nItemNum;
+            items.count = item.nItemNum;
             items.id = item.nItemType;
             PlayerData.Instance.DeadTideData.items.Add(items);
         }
@@ -1607,7 +1607,7 @@ public class NetReceiver
         {
             Airport.FightPlane temPlane = new Airport.FightPlane();
             temPlane.MaxOIl = item.nOil;
-            temPlane.ID = (int)item.nId;
+            temPlane.ID = item.nId;
             temPlane.Level = item.wLevel;
             PlayerData.Instance.AirportData.Planes[temPlane.ID] = temPlane;
         }

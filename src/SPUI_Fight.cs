@@ -481,8 +481,8 @@ class SPUI_Fight : SPUI_Panel
         Transform t2 = transform.FindChild("Anchor_Center/Helicopter/PB_Oil/flag2").transform;
         // Both flags sit at x 18 and move up from -33 by 108 per unit; flag2 uses half the value,
         // e.g. val 1 puts flag at 75 and flag2 at 21.
-        t.localPosition = new Vector3(18, 108 * (float)val - 33f, 0);
-        t2.localPosition = new Vector3(18, 108 * (float)(val / 2) - 33f, 0);
+        t.localPosition = new Vector3(18, 108 * val - 33f, 0);
+        t2.localPosition = new Vector3(18, 108 * (val / 2) - 33f, 0);
     }
 
     public void SetButtonState(bool canClick, float restTime)

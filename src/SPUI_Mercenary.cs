@@ -1925,7 +1925,7 @@ public class SPUI_Mercenary : SPUI_Panel
 			
 			// Centres the cards around x = 0, spaced 336 apart. With 3 weapons the x values are
 			// -336, 0 and 336. With 2 they are -168 and 168.
-			int x = (int)(((float)(i - ((float)(weapons.Count - 1) / 2.0f))) * 336.0f);
+			int x = (int)((i - ((float)(weapons.Count - 1) / 2.0f)) * 336.0f);
 			go.transform.localPosition = new Vector3(x , 0, 0);
 			i ++;
 		}

@@ -282,13 +282,13 @@ public class SPUI_SecondaryRes : SPUI_Panel
     string NumStr(int amount)
     {
         //个
-        int ge = (int)(amount % 10);
+        int ge = amount % 10;
         //十
-        int shi = (int)(amount % 100 / 10);
+        int shi = amount % 100 / 10;
         //百
-        int bai = (int)(amount % 1000 / 100);
+        int bai = amount % 1000 / 100;
         //千
-        int qian = (int)(amount / 1000);
+        int qian = amount / 1000;
         return Stars(qian) + "\n" + Stars(bai) + "\n" + Stars(shi) + "\n" + Stars(ge);
     }
 

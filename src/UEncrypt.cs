@@ -153,7 +153,7 @@ public class UEncrypt {
 
 	public static byte[] ConvertFromPemPublicKey(byte[] rsaPublicKey) {
 		var xPublicKey = UEncrypt.DecodeOpenSSLPublicKey(rsaPublicKey);
-		var rsa = (RSACryptoServiceProvider)(UEncrypt.DecodeX509PublicKey(xPublicKey));
+		var rsa = UEncrypt.DecodeX509PublicKey(xPublicKey);
 		UEncrypt.AESKEY = new byte[32];
 		using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider()) {
 			rng.GetBytes(UEncrypt.AESKEY);

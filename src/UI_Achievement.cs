@@ -118,7 +118,7 @@ public class UI_Achievement : UI_Logic
 	{
 		// Group buttons are named with the group type byte; a name that is not a number from 0 to
 		// 255 throws here.
-		currentGroup = (byte)byte.Parse(go.name);
+		currentGroup = byte.Parse(go.name);
 		spui.SetGroupDetail(SetGroupData(currentGroup));
 	}
 

@@ -1018,7 +1018,7 @@ public class UI_Mercenary : UI_Logic
         radarValues[4] = (float)mercen.mercenary.HPCeiling / summarryParms[7];
         radarValues[5] = (float)mercen.mercenary.Dodge / summarryParms[6];
         radarValues[6] = (float)mercen.mercenary.HeadShotValue / summarryParms[4];
-        radarValues[7] = (float)mercen.mercenary.CritlcalValuePercent / summarryParms[3];
+        radarValues[7] = mercen.mercenary.CritlcalValuePercent / summarryParms[3];
         //准备Radar 数值
         spui.RefreshSummary(mercen.mercenary.Name, mercen.mercenary.Desc, radarValues);
     }
@@ -1092,8 +1092,8 @@ public class UI_Mercenary : UI_Logic
         mercen = selected;
         //基础
         int type = (int)mercen.mercenary.BodyType;
-        string phyName = Language.Instance.GetWord(1000200 + (int)type);
-        string phyDes = Language.Instance.GetWord(1000200 + (int)type);
+        string phyName = Language.Instance.GetWord(1000200 + type);
+        string phyDes = Language.Instance.GetWord(1000200 + type);
 
         //生命
         SPUI_Mercenary.Attribute hp = new SPUI_Mercenary.Attribute();

@@ -61,7 +61,7 @@ namespace GameServer
 				{
 					XElement current = Node(file, e.Node);
 					int next;
-					if (e.Node == 0) next = (int?)file.Elements("Node").Select(n => (int?)n.Attribute("Id")).FirstOrDefault() ?? 0;
+					if (e.Node == 0) next = file.Elements("Node").Select(n => (int?)n.Attribute("Id")).FirstOrDefault() ?? 0;
 					else if (current != null && current.Element("Options") != null)
 					{
 						XElement chosen = current.Element("Options").Elements("Option").FirstOrDefault(o => (int?)o.Attribute("Id") == option);
