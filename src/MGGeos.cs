@@ -652,7 +652,7 @@ public class CMsgZombieManualInfo : CGameMessage
         for (ushort i = 0; i < wCount; i++)
         {
             ZombieIdInfo info = new ZombieIdInfo();
-            info.zombied = (int)BitConverter.ToInt16(msg, nIndex);
+            info.zombied = BitConverter.ToInt16(msg, nIndex);
             nIndex += 4;
 
             nZombiedIdsList.Add(info);

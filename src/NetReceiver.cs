@@ -592,7 +592,7 @@ public class NetReceiver
                 }
                 else if (item.wBullion > 0)
                 {
-                    PlayerData.Instance.MercenaryDic[item.nMercId].Collections[PlayerData.Instance.DataReadOnly.BullionID] = (uint)item.wBullion;
+                    PlayerData.Instance.MercenaryDic[item.nMercId].Collections[PlayerData.Instance.DataReadOnly.BullionID] = item.wBullion;
                 }
 
                 // The count adds one per collection entry, including zero entries, plus the
@@ -1081,7 +1081,7 @@ public class NetReceiver
     {
         int temItemID= PlayerData.Instance.DataReadOnly.Location2Item[(byte)msg.m_wLocation];
         DeleteItem(temItemID);
-        PlayerData.Instance.MapLocation[(byte)msg.m_wLocation] = (int)msg.m_wPieceCount;
+        PlayerData.Instance.MapLocation[(byte)msg.m_wLocation] = msg.m_wPieceCount;
         if (PlayerData.Instance.MapLocation[(byte)msg.m_wLocation] == PlayerData.Instance.DataReadOnly.MaxMapPiece)
         {
             EventManager.Notify(EventNames.Guidance.OpenMap, new object[] { (byte)msg.m_wLocation }); 

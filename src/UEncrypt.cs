@@ -130,7 +130,7 @@ public class UEncrypt {
 
 			if (binr.ReadByte() != 0x02)			//expect an Integer for the exponent data.
 				return null;
-			int expbytes = (int)binr.ReadByte();        // should only need one byte for actual exponent data (for all useful values)
+			int expbytes = binr.ReadByte();        // should only need one byte for actual exponent data (for all useful values)
 			byte[] exponent = binr.ReadBytes(expbytes);
 
 			// ------- create RSACryptoServiceProvider instance and initialize with public key -----
