@@ -1027,7 +1027,7 @@ public class Hero : MonoBehaviour,IHeroPosInfo
         if (mercenaryData.HP <= -amount)
         {
             bool b = false;
-            if(PlayerData.Instance.Guidance.BranchRecord.TryGetValue((byte)35,out b))
+            if(PlayerData.Instance.Guidance.BranchRecord.TryGetValue(35,out b))
             {
                 if (!b)
                 {

@@ -162,7 +162,7 @@ public class HeroFightData {
     public float GetHeadShotRate(int monsterMaxHp, int shield) {
         // Armour factor is (100 - (shield - penetration)) / 100 with no clamp at zero, so
         // penetration above the shield pushes it past 1.
-        float c = (float)(100 - (shield - weaponPenetration)) / (float)100;
+        float c = (float)(100 - (shield - weaponPenetration)) / 100f;
         float d = c > 0.1f ? c : 0.1f;
         // If one armoured hit already reaches max HP, headshot is certain; this also keeps the
         // divisor below positive.

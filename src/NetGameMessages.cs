@@ -683,7 +683,7 @@ public class CMsgBattleStart : CGameMessage
 		m_wMsgId		= (ushort)MSGID_ENUM_TYPE.C2GS_BATTLE_START_REQ;
 		// A new battle request has type 1 unless the caller changes it. The type takes a single
 		// byte on the wire.
-		byType			= (byte)1;
+		byType			= 1;
 	}
 
 	public override int GetPacketBytes(byte[] msg, int offset = 0)

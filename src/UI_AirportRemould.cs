@@ -51,7 +51,7 @@ public class UI_AirportRemould : UI_Logic
 
         Globals.MSoundManager.PlayBGM2("ThePlaneInterface");
 
-        Globals.MGuidanceManager.BranchGuidance((byte) 26, (byte) 0);
+        Globals.MGuidanceManager.BranchGuidance(26, 0);
     }
 
     public void ComePage(int flag)
