@@ -350,8 +350,7 @@ public class GameDefine
 		{
 			// A random query value from 1 to 9999 makes each request URL differ, so HTTP caches do
 			// not return an old server list.
-			string text = "?vs=" + UnityEngine.Random.Range(1, 10000).ToString();
-			return GameDefine.ResourceWebPath + "/AssetBundle/Android/ServerList.txt" + text;
+			return GameDefine.ResourceWebPath + "/AssetBundle/Android/ServerList.txt" + "?vs=" + UnityEngine.Random.Range(1, 10000).ToString();
 		}
 	}
 
@@ -478,10 +477,7 @@ public class GameDefine
 
 	public static byte[] GetDeviceID()
 	{
-		byte[] result = null;
-		string text = SDKSender.GetDeviceId();
-		result = SystemConfig.StringToUTF8ByteArray(text);
-		return result;
+		return SystemConfig.StringToUTF8ByteArray(SDKSender.GetDeviceId());
 	}
 
 	/// <summary>

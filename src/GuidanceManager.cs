@@ -116,8 +116,7 @@ public partial class GuidanceManager : MonoBehaviour
             // remainder under 65536.
             int index = CurrentStep % 100000;
 
-            ushort uStep = (ushort)index;
-            NetSender.Instance.OnGuideMainUpdate(uStep);
+            NetSender.Instance.OnGuideMainUpdate((ushort)index);
         }
         ShowGuidance();
         uiMian.CheckFuntionState();

@@ -357,8 +357,7 @@ class SPUI_Fight : SPUI_Panel
     bool isRed = false;
     public void OnTweenOver(EventDelegate.Callback cb)
     {
-        GameObject go = GetbyPath("Anchor_Center/FR_ChooseM");
-        go.GetComponent<TweenPosition>().AddOnFinished(cb);
+        GetbyPath("Anchor_Center/FR_ChooseM").GetComponent<TweenPosition>().AddOnFinished(cb);
     }
     public void ShowSecectMercenary(bool Show)
     {

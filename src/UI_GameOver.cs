@@ -12,8 +12,7 @@ public class UI_GameOver : UI_Logic
 
 	public override void InitializeUI()
 	{
-		GameObject go = GetComponent<SPUI_GameOver>().BT_OK;
-		UIEventListener.Get(go).onClick += ConformBack;
+		UIEventListener.Get(GetComponent<SPUI_GameOver>().BT_OK).onClick += ConformBack;
 	}
 
 	public void ShowTexture(OverType result)

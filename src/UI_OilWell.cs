@@ -81,8 +81,7 @@ public class UI_OilWell : UI_Logic
                 str = Language.Instance.GetWord (1001017);
             }
             PlayerData.Instance.OilWellData.message = 0;
-            GameObject obj = Globals.MUIManager.CreatOneBtMessageBox (str);
-            UIEventListener.Get (obj).onClick += OKTip;
+            UIEventListener.Get (Globals.MUIManager.CreatOneBtMessageBox (str)).onClick += OKTip;
         }
     }
 

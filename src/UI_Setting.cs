@@ -91,8 +91,7 @@ public class UI_Setting : UI_Logic
 	/// </summary>
 	void OnThirdPlatformLogin(params object[] args)
 	{
-		bool flag = (int)args[0] > 0;
-		if (flag)
+		if ((int)args[0] > 0)
 		{
 			string token = (string)args[1];
 			GameDefine.PlatformType = (PlatformType)(int)args[2];

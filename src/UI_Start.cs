@@ -334,11 +334,7 @@ public class UI_Start : UI_Logic
 	{
 
 		// The first argument is a status code; any value above zero counts as success.
-		bool result = (int)args[0] > 0;
-
-
-
-		if (result == true)
+		if ((int)args[0] > 0)
 
 		{
 
