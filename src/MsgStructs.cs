@@ -103,7 +103,7 @@ public class CHeartBeat : CGameMessage
         int lastOffset = 0;
         byte[] arrData = null;
 
-        lastOffset = 4;
+        lastOffset = CGameMessage.MSG_HEAD_SIZE;
 
         arrData = BitConverter.GetBytes(m_wMsgId);
         Buffer.BlockCopy(arrData, 0, msg, lastOffset, arrData.Length);
