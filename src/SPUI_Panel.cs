@@ -165,21 +165,21 @@ public abstract class SPUI_Panel : MonoBehaviour
 
 
     //排序
-    public void Bubble(ref List<UIHeroHead > headss)
+    public void Bubble(ref List<UIHeroHead > heads)
     {
         // Bubble sort by fc, highest first, stopping early on a pass with no swaps.
         UIHeroHead  temp; bool can;
-        for (int i = headss.Count; i > 0; i--)
+        for (int i = heads.Count; i > 0; i--)
         {
             can = false;
             for (int j = 0; j < i - 1; j++)
             {
-                if (headss[j].fc < headss[j + 1].fc)
+                if (heads[j].fc < heads[j + 1].fc)
                 {
                     can = true;
-                    temp = headss[j];
-                    headss[j] = headss[j + 1];
-                    headss[j + 1] = temp;
+                    temp = heads[j];
+                    heads[j] = heads[j + 1];
+                    heads[j + 1] = temp;
                 }
             }
             if (!can) break;
@@ -189,13 +189,13 @@ public abstract class SPUI_Panel : MonoBehaviour
         // out-of-place heroes the order may stay partly unsorted.
         for (int i = 0; i < 5; i++)
         {
-            for (int j = headss.Count - 1; j > i; j--)
+            for (int j = heads.Count - 1; j > i; j--)
             {
-                if (headss[j].inFormation && !headss[j - 1].inFormation)
+                if (heads[j].inFormation && !heads[j - 1].inFormation)
                 {
-                    temp = headss[j];
-                    headss[j] = headss[j - 1];
-                    headss[j - 1] = temp;
+                    temp = heads[j];
+                    heads[j] = heads[j - 1];
+                    heads[j - 1] = temp;
                 }
             }
 
