@@ -205,13 +205,13 @@ public class UI_Chat : UI_Logic
     }
 
     /// <summary>
-    /// Each incoming message resets the input box, so a draft being typed is lost. Messages are
-    /// attributed to CurrentChat, so a message for another friend would show under this one.
+    /// Each incoming message resets the input box, so a draft being typed is lost. Only a message
+    /// of the private conversation shown is added; ChatManager passes null for other friends.
     /// </summary>
     public void FreshFirendInfo(object[] args = null)
     {
         RemoveFocus();
-        if (args != null)
+        if (args != null && args[0] != null && this.CState == State.ReadP2P)
         {
             ChatManager.ChatMessage chatMessage = (ChatManager.ChatMessage)args[0];
             SPUI_Chat.UIChatItem item = default(SPUI_Chat.UIChatItem);
@@ -237,7 +237,7 @@ public class UI_Chat : UI_Logic
     public void FreshMAInfo(object[] args = null)
     {
         RemoveFocus();
-        if (args != null)
+        if (args != null && args[0] != null)
         {
             ChatManager.MAChatMessage mAChatMessage = (ChatManager.MAChatMessage)args[0];
             SPUI_Chat.UIChatItem item = default(SPUI_Chat.UIChatItem);
@@ -294,6 +294,7 @@ public class UI_Chat : UI_Logic
             Globals.MUIManager.CreatMessageLabel(1001618);
             return;
         }
+        this.sentText = this.spui.IP_Dialog.value;
         if (this.CState == State.WritteP2P)
         {
             // Write-only mode sends with friend ID 0.
@@ -312,8 +313,8 @@ public class UI_Chat : UI_Logic
     }
 
     /// <summary>
-    /// The server acknowledgment reuses the input text, so the box must not be cleared between send
-    /// and reply. A write-only send uses one of today's chat allowance and closes.
+    /// The server acknowledgment records the text kept at the send, as an incoming message may reset
+    /// the box before the reply. A write-only send uses one of today's chat allowance and closes.
     /// </summary>
     public void OnSendBack(object[] args = null)
     {
@@ -326,13 +327,13 @@ public class UI_Chat : UI_Logic
         }
         if (this.CState == State.ReadP2P)
         {
-            Globals.MChatManager.HasSendP2PMessage(this.spui.IP_Dialog.value, this.CURRENT_FRIEND);
+            Globals.MChatManager.HasSendP2PMessage(this.sentText, this.CURRENT_FRIEND);
         }
     }
 
     public void OnMAResult(object[] args = null)
     {
-        Globals.MChatManager.HasSendMAMessage(this.spui.IP_Dialog.value);
+        Globals.MChatManager.HasSendMAMessage(this.sentText);
     }
 
     /// <summary>
@@ -375,6 +376,8 @@ public class UI_Chat : UI_Logic
     private bool FocusInput;
 
     private bool ChangeInput;
+
+    private string sentText;
 
     private UI_Chat.State CState;
 

@@ -134,6 +134,22 @@ public class SocialTests
 			Assert.True(host.Player.Click(Friends + them));
 			Assert.Equal("We are, at the prison.", host.Label(Lines + them + "/BG/LB_Text"));
 
+			// Their line, come in before the server answers one's own, leaves one's own as it was typed.
+			Account mine = host.Servers.Accounts.All().Single(a => a.PlayerId == me);
+			other.Do("type " + Chat + "FR_Up/Input Still there?");
+			Assert.True(SpinWait.SpinUntil(() => { lock (mine) return mine.State.Chats.Exists(c => c.Text == "Still there?" && c.Delivered); }, 10000));
+			Thread.Sleep(300);
+			Assert.True(host.Player.Type(Chat + "FR_Up/Input", "Right here."));
+			Assert.True(host.Player.RunUntil(() => Globals.MChatManager.CurrentChat.Messages.Exists(m => m.IsMe), 5));
+			Assert.Equal("Right here.", Globals.MChatManager.CurrentChat.Messages.Last(m => m.IsMe).Content);
+			// Their line while the write-only window is open stays in their conversation.
+			Assert.True(host.Player.Click(Chat + "BT_Close"));
+			Assert.True(host.Player.Click(Write));
+			other.Do("type " + Chat + "FR_Up/Input Over.");
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Friends + them + "/NEW") != null, 10));
+			Assert.Null(host.Player.Find(Lines + them));
+			Assert.DoesNotContain("[Exception]", host.Errors.ToString());
+
 			host.Restart();
 			other.Restart();
 			OpenFriends(host.Player);
