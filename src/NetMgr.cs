@@ -108,6 +108,9 @@ public abstract class NetMgr : MonoBehaviour
             return;
 
         MNet.DoRecvMsg2();
+        // A connection the peer closed went to the net error there: nothing more is sent on it.
+        if (MNet.EConnectState != Net.ConnectionState.Connected)
+            return;
 
 
         // A reply is expected within 8 seconds of a send that needs a response. For example, a

@@ -175,6 +175,11 @@ namespace CommonPlugins
                 {
                     nPos += nLen;
                 }
+                // Readable with nothing to read: the peer closed the connection, a net error.
+                else if (ESendFiled != null)
+                {
+                    ESendFiled();
+                }
             }
             // A frame is a 4-byte length that counts itself, then a body that starts with the
             // 2-byte message ID. 6 bytes is the smallest amount worth inspecting.

@@ -59,7 +59,8 @@ public class LoginTests
 			host.LoginToMap();
 			ulong role = PlayerData.Instance.BasicData.ServerID;
 			host.Servers.Stop();
-			Assert.True(host.Player.RunUntil(() => host.Player.Find(Box + "Buttons/Button(Clone)") != null, 90));
+			// The closed link is seen at once: one reconnect (10 s) and the box, no heartbeat waited for.
+			Assert.True(host.Player.RunUntil(() => host.Player.Find(Box + "Buttons/Button(Clone)") != null, 15));
 			Assert.Equal("The network connection is unstable. Tap Retry to try again.", host.Label(Box + "Label"));
 
 			host.RestartServers();
