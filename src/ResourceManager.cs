@@ -123,7 +123,7 @@ public class ResourceManager : MonoBehaviour
                 }
                 else
                 {
-                    ResourceRequest rq = Resources.LoadAsync<GameObject>(path);
+                    ResourceRequest rq = Resources.LoadAsync<GameObject>(preLoadPath);
                     // At this point rq.asset is read before completion.
                     if (rq.asset == null)
                     {
@@ -150,18 +150,17 @@ public class ResourceManager : MonoBehaviour
                 mainObj = rq.asset;
             }
 
-            // The pool key here is the lowercased bundle name for bundle assets, not the original
-            // path.
+            // The pool key is the original path, also for bundle assets, as the pool requests use it.
             List<MGameObject> pool = new List<MGameObject>();
-            _allObj[path] = pool;
+            _allObj[preLoadPath] = pool;
 
             MGameObject m = new MGameObject();
             GameObject obj = Instantiate(mainObj) as GameObject;
             // Preloaded copies start inactive until taken from the pool.
             obj.SetActive(false);
-            m.path = path;
+            m.path = preLoadPath;
             m.obj = obj;
-            _allObj[path].Add(m);
+            _allObj[preLoadPath].Add(m);
             yield return null;
         }
         
@@ -200,6 +199,7 @@ public class ResourceManager : MonoBehaviour
 		{
 			MGameObject _mobj = new MGameObject();
 			GameObject _obj = LoadResource(path, posion, true, parent);
+			_obj.transform.localEulerAngles = eulerAngles;
 			_mobj.path = path;
 			_mobj.obj = _obj;
 			return _mobj;
@@ -254,8 +254,12 @@ public class ResourceManager : MonoBehaviour
 			return _mobj;
 		}
 
-		// This overload does not check for a destroyed object before reuse.
 		MGameObject mobj = _allObj[path][_allObj[path].Count - 1];
+		// A pooled entry whose object was destroyed is rebuilt in place.
+		if (mobj.obj == null)
+		{
+			mobj.obj = LoadResource(path, Vector3.zero);
+		}
 
 		_allObj[path].Remove(mobj);
 		mobj.obj.SetActive(true);
@@ -302,6 +306,10 @@ public class ResourceManager : MonoBehaviour
 		}
 
 		MGameObject mobj = _allObj[path][_allObj[path].Count - 1];
+		if (mobj.obj == null)
+		{
+			mobj.obj = LoadResource(path, posion);
+		}
 		_allObj[path].Remove(mobj);
 		mobj.obj.SetActive(true);
 		mobj.obj.transform.position = posion;
@@ -358,8 +366,9 @@ public class ResourceManager : MonoBehaviour
 	public void ClearPool()
 	{
 		// Stopping coroutines first cancels delayed returns and preloads before the pools are
-		// destroyed.
+		// destroyed; a stopped preload is over, so its flag clears.
 		StopAllCoroutines();
+		loadingFightRes = false;
 		foreach (List<MGameObject> itemList in _allObj.Values)
 		{
 			foreach (MGameObject itemObj in itemList)
