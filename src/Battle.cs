@@ -473,7 +473,7 @@ public class Battle : MonoBehaviour
 
     /// <summary>
     /// Adds the shown coin, food and ammo amounts to the gamble manager's drop totals, outside
-    /// unlimited mode only. Ammo uses the absolute bullet change even when isUp is false.
+    /// unlimited mode only. Ammo counts only a gain in bullets (isUp), not a loss.
     /// </summary>
     private void SetDropItemNum(List<SPUI_Account.ItemDeiails> showItems)
     {
@@ -492,7 +492,7 @@ public class Battle : MonoBehaviour
                 {
                     Globals.MGambleManager.DropFoodNum += item.num;
                 }
-                else if (tempItem.Id == 4)//弹药
+                else if (tempItem.Id == 4 && item.isUp)//弹药
                 {
                     Globals.MGambleManager.DropAmmoNum += item.num;
                 }

@@ -311,6 +311,8 @@ public class BattleTests
 			Assert.True(host.Player.Click(Settlement + "FR_Account/BT_GuessResult"));
 			Assert.Equal("3 male and 0 female zombies came.", host.Label(Bet + "LB_Content"));
 			Assert.Equal("+4", host.Label(Bet + "FR_Center/HeroPourInfo_L/GD/Player/LB_ExpectEarn"));
+			// Bullets spent are no ammo dropped.
+			Assert.Equal(Math.Max(0, PlayerData.Instance.BasicData.Bullets - BattleManager.Instance.MMonsterManager.StartBullets), Globals.MGambleManager.DropAmmoNum);
 			Assert.True(host.Player.RunUntil(() => Account(host).Mercenaries.Find(m => m.Id == 1005).Money == 400, 5));
 			Assert.Equal(595, Account(host).Mercenaries.Find(m => m.Id == 1003).Money);
 			// The player's balance as the settlement sent it: the bet's 4 on top of the drops that had landed.
