@@ -110,8 +110,8 @@ public class SPUI_Message : SPUI_Panel
 
         // Unlike ShowMeaageLabel, every label appears at the prefab's own spot with no stacking
         // and is destroyed after a fixed 2.5 seconds.
-        mlabel.transform.localPosition = messageLabel_pfb.transform.localPosition;
         mlabel.transform.parent = messageLabel_pfb.transform.parent;
+        mlabel.transform.localPosition = messageLabel_pfb.transform.localPosition;
         SetLabelText(GetbyPath("Label", mlabel), label);
         mlabel.GetComponent<UISprite>().width = GetbyPath("Label", mlabel).GetComponent<UILabel>().width + 100;
         mlabel.transform.localScale = Vector3.one;

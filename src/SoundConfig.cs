@@ -45,8 +45,8 @@ public class SoundConfig : ConfigBase
             {
                 SoundObject obj1 = new SoundObject();
                 obj1.Name = item1.Attribute(@"Name");
-                // Loop is true exactly when the Loop attribute is absent or empty.
-                obj1.Loop = string.IsNullOrEmpty(item1.Attribute(@"Loop"));
+                // Loop is true exactly when the Loop attribute is 1.
+                obj1.Loop = item1.Attribute(@"Loop") == "1";
                 obj1.Volume = float.Parse(item1.Attribute(@"Volume"), CultureInfo.InvariantCulture);
                 // A repeated Name overwrites the earlier entry. A missing Name attribute would
                 // make the key null and throw.
